@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public class ActionObject : BaseSpawnableObject, IActionObject
+    {
+        public ActionData ActionData => spawnableObjectData as ActionData;
+    }
+}

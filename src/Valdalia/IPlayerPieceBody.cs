@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public interface IPlayerPieceBody : IPhysicalObject, IEatableObject
+    {
+        /// <summary>
+        /// Move takes a force direction, not a position.
+        /// </summary>
+        void Move(Vector2 forceDirection);
+        
+        void SetData(PlayerPieceBodyData data);
+    }
+}
