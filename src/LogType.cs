@@ -1,0 +1,7 @@
+public enum LogType
+{
+    Error,
+    Warning,
+    Info,
+    Debug
+}

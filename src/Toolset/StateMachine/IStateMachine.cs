@@ -1,0 +1,7 @@
+namespace Toolset.StateMachine
+{
+	public interface IStateMachine
+	{
+		void GoTo(StateId stateId);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Toolset.StateMachine
+{
+	public interface IStateMap
+	{
+		bool IsTransitionExist(StateTransition transition);
+
+		IGameState GetState(StateId stateId);
+	}
+}

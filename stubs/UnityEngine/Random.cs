@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: Random, the engine's random number source.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static readonly System.Random Source = new System.Random();
+
+        public static int Range(int minInclusive, int maxExclusive)
+        {
+            return maxExclusive <= minInclusive ? minInclusive : Source.Next(minInclusive, maxExclusive);
+        }
+
+        public static float Range(float minInclusive, float maxInclusive)
+        {
+            return minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
+        }
+    }
+}
