@@ -14,5 +14,14 @@ namespace UnityEngine
         {
             return minInclusive + (float)Source.NextDouble() * (maxInclusive - minInclusive);
         }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float angle = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt((float)Source.NextDouble());
+                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
+            }
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug prints to the console with its level.
+// Stand-in for the Unity engine: Debug prints to the console with its level; drawing is a no-op.
 using System;
 
 namespace UnityEngine
@@ -18,6 +18,15 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Console.Error.WriteLine("[Error] " + message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.Error.WriteLine("[Exception] " + exception);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true)
+        {
         }
     }
 }

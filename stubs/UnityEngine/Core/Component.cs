@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine: Component, a part attached to a GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        private GameObject _gameObject;
+
+        internal virtual void Attach(GameObject owner)
+        {
+            _gameObject = owner;
+        }
+
+        public GameObject gameObject => _gameObject;
+        public Transform transform => _gameObject.transform;
+
+        public override string name
+        {
+            get => _gameObject.name;
+            set => _gameObject.name = value;
+        }
+
+        public string tag
+        {
+            get => _gameObject.tag;
+            set => _gameObject.tag = value;
+        }
+
+        public bool CompareTag(string value) => _gameObject.tag == value;
+
+        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
+
+        public T GetComponent<T>() => _gameObject.GetComponent<T>();
+
+        public T GetComponentInChildren<T>()
+        {
+            var all = GetComponentsInChildren<T>();
+            return all.Length > 0 ? all[0] : default;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            var found = new List<T>();
+            Collect(transform, found);
+            return found.ToArray();
+        }
+
+        private static void Collect<T>(Transform t, List<T> found)
+        {
+            foreach (var c in t.gameObject.Components)
+                if (c is T match) found.Add(match);
+            for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default;
+        }
+    }
+}

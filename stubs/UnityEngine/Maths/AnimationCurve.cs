@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine: AnimationCurve, a curve through keyframes evaluated by Hermite interpolation.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+
+        public int length => keys.Length;
+
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            var last = keys[keys.Length - 1];
+            if (time >= last.time) return last.value;
+            int i = 1;
+            while (keys[i].time < time) i++;
+            Keyframe k0 = keys[i - 1], k1 = keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+            return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * dt * k0.outTangent
+                + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * dt * k1.inTangent;
+        }
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+    }
+}

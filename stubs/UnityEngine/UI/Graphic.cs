@@ -1,0 +1,73 @@
+// Stand-in for the Unity engine: UI graphics (Graphic, Text, Image) as plain holders of what would be drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public RectTransform rectTransform => transform as RectTransform;
+
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
+            new TextGenerationSettings { fontSize = fontSize, generationExtents = extents };
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public int fillOrigin { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public bool fillClockwise { get; set; } = true;
+
+        public enum Type
+        {
+            Simple,
+            Sliced,
+            Tiled,
+            Filled
+        }
+
+        public enum FillMethod
+        {
+            Horizontal,
+            Vertical,
+            Radial90,
+            Radial180,
+            Radial360
+        }
+
+        public enum Origin360
+        {
+            Bottom,
+            Right,
+            Top,
+            Left
+        }
+    }
+
+    public class VertexHelper
+    {
+        public void Clear()
+        {
+        }
+    }
+}
