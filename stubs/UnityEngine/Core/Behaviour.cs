@@ -8,8 +8,15 @@ namespace UnityEngine
         public bool enabled
         {
             get => _enabled;
-            set => _enabled = value;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (this is MonoBehaviour script) Lifecycle.EnabledChanged(script);
+            }
         }
+
+        internal void SetEnabledQuietly(bool value) => _enabled = value;
 
         public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }

@@ -13,6 +13,11 @@ namespace UnityEngine
             _gameObject = owner;
         }
 
+        /// <summary>Called when the component is destroyed.</summary>
+        internal virtual void Detach()
+        {
+        }
+
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
 
@@ -36,28 +41,32 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            var all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
+            var all = new List<T>();
+            Collect(transform, all, true);
+            return all.Count > 0 ? all[0] : default;
         }
 
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
-            Collect(transform, found);
+            Collect(transform, found, true);
             return found.ToArray();
         }
 
-        private static void Collect<T>(Transform t, List<T> found)
+        /// <summary>Like Unity, skips inactive children unless asked to include them.</summary>
+        private static void Collect<T>(Transform t, List<T> found, bool activeOnly)
         {
+            if (activeOnly && !t.gameObject.activeInHierarchy) return;
             foreach (var c in t.gameObject.Components)
                 if (c is T match) found.Add(match);
-            for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
+            for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found, activeOnly);
         }
 
         public T GetComponentInParent<T>()
         {
             for (var t = transform; t != null; t = t.parent)
             {
+                if (!t.gameObject.activeInHierarchy) continue;
                 var c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
             }

@@ -5,18 +5,25 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => new Coroutine();
+        internal bool Awoken;
+        internal bool Live;
+        internal bool Started;
 
-        public void StopCoroutine(Coroutine routine)
+        /// <summary>Runs the routine at once up to its first yield; as in Unity, refused on an inactive object.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy || gameObject.IsAsset)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the game object '{name}' is inactive!");
+                return null;
+            }
+            return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-        }
+        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine, null);
 
-        public void StopAllCoroutines()
-        {
-        }
+        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, null, routine);
+
+        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 }

@@ -7,9 +7,14 @@ namespace UnityEngine
     public class Object
     {
         private static int s_nextId;
-        private readonly int _id = ++s_nextId;
+        private int _id = ++s_nextId;
         private string _name;
         internal bool Destroyed;
+
+        public Object()
+        {
+            Lifecycle.All.Add(this);
+        }
 
         public virtual string name
         {
@@ -26,6 +31,15 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().Name})";
 
         internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.Destroyed;
+
+        /// <summary>A copy of a non-scene object (material, ScriptableObject, ...) for Instantiate.</summary>
+        internal virtual Object Copy()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy._id = ++s_nextId;
+            Lifecycle.All.Add(copy);
+            return copy;
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -51,6 +65,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Cloner.Clone(original, parent, true, (position, rotation));
 
+        /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Lifecycle.Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target) => Lifecycle.DontDestroyOnLoad(target);

@@ -51,19 +51,55 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
+        /// <summary>Moving under an active or inactive parent wakes or puts to sleep the scripts, as in Unity.</summary>
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
+            bool wasActive = gameObject.activeInHierarchy;
             var pos = position;
             var rot = rotation;
             var scale = lossyScale;
             _parent?._children.Remove(this);
             _parent = newParent;
             newParent?._children.Add(this);
-            if (!worldPositionStays) return;
-            position = pos;
-            rotation = rot;
-            var ps = newParent == null ? Vector3.one : newParent.lossyScale;
-            localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                var ps = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (wasActive != gameObject.activeInHierarchy) Lifecycle.ActiveChanged(gameObject);
+        }
+
+        /// <summary>Parents without moving and without messages, while a copy or an asset is being built.</summary>
+        internal void SetParentQuietly(Transform newParent)
+        {
+            _parent?._children.Remove(this);
+            _parent = newParent;
+            newParent?._children.Add(this);
+        }
+
+        internal void DetachFromParent()
+        {
+            _parent?._children.Remove(this);
+            _parent = null;
+        }
+
+        /// <summary>The RectTransform that replaces this Transform when a UI component is added.</summary>
+        internal RectTransform BecomeRect()
+        {
+            var rect = new RectTransform { localPosition = localPosition, localRotation = localRotation, localScale = localScale };
+            rect.Attach(gameObject);
+            rect._parent = _parent;
+            if (_parent != null) _parent._children[_parent._children.IndexOf(this)] = rect;
+            foreach (var child in _children)
+            {
+                child._parent = rect;
+                rect._children.Add(child);
+            }
+            Lifecycle.All.Remove(this);
+            Destroyed = true;
+            return rect;
         }
 
         public void SetSiblingIndex(int index)

@@ -16,6 +16,13 @@ namespace UnityEngine
             : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer
             : RuntimePlatform.LinuxPlayer;
 
+        /// <summary>Ends the frame loop after the current frame.</summary>
+        public static void Quit()
+        {
+            Debug.Log("[Application] quit");
+            EngineLoop.Quitting = true;
+        }
+
         public static void OpenURL(string url)
         {
             Debug.Log("[Application] would open " + url);

@@ -20,6 +20,22 @@ namespace UnityEngine
             if (bodyType != RigidbodyType2D.Dynamic) return;
             velocity += (mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime) / mass;
         }
+
+        internal override void Attach(GameObject owner)
+        {
+            base.Attach(owner);
+            if (!owner.IsAsset) Physics2D.Bodies.Add(this);
+        }
+
+        internal override void Detach() => Physics2D.Bodies.Remove(this);
+
+        /// <summary>Linear drag, then a move by the velocity; no collision response.</summary>
+        internal void Move(float dt)
+        {
+            if (bodyType == RigidbodyType2D.Static || Destroyed || !gameObject.activeInHierarchy) return;
+            if (bodyType == RigidbodyType2D.Dynamic) velocity *= Mathf.Clamp01(1f - drag * dt);
+            if (velocity.sqrMagnitude > 0f) transform.position += (Vector3)(velocity * dt);
+        }
     }
 
     public enum RigidbodyType2D

@@ -24,6 +24,9 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        [SerializeField] internal float Length;
+
+        public float length => Length;
     }
 
     public enum FontStyle

@@ -3,7 +3,18 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public static Camera main { get; internal set; }
+        internal static readonly System.Collections.Generic.List<Camera> Cameras = new System.Collections.Generic.List<Camera>();
+
+        /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
+        public static Camera main => Cameras.Find(c => c.isActiveAndEnabled && c.CompareTag("MainCamera") && !c.gameObject.IsAsset);
+
+        internal override void Attach(GameObject owner)
+        {
+            base.Attach(owner);
+            Cameras.Add(this);
+        }
+
+        internal override void Detach() => Cameras.Remove(this);
 
         public float orthographicSize { get; set; } = 5f;
         public float aspect => (float)Screen.width / Screen.height;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Canvas and CanvasGroup, UI roots and group alpha.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public bool overrideSorting { get; set; }
@@ -8,6 +9,7 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;

@@ -1,20 +1,36 @@
-// Stand-in for the Unity engine: ParticleSystem, playing state only.
+// Stand-in for the Unity engine: ParticleSystem, which only keeps whether it plays (for its duration, from Play or from creation).
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public MainModule main => new MainModule(this);
-        internal Color StartColor = Color.white;
         [SerializeField] internal bool Prewarm;
         [SerializeField] internal float Duration = 5f;
         [SerializeField] internal bool PlayOnAwake = true;
+        internal Color StartColor = Color.white;
+        private float? _playedAt;
+        private bool _explicitPlay;
+        private bool _stopped;
 
-        public void Play() => isPlaying = true;
+        internal override void Attach(GameObject owner)
+        {
+            base.Attach(owner);
+            _playedAt = Time.time;
+        }
+
+        public bool isPlaying => !_stopped && (PlayOnAwake || _explicitPlay) && Time.time - _playedAt < Duration;
+
+        public MainModule main => new MainModule(this);
+
+        public void Play()
+        {
+            _playedAt = Time.time;
+            _explicitPlay = true;
+            _stopped = false;
+        }
 
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
-            foreach (var system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) system.isPlaying = false;
+            foreach (var system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) system._stopped = true;
         }
 
         public void Clear()

@@ -1,0 +1,119 @@
+// Stand-in for the Unity engine: EngineLoop, the control entry that resets the engine and runs its frames.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        private static readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
+        private static float s_fixedAccumulator;
+
+        /// <summary>True once Application.Quit was called; the loop stops after that frame.</summary>
+        public static bool Quitting { get; internal set; }
+
+        /// <summary>Resets all engine state: scene objects, time, loaded assets, saved-prefs cache, input.</summary>
+        public static void Setup(string resourcesPath, string persistentDataPath)
+        {
+            Lifecycle.Reset();
+            Coroutines.Reset();
+            Physics2D.Reset();
+            Resources.Reset(resourcesPath);
+            Application.persistentDataPath = persistentDataPath;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            PlayerPrefs.Reset();
+            Device.BeginFrame();
+            Camera.Cameras.Clear();
+            Playables.PlayableDirector.Reset();
+            while (Posted.TryDequeue(out _))
+            {
+            }
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.UnscaledTime = Time.FixedTime = 0f;
+            Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f;
+            Time.frameCount = 0;
+            s_fixedAccumulator = 0f;
+            Quitting = false;
+        }
+
+        /// <summary>Runs an action on the loop's thread at the start of the next frame; callable from any thread.</summary>
+        public static void Post(Action action) => Posted.Enqueue(action);
+
+        /// <summary>Runs frames of simulated time.</summary>
+        public static void Step(int frames = 1, float deltaTime = 1f / 60f)
+        {
+            for (int i = 0; i < frames && !Quitting; i++) Frame(deltaTime);
+        }
+
+        /// <summary>Runs frames in real time at about 60 per second until Application.Quit or shouldContinue answers false.</summary>
+        public static void RunRealTime(Func<bool> shouldContinue = null)
+        {
+            var clock = Stopwatch.StartNew();
+            double last = 0;
+            while (!Quitting && (shouldContinue == null || shouldContinue()))
+            {
+                double now = clock.Elapsed.TotalSeconds;
+                Frame((float)Math.Min(now - last, 1.0 / 3.0));
+                last = now;
+                double wait = 1.0 / 60.0 - (clock.Elapsed.TotalSeconds - now);
+                if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
+        }
+
+        private static void Frame(float dt)
+        {
+            Time.frameCount++;
+            Time.unscaledDeltaTime = dt;
+            Time.UnscaledTime += dt;
+            float frameDelta = dt * Time.timeScale;
+            float frameTime = Time.time + frameDelta;
+            Time.time = frameTime;
+            Time.deltaTime = frameDelta;
+            Device.BeginFrame();
+            while (Posted.TryDequeue(out var action)) Run(action);
+            Lifecycle.StartPending();
+
+            s_fixedAccumulator += frameDelta;
+            while (s_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            {
+                s_fixedAccumulator -= Time.fixedDeltaTime;
+                Time.FixedTime += Time.fixedDeltaTime;
+                Time.time = Time.FixedTime;
+                Time.deltaTime = Time.fixedDeltaTime;
+                Lifecycle.Broadcast("FixedUpdate");
+                Physics2D.Simulate(Time.fixedDeltaTime);
+            }
+
+            Time.time = frameTime;
+            Time.deltaTime = frameDelta;
+            Lifecycle.Broadcast("Update");
+            Coroutines.Resume();
+            Playables.PlayableDirector.Advance(frameDelta);
+            Lifecycle.Broadcast("LateUpdate");
+            Lifecycle.DestroyPending();
+            if (Quitting) Lifecycle.BroadcastAll("OnApplicationQuit");
+        }
+
+        private static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        /// <summary>The device goes to the background (true) or comes back (false): OnApplicationFocus and OnApplicationPause.</summary>
+        public static void SetPaused(bool paused)
+        {
+            if (paused) Lifecycle.BroadcastAll("OnApplicationFocus", false);
+            Lifecycle.BroadcastAll("OnApplicationPause", paused);
+            if (!paused) Lifecycle.BroadcastAll("OnApplicationFocus", true);
+        }
+    }
+}
