@@ -2,7 +2,6 @@ using Valdalia.UI;
 using Valdalia.UI.Settings;
 using UnityEngine;
 using UnityEngine.UI;
-using UsefulScripts;
 using Zenject;
 
 /// <summary>

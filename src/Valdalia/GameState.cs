@@ -11,7 +11,6 @@ using Valdalia.UI.UITutorial;
 using System;
 using Toolset.StateMachine;
 using UnityEngine;
-using UnitySteer2D.Utility;
 
 namespace Valdalia
 {

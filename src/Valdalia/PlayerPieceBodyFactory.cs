@@ -1,4 +1,3 @@
-using PositionOfInterest.Helpers;
 using UnityEngine;
 
 namespace Valdalia
