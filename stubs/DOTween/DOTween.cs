@@ -45,9 +45,10 @@ namespace DG.Tweening
 
         private static void EnsureDriver()
         {
-            // A driver destroyed with its scene compares equal to null and is made again.
+            // A driver destroyed with the whole scene compares equal to null: it is made again, and the old scene's tweens dropped.
             if (driver != null)
                 return;
+            tweens.Clear();
             var go = new GameObject("[DOTween]");
             UnityEngine.Object.DontDestroyOnLoad(go);
             driver = go.AddComponent<DOTweenComponent>();
