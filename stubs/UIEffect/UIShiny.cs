@@ -5,7 +5,7 @@ namespace Coffee.UIExtensions
 {
     public class UIShiny : MonoBehaviour
     {
-        public float duration = 1f;
+        public float duration;
 
         public void Play()
         {
