@@ -10,7 +10,6 @@ namespace UnityEngine
         /// <summary>Every live engine object, assets included (for FindObjectsOfTypeAll).</summary>
         internal static readonly HashSet<Object> All = new HashSet<Object>();
         internal static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>();
-        internal static readonly HashSet<Object> Kept = new HashSet<Object>();
         private static readonly List<Object> PendingDestroy = new List<Object>();
 
         /// <summary>While above zero, new objects are assets (prefabs loaded from Resources), not scene objects.</summary>
@@ -21,9 +20,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            All.Clear();
+            lock (All) All.Clear();
             Scripts.Clear();
-            Kept.Clear();
             PendingDestroy.Clear();
             BuildingAsset = 0;
             Suspended = 0;
@@ -181,8 +179,7 @@ namespace UnityEngine
         private static void Forget(Object obj)
         {
             obj.Destroyed = true;
-            All.Remove(obj);
-            Kept.Remove(obj);
+            lock (All) All.Remove(obj);
             if (obj is Component c) c.Detach();
             if (obj is MonoBehaviour script)
             {
@@ -191,16 +188,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) Kept.Add(go.transform.root.gameObject);
-        }
-
         /// <summary>Scene objects of the type (assets too when includeAssets), for FindObjectOfType and FindObjectsOfTypeAll.</summary>
         internal static IEnumerable<Object> FindObjectsOfType(Type type, bool includeAssets)
         {
-            foreach (var obj in All.ToArray())
+            Object[] all;
+            lock (All) all = All.ToArray();
+            foreach (var obj in all)
             {
                 if (!type.IsInstanceOfType(obj) || obj.Destroyed) continue;
                 if (!includeAssets)

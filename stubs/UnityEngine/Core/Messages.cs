@@ -1,36 +1,27 @@
 // Stand-in for the Unity engine: finds and sends the messages (Awake, Update, OnTriggerEnter2D, ...) a script declares.
 using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Reflection;
 
 namespace UnityEngine
 {
     internal static class Messages
     {
-        private static readonly Dictionary<(Type, string), MethodInfo> Cache = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly ConcurrentDictionary<(Type, string), MethodInfo> Cache = new ConcurrentDictionary<(Type, string), MethodInfo>();
 
-        internal static MethodInfo Find(Type type, string name)
+        internal static MethodInfo Find(Type type, string name) => Cache.GetOrAdd((type, name), key => Lookup(key.Item1, key.Item2));
+
+        private static MethodInfo Lookup(Type type, string name)
         {
-            lock (Cache)
-            {
-                if (Cache.TryGetValue((type, name), out var found)) return found;
-                for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract && !m.ContainsGenericParameters)
-                        {
-                            found = m;
-                            break;
-                        }
-                    if (found != null) break;
-                }
-                Cache[(type, name)] = found;
-                return found;
-            }
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract && !m.ContainsGenericParameters)
+                        return m;
+            return null;
         }
 
-        internal static bool Has(MonoBehaviour target, string name) => Find(target.GetType(), name) != null;
+        internal static bool Has(object target, string name) => Find(target.GetType(), name) != null;
 
         /// <summary>Calls the message if the script declares it; an exception is logged, as Unity does, and the loop goes on.</summary>
         internal static void Send(object target, string name, object arg = null)

@@ -7,13 +7,13 @@ namespace UnityEngine
     public class Object
     {
         private static int s_nextId;
-        private int _id = ++s_nextId;
+        private int _id = System.Threading.Interlocked.Increment(ref s_nextId);
         private string _name;
         internal bool Destroyed;
 
         public Object()
         {
-            Lifecycle.All.Add(this);
+            lock (Lifecycle.All) Lifecycle.All.Add(this);
         }
 
         public virtual string name
@@ -36,8 +36,8 @@ namespace UnityEngine
         internal virtual Object Copy()
         {
             var copy = (Object)MemberwiseClone();
-            copy._id = ++s_nextId;
-            Lifecycle.All.Add(copy);
+            copy._id = System.Threading.Interlocked.Increment(ref s_nextId);
+            lock (Lifecycle.All) Lifecycle.All.Add(copy);
             return copy;
         }
 
@@ -68,7 +68,10 @@ namespace UnityEngine
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Lifecycle.Destroy(obj);
 
-        public static void DontDestroyOnLoad(Object target) => Lifecycle.DontDestroyOnLoad(target);
+        /// <summary>Keeps the object across scene loads; the start builds its scenes itself, so nothing is unloaded here.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
 
         public static Object FindObjectOfType(Type type) => Lifecycle.FindObjectsOfType(type, false).FirstOrDefault();
     }

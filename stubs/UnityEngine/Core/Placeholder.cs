@@ -30,7 +30,7 @@ namespace UnityEngine
             try
             {
                 var root = new GameObject(AssetReader.Name(path));
-                if (componentType != null && componentType != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(componentType))
+                if (typeof(Component).IsAssignableFrom(componentType) && !typeof(Transform).IsAssignableFrom(componentType))
                     Fill(root.AddComponent(componentType), 1);
                 return root;
             }

@@ -97,7 +97,7 @@ namespace UnityEngine
                 child._parent = rect;
                 rect._children.Add(child);
             }
-            Lifecycle.All.Remove(this);
+            lock (Lifecycle.All) Lifecycle.All.Remove(this);
             Destroyed = true;
             return rect;
         }

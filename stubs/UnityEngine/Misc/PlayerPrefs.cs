@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public static class PlayerPrefs
+    public class PlayerPrefs
     {
         private static Dictionary<string, JToken> s_values;
 

@@ -23,42 +23,47 @@ namespace UnityEngine
 
         internal bool Active => enabled && !Destroyed && gameObject.activeInHierarchy;
 
-        internal Vector2 WorldCenter => transform.TransformPoint(offset);
-
-        internal Vector2 Scale
+        /// <summary>The shape in world space: a circle, or an axis-aligned box (rotation is not applied).</summary>
+        internal Shape WorldShape()
         {
-            get
+            var s = transform.lossyScale;
+            var shape = new Shape { Center = transform.TransformPoint(offset) };
+            if (this is CircleCollider2D circle)
             {
-                var s = transform.lossyScale;
-                return new Vector2(Math.Abs(s.x), Math.Abs(s.y));
+                shape.Radius = circle.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+                shape.Half = new Vector2(shape.Radius, shape.Radius);
+                shape.IsCircle = true;
             }
+            else if (this is BoxCollider2D box)
+                shape.Half = new Vector2(box.size.x * Math.Abs(s.x), box.size.y * Math.Abs(s.y)) * 0.5f;
+            return shape;
         }
+    }
 
-        /// <summary>Half the size of the axis-aligned box around the shape.</summary>
-        internal virtual Vector2 HalfExtents => Vector2.zero;
+    internal struct Shape
+    {
+        internal Vector2 Center;
+        internal Vector2 Half;
+        internal float Radius;
+        internal bool IsCircle;
 
-        internal bool Overlaps(Collider2D other)
+        internal bool Overlaps(Shape other)
         {
-            if (this is CircleCollider2D a && other is CircleCollider2D b)
+            if (IsCircle && other.IsCircle)
             {
-                float r = a.WorldRadius + b.WorldRadius;
-                return (a.WorldCenter - b.WorldCenter).sqrMagnitude <= r * r;
+                float r = Radius + other.Radius;
+                return (Center - other.Center).sqrMagnitude <= r * r;
             }
-            if (this is CircleCollider2D circle) return other.BoxOverlapsCircle(circle.WorldCenter, circle.WorldRadius);
-            if (other is CircleCollider2D circle2) return BoxOverlapsCircle(circle2.WorldCenter, circle2.WorldRadius);
-            Vector2 d = WorldCenter - other.WorldCenter, e = HalfExtents + other.HalfExtents;
+            if (IsCircle) return other.OverlapsCircle(Center, Radius);
+            if (other.IsCircle) return OverlapsCircle(other.Center, other.Radius);
+            Vector2 d = Center - other.Center, e = Half + other.Half;
             return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y;
         }
 
-        internal bool OverlapsCircle(Vector2 center, float radius) =>
-            this is CircleCollider2D c
-                ? (c.WorldCenter - center).sqrMagnitude <= (c.WorldRadius + radius) * (c.WorldRadius + radius)
-                : BoxOverlapsCircle(center, radius);
-
-        private bool BoxOverlapsCircle(Vector2 center, float radius)
+        internal bool OverlapsCircle(Vector2 center, float radius)
         {
-            Vector2 c = WorldCenter, h = HalfExtents;
-            var nearest = new Vector2(Mathf.Clamp(center.x, c.x - h.x, c.x + h.x), Mathf.Clamp(center.y, c.y - h.y, c.y + h.y));
+            if (IsCircle) return (Center - center).sqrMagnitude <= (Radius + radius) * (Radius + radius);
+            var nearest = new Vector2(Mathf.Clamp(center.x, Center.x - Half.x, Center.x + Half.x), Mathf.Clamp(center.y, Center.y - Half.y, Center.y + Half.y));
             return (nearest - center).sqrMagnitude <= radius * radius;
         }
     }
@@ -66,16 +71,11 @@ namespace UnityEngine
     public sealed class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
-
-        internal float WorldRadius => radius * Math.Max(Scale.x, Scale.y);
-        internal override Vector2 HalfExtents => new Vector2(WorldRadius, WorldRadius);
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-
-        internal override Vector2 HalfExtents => new Vector2(size.x * Scale.x, size.y * Scale.y) * 0.5f;
     }
 
     public sealed class PhysicsMaterial2D : Object

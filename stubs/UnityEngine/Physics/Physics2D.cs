@@ -21,7 +21,7 @@ namespace UnityEngine
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1) =>
-            Colliders.Where(c => c.Active && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapsCircle(point, radius)).ToArray();
+            Colliders.Where(c => c.Active && (layerMask & (1 << c.gameObject.layer)) != 0 && c.WorldShape().OverlapsCircle(point, radius)).ToArray();
 
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = -1)
         {
@@ -57,20 +57,20 @@ namespace UnityEngine
         {
             foreach (var body in Bodies.ToArray()) body.Move(dt);
 
-            var active = Colliders.Where(c => c.Active).Select(c => (collider: c, body: c.attachedRigidbody)).ToList();
-            active.Sort((a, b) => (a.collider.WorldCenter.x - a.collider.HalfExtents.x).CompareTo(b.collider.WorldCenter.x - b.collider.HalfExtents.x));
+            var active = Colliders.Where(c => c.Active).Select(c => (collider: c, body: c.attachedRigidbody, shape: c.WorldShape())).ToList();
+            active.Sort((a, b) => (a.shape.Center.x - a.shape.Half.x).CompareTo(b.shape.Center.x - b.shape.Half.x));
             var contacts = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < active.Count; i++)
             {
-                var (a, ab) = active[i];
-                float maxX = a.WorldCenter.x + a.HalfExtents.x;
+                var (a, ab, ashape) = active[i];
+                float maxX = ashape.Center.x + ashape.Half.x;
                 for (int j = i + 1; j < active.Count; j++)
                 {
-                    var (b, bb) = active[j];
-                    if (b.WorldCenter.x - b.HalfExtents.x > maxX) break;
+                    var (b, bb, bshape) = active[j];
+                    if (bshape.Center.x - bshape.Half.x > maxX) break;
                     if (!a.isTrigger && !b.isTrigger || ab == null && bb == null || ab == bb) continue;
                     if (ab?.bodyType == RigidbodyType2D.Static && bb == null || bb?.bodyType == RigidbodyType2D.Static && ab == null) continue;
-                    if (Ignored.Contains((a, b)) || !a.Overlaps(b)) continue;
+                    if (!ashape.Overlaps(bshape) || Ignored.Contains((a, b))) continue;
                     contacts.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             }
@@ -93,13 +93,17 @@ namespace UnityEngine
         private static void Deliver(Collider2D self, Collider2D other, string message)
         {
             if (!self || !other) return;
-            var targets = new List<GameObject> { self.gameObject };
+            DeliverTo(self.gameObject, other, message);
             var body = self.attachedRigidbody;
-            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
-            foreach (var go in targets)
-                foreach (var c in go.Components.ToArray())
-                    if (c is MonoBehaviour script && !script.Destroyed && script.Awoken)
-                        Messages.Send(script, message, other);
+            if (body != null && body.gameObject != self.gameObject) DeliverTo(body.gameObject, other, message);
+        }
+
+        private static void DeliverTo(GameObject go, Collider2D other, string message)
+        {
+            var components = go.Components;
+            for (int i = 0; i < components.Count; i++)
+                if (components[i] is MonoBehaviour script && script.Awoken && !script.Destroyed && Messages.Has(script, message))
+                    Messages.Send(script, message, other);
         }
     }
 }

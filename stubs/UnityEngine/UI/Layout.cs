@@ -10,6 +10,11 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
+    public class VerticalLayoutGroup : UIBehaviour
+    {
+    }
+
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
