@@ -118,8 +118,8 @@ namespace UnityEngine
                         field.SetValue(target, Read(prop.Value, field.FieldType, field.GetValue(target)));
                         continue;
                     }
-                    var property = Serialized.IsEngineType(type) ? type.GetProperty(prop.Name, BindingFlags.Instance | BindingFlags.Public) : null;
-                    if (property != null && property.CanWrite)
+                    var property = type.GetProperties(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(p => p.Name == prop.Name);
+                    if (property != null && property.CanWrite && Serialized.IsEngineType(property.DeclaringType))
                         property.SetValue(target, Read(prop.Value, property.PropertyType, property.CanRead ? property.GetValue(target) : null));
                     else if (Serialized.Fields(type).Concat(type.GetFields()).FirstOrDefault(f => string.Equals(f.Name, prop.Name, StringComparison.OrdinalIgnoreCase)) is FieldInfo plain)
                         plain.SetValue(target, Read(prop.Value, plain.FieldType, plain.GetValue(target)));

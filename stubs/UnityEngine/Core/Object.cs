@@ -26,7 +26,8 @@ namespace UnityEngine
 
         public override int GetHashCode() => _id;
 
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
+        /// <summary>The same object; null matches a destroyed object.</summary>
+        public override bool Equals(object other) => other == null ? !Alive(this) : ReferenceEquals(this, other);
 
         public override string ToString() => $"{name} ({GetType().Name})";
 
