@@ -22,6 +22,7 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
         private static DOTweenComponent driver;
+        private static int lastFrame;
 
         public static void Init(bool recycleAllByDefault, bool useSafeMode, LogBehaviour logBehaviour)
         {
@@ -45,10 +46,12 @@ namespace DG.Tweening
 
         private static void EnsureDriver()
         {
-            // A driver destroyed with the whole scene compares equal to null: it is made again, and the old scene's tweens dropped.
-            if (driver != null)
+            // A driver destroyed with the whole scene compares equal to null, and an engine reset restarts the frame count:
+            // either way the driver is made again and the old world's tweens are dropped.
+            if (driver != null && Time.frameCount >= lastFrame)
                 return;
             tweens.Clear();
+            lastFrame = Time.frameCount;
             var go = new GameObject("[DOTween]");
             UnityEngine.Object.DontDestroyOnLoad(go);
             driver = go.AddComponent<DOTweenComponent>();
@@ -56,6 +59,7 @@ namespace DG.Tweening
 
         internal static void Update(float deltaTime)
         {
+            lastFrame = Time.frameCount;
             // Tweens made during this pass start on the next frame.
             foreach (var tween in tweens.ToArray())
             {
