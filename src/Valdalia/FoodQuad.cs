@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bolt;
 
-using BitMathHelper;
+using static BitMathHelper;
 using UnityEngine;
 using Zenject;
 

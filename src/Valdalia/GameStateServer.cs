@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Toolset.StateMachine;
-using Valdalia.Item;
 using Valdalia.Networking;
 using Valdalia.Monetization;
 using Valdalia.NPC;

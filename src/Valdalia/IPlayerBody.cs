@@ -7,7 +7,7 @@ namespace Valdalia
 	/// A player's cell. The eating and physics roles come from the base interfaces, while collider
 	/// and trigger control sit on PhysicalBody.
 	/// </summary>
-	public interface IPlayerBody : IBody, IEatableObject, IPhysicalObject
+	public interface IPlayerBody : IBody, IEatableObject, IPhysicalObject, ICollisionObject
 	{
 		event Action<IPlayerBody> OnBodyEaten;
 		event Action<IPlayerBody> OnBodySingleLifeTimeExpiredClient;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Valdalia
 {
-    public interface IPlayerPieceBody : IPhysicalObject, IEatableObject
+    public interface IPlayerPieceBody : IPhysicalObject, IEatableObject, ICollisionObject
     {
         /// <summary>
         /// Move takes a force direction, not a position.

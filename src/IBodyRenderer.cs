@@ -1,0 +1,4 @@
+public interface IBodyRenderer
+{
+    void SetLayerOrder(float size);
+}

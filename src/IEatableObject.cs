@@ -1,0 +1,6 @@
+public interface IEatableObject
+{
+    float MassValue { get; }
+
+    void BeEaten();
+}

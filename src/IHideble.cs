@@ -1,0 +1,4 @@
+public interface IHideble
+{
+    void SetActiveObj(bool isActive);
+}

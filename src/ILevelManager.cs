@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ILevelManager
+{
+    Vector2 GetRandomPosition(float borderOffset);
+}

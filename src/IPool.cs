@@ -1,0 +1,8 @@
+public interface IPool
+{
+    bool IsPreLoaded { get; }
+
+    void PreLoad();
+
+    void Clean();
+}

@@ -1,0 +1,10 @@
+namespace Valdalia
+{
+    public enum BRZoneState
+    {
+        None,
+        WaitingForFirstZone,
+        WaitingForZoneMoving,
+        ZoneMoving
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+    public enum BuildVersionStateServer
+    {
+        Actual,
+        NotActual,
+        InvalidResponse
+    }
+}

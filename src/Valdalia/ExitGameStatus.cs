@@ -1,0 +1,8 @@
+namespace Valdalia
+{
+    public enum ExitGameStatus
+    {
+        Leave,
+        PlayerLeaveGame
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Valdalia
+{
+    public interface IBuildVersionCheckerServer
+    {
+        void CheckBuildVersion(Action<BuildVersionStateServer> checkCallback);
+    }
+}

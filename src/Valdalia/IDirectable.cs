@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public interface IDirectable
+    {
+        Vector2 DirectionVelocity { get; }
+    }
+}

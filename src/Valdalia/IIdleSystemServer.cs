@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+    public interface IIdleSystemServer
+    {
+        bool IsInIdle { get; }
+
+        void SetIdle(bool isInIdle);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Valdalia
+{
+    public interface INetworkCallbacks
+    {
+    }
+}

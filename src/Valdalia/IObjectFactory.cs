@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public interface IObjectFactory
+    {
+        GameObject Create(ISpawnableObjectData data);
+
+        GameObject Create(GameObject prefab, Transform parentTransform);
+    }
+}

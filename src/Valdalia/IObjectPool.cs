@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public interface IObjectPool
+    {
+        GameObject Spawn();
+
+        void Despawn(GameObject gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+    public interface IPassiveItemObject
+    {
+        AbilityData AbilityData { get; }
+
+        void Remove();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Valdalia
+{
+    public enum PlayerBodyPhysicType
+    {
+        ServerBody,
+        ClientBody,
+        LocalBody,
+        DisabledBody
+    }
+}
