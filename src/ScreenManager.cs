@@ -34,7 +34,7 @@ public class ScreenManager : IScreenManager
 			return null;
 		}
 		if (activeScreenView != null) {
-			activeScreenView.SetVisible(visible: false);
+			activeScreenView.SetVisible(isVisible: false);
 		}
 		activeScreenView = UnityEngine.Object.Instantiate(prefab, mainCanvas.ScreenViewContainerTrasform);
 		screensStack.Push(activeScreenView);
@@ -60,7 +60,7 @@ public class ScreenManager : IScreenManager
 		}
 		// The revealed screen is assumed to be live; it is shown without a null check.
 		activeScreenView = screensStack.Peek();
-		activeScreenView.SetVisible(visible: true);
+		activeScreenView.SetVisible(isVisible: true);
 		return result;
 	}
 

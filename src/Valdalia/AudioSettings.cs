@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using SerializableCollections;
 using UnityEngine;
-using SoundType = Valdalia.Enums.SoundType;
+using SoundType = Valdalia.SoundType;
 
 namespace Valdalia {
     [CreateAssetMenu(fileName = "AudioSettings", menuName = "Settings/Audio/AudioSettings")]

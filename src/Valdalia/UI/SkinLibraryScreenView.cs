@@ -10,21 +10,6 @@ using Valdalia.UI.Scroll;
 using Valdalia.UI.Settings;
 using Valdalia.UI.SkinLibrary;
 
-namespace Valdalia.UI
-{
-    public interface ISkinLibraryScreenView
-    {
-        event Action<SkinData> OnSkinDataSelected;
-        event Action OnPlayButtonClicked;
-        event Action OnAdsButtonClicked;
-        event Action OnBackButtonClicked;
-
-        void LoadSkins(int selectedDataIndex);
-        void SelectSkin(int skinDataIndex);
-        void UpdateData();
-    }
-}
-
 public class SkinLibraryScreenView : ScreenView, ISkinLibraryScreenView
 {
     const string Tag = nameof(SkinLibraryScreenView);

@@ -27,7 +27,7 @@ namespace Valdalia.Utility
         /// <summary>
         /// Must be called before StartFade, because startAlphas is sized from this array.
         /// </summary>
-        public void Setup(float fadeOutTime, float fadeInTime, CanvasGroup[] fadingElements)
+        public void Setup(float fadeOutTime, float fadeInTime, params CanvasGroup[] fadingElements)
         {
             this.fadeOutTime = fadeOutTime;
             this.fadeInTime = fadeInTime;

@@ -12,6 +12,8 @@ namespace Valdalia.UI.Scroll
         int DataIndex { get; set; }
 
         RectTransform Transform { get; }
+
+        Vector3 Position { get; }
         
         void SetSize(float size);
         

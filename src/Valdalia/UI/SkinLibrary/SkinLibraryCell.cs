@@ -256,7 +256,7 @@ namespace Valdalia.UI.SkinLibrary
             }
         }
 
-        internal static void SetActiveCanvas(CanvasGroup canvasGroup, bool isActive)
+        internal static void SetActiveCanvas(this CanvasGroup canvasGroup, bool isActive)
         {
             if (isActive)
             {

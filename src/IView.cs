@@ -1,0 +1,6 @@
+public interface IView
+{
+    void Show();
+
+    void Hide();
+}

@@ -1,0 +1,11 @@
+namespace Valdalia
+{
+    public enum BuildVersionStateClient
+    {
+        Actual,
+        NotActualButCanBePlayed,
+        Deprecated,
+        InvalidResponse,
+        Failed
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+    public interface IBRTimerView
+    {
+        void SetActiveTime(float time);
+
+        void DeactivateTimer();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Valdalia
+{
+    public interface IBuildVersionCheckerClient
+    {
+        void CheckCurrentVersionState(Action<BuildVersionStateClient> callback);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Valdalia
+{
+    public interface IBuildVersionUpdater
+    {
+        void UpdateBuildVersion();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+	public interface IFpsCounter
+	{
+		void StartCount();
+
+		void StopCount();
+	}
+}

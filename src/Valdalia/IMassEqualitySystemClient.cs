@@ -1,0 +1,7 @@
+namespace Valdalia
+{
+    public interface IMassEqualitySystemClient
+    {
+        void AddBody(IPlayerBody playerBody);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+    public interface IMergeTimerSystem
+    {
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia
+{
+	public interface IPingCounter
+	{
+		void StartCounting();
+
+		void StopCounting();
+	}
+}

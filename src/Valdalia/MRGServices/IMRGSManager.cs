@@ -1,0 +1,6 @@
+namespace Valdalia.MRGServices
+{
+    public interface IMRGSManager
+    {
+    }
+}

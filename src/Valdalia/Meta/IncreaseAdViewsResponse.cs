@@ -1,0 +1,7 @@
+namespace Valdalia.Meta
+{
+    public class IncreaseAdViewsResponse : IMetaResponse
+    {
+        public bool IsSuccess { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valdalia.Meta
+{
+    public class TopPlayersResponse : IMetaResponse
+    {
+        public bool IsSuccess { get; set; }
+
+        public TopPlayer[] TopPlayers { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Valdalia.UI.Popup
+{
+    public enum PopupType
+    {
+        Message,
+        Error
+    }
+}
