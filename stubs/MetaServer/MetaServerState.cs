@@ -1,0 +1,61 @@
+// Stand-in for the game's meta server: the users it keeps, their achievements, bonuses, match results and counters.
+using System;
+using System.Collections.Generic;
+
+namespace MetaServerStandIn
+{
+    public sealed class MetaServerState
+    {
+        public Dictionary<string, User> Users = new Dictionary<string, User>();
+        public int GuestCount;
+    }
+
+    public sealed class User
+    {
+        public string Name;
+        public List<Achievement> Achievements = new List<Achievement>();
+        public List<Bonus> Bonuses = new List<Bonus>();
+        public List<MatchResult> Matches = new List<MatchResult>();
+        public int AppOpenCount;
+        public int AdLevel;
+        public int AdViews;
+    }
+
+    public sealed class Achievement
+    {
+        public int Id;
+        public int CurrentProgress;
+        public int TargetProgress;
+        public bool IsEnabled;
+        public bool IsHidden;
+    }
+
+    public sealed class Bonus
+    {
+        public int Id;
+        public int LeftPlayCount;
+    }
+
+    public sealed class MatchResult
+    {
+        public string MatchId;
+        public int Score;
+        public int Place;
+        public DateTime Time;
+    }
+
+    public sealed class Seed
+    {
+        public List<Achievement> Achievements = new List<Achievement>();
+        public List<Bonus> Bonuses = new List<Bonus>();
+    }
+
+    public sealed class Settings
+    {
+        public string HeaderKey;
+        public string HeaderToken;
+        public string ClientVersion;
+        public string ServerVersion;
+        public string[] StagedVersions = Array.Empty<string>();
+    }
+}
