@@ -21,8 +21,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
 
-        public void RemoveAllListeners() => _listeners.Clear();
-
         public void Invoke()
         {
             foreach (var listener in _listeners.ToArray()) listener();
@@ -36,8 +34,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
 
         public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
 
         public void Invoke(T0 arg0)
         {

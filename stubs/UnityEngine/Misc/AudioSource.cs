@@ -4,7 +4,6 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         private float? _playedAt;
-        private bool _paused;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -12,18 +11,13 @@ namespace UnityEngine
         public float spatialBlend { get; set; }
 
         /// <summary>True from Play until Stop, or until the clip's length has passed when not looping.</summary>
-        public bool isPlaying => _playedAt.HasValue && !_paused && (loop || clip != null && Time.time - _playedAt < clip.length);
+        public bool isPlaying => _playedAt.HasValue && (loop || clip != null && Time.time - _playedAt < clip.length);
 
         public void Play()
         {
             _playedAt = Time.time;
-            _paused = false;
         }
 
         public void Stop() => _playedAt = null;
-
-        public void Pause() => _paused = true;
-
-        public void UnPause() => _paused = false;
     }
 }

@@ -15,9 +15,9 @@ namespace UnityEngine
         }
 
         /// <summary>A touch in the given phase is seen during the next frame.</summary>
-        public static void Touch(Vector2 position, TouchPhase phase, int fingerId = 0)
+        public static void Touch(Vector2 position, TouchPhase phase)
         {
-            lock (PendingKeys) PendingTouches.Add(new Touch { position = position, phase = phase, fingerId = fingerId });
+            lock (PendingKeys) PendingTouches.Add(new Touch { position = position, phase = phase });
         }
 
         internal static void BeginFrame()

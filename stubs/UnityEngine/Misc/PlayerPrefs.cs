@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void DeleteKey(string key) => Values.Remove(key);
-
         public static void DeleteAll() => Values.Clear();
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, JTokenType.Integer) ? (int)Values[key] : defaultValue;

@@ -27,7 +27,7 @@ namespace UnityEngine.UI
         public FontStyle fontStyle { get; set; }
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
-            new TextGenerationSettings { fontSize = fontSize, generationExtents = extents };
+            new TextGenerationSettings { fontSize = fontSize };
     }
 
     public class Image : MaskableGraphic

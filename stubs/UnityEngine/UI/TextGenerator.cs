@@ -9,6 +9,5 @@ namespace UnityEngine
     public struct TextGenerationSettings
     {
         public int fontSize;
-        public Vector2 generationExtents;
     }
 }
