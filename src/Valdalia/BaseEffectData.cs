@@ -1,5 +1,5 @@
 using System;
-using SignalBusGarage;
+using static SignalBusGarage;
 using UnityEngine;
 
 namespace Valdalia

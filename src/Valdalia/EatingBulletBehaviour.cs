@@ -1,4 +1,4 @@
-using SignalBusGarage;
+using static SignalBusGarage;
 using UnityEngine;
 
 namespace Valdalia

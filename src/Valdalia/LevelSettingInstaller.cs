@@ -1,4 +1,3 @@
-using Valdalia.Levels.LevelInfo;
 using UnityEngine;
 using Zenject;
 
