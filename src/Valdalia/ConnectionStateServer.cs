@@ -21,7 +21,7 @@ namespace Valdalia
             // Subscribing before StartConnection means a start that completes synchronously still
             // triggers the transition.
             networkLauncher.OnBoltStartDone += NetworkLauncher_OnBoltServerStartDone;
-            networkLauncher.StartConnection();
+            networkLauncher.StartConnection(null);
         }
 
         protected override void StopState()

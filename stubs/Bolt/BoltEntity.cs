@@ -1,0 +1,155 @@
+// Stand-in for Photon Bolt: the networked entity component, with its owner, controller, scope and queued input.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Bolt;
+using UnityEngine;
+
+public class BoltEntity : MonoBehaviour
+{
+    private static readonly Dictionary<Type, Type> stateClasses = new Dictionary<Type, Type>();
+
+    private readonly HashSet<BoltConnection> inScope = new HashSet<BoltConnection>();
+    private readonly HashSet<BoltConnection> idle = new HashSet<BoltConnection>();
+    private readonly Queue<Command> input = new Queue<Command>();
+    private IState state;
+
+    public bool isAttached { get; private set; }
+
+    /// <summary>True where the entity was instantiated: every entity of this process.</summary>
+    public bool isOwner { get; private set; }
+
+    /// <summary>Control is only ever assigned to remote connections here.</summary>
+    public bool hasControl => false;
+
+    public IProtocolToken attachToken { get; private set; }
+
+    internal BoltConnection Controller { get; private set; }
+
+    public bool IsController(BoltConnection connection) => connection != null && Controller == connection;
+
+    public void AssignControl(BoltConnection connection)
+    {
+        Controller = connection;
+        inScope.Add(connection);
+    }
+
+    public void SetScope(BoltConnection connection, bool inScope)
+    {
+        if (inScope)
+        {
+            this.inScope.Add(connection);
+        }
+        else
+        {
+            this.inScope.Remove(connection);
+        }
+    }
+
+    public void Idle(BoltConnection connection, bool idle)
+    {
+        if (idle)
+        {
+            this.idle.Add(connection);
+        }
+        else
+        {
+            this.idle.Remove(connection);
+        }
+    }
+
+    /// <summary>The owner's ExecuteCommand gets the command on the next fixed step.</summary>
+    public void QueueInput(Command command) => input.Enqueue(command);
+
+    internal bool IsInScope(BoltConnection connection) => inScope.Contains(connection);
+
+    internal bool IsIdle(BoltConnection connection) => idle.Contains(connection);
+
+    internal void Forget(BoltConnection connection)
+    {
+        if (Controller == connection)
+        {
+            Controller = null;
+        }
+
+        inScope.Remove(connection);
+        idle.Remove(connection);
+    }
+
+    internal IState GetState(Type stateInterface)
+    {
+        if (state == null)
+        {
+            state = (IState)Activator.CreateInstance(StateClass(stateInterface));
+        }
+        else if (!stateInterface.IsInstanceOfType(state))
+        {
+            throw new InvalidOperationException($"BoltEntity {name}: state is {state.GetType().Name}, not {stateInterface.Name}");
+        }
+
+        return state;
+    }
+
+    internal EntityBehaviour[] Behaviours => GetComponentsInChildren<EntityBehaviour>();
+
+    internal void Attach(IProtocolToken token)
+    {
+        attachToken = token;
+        isOwner = true;
+        isAttached = true;
+        foreach (var behaviour in Behaviours)
+        {
+            BoltNetwork.Call(behaviour.Attached);
+        }
+    }
+
+    internal void Detach()
+    {
+        if (!isAttached)
+        {
+            return;
+        }
+
+        isAttached = false;
+        BoltNetwork.RemoveEntity(this);
+        foreach (var behaviour in Behaviours)
+        {
+            BoltNetwork.Call(behaviour.Detached);
+        }
+    }
+
+    internal void Simulate()
+    {
+        var behaviours = Behaviours;
+        while (input.Count > 0)
+        {
+            var command = input.Dequeue();
+            foreach (var behaviour in behaviours)
+            {
+                BoltNetwork.Call(() => behaviour.ExecuteCommand(command, false));
+            }
+        }
+
+        foreach (var behaviour in behaviours)
+        {
+            if (isAttached)
+            {
+                BoltNetwork.Call(behaviour.SimulateOwner);
+            }
+        }
+    }
+
+    private void OnDestroy() => Detach();
+
+    private static Type StateClass(Type stateInterface)
+    {
+        if (!stateClasses.TryGetValue(stateInterface, out var type))
+        {
+            type = stateInterface.Assembly.GetTypes().FirstOrDefault(t => !t.IsAbstract && typeof(NetworkState).IsAssignableFrom(t) && stateInterface.IsAssignableFrom(t))
+                   ?? throw new InvalidOperationException($"Bolt: no state class implements {stateInterface.Name}");
+            stateClasses[stateInterface] = type;
+        }
+
+        return type;
+    }
+}

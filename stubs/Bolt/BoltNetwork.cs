@@ -1,0 +1,393 @@
+// Stand-in for Photon Bolt: the network in one process. This process is the server (or a client that finds no
+// sessions); remote clients are simulated through BoltSimulator. Bolt's per-step work runs from a hidden
+// MonoBehaviour's FixedUpdate.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Bolt;
+using BoltInternal;
+using UdpKit;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class BoltNetwork
+{
+    /// <summary>How often a client gets a session list while it is running (seconds of game time).</summary>
+    private const float SessionListInterval = 1f;
+
+    private static readonly List<GlobalEventListenerBase> listeners = new List<GlobalEventListenerBase>();
+    private static readonly List<BoltEntity> entities = new List<BoltEntity>();
+    private static readonly List<BoltConnection> connections = new List<BoltConnection>();
+    private static readonly Queue<Event> events = new Queue<Event>();
+    private static readonly Queue<Action> later = new Queue<Action>();
+    private static GameObject host;
+    private static float sessionListTimer;
+    private static Guid sessionId;
+    private static int lastPeer;
+
+    public static bool IsRunning { get; private set; }
+
+    public static bool IsServer { get; private set; }
+
+    public static bool IsClient => IsRunning && !IsServer;
+
+    /// <summary>A client's connection to its server: a client here never gets one.</summary>
+    public static BoltConnection Server => null;
+
+    /// <summary>Fixed steps since the start.</summary>
+    public static int ServerFrame { get; private set; }
+
+    public static float FrameDeltaTime => Time.fixedDeltaTime;
+
+    internal static UdpSession HostedSession { get; private set; }
+
+    public static void RegisterTokenClass<T>() where T : IProtocolToken, new() => TokenCarrier.Register(typeof(T));
+
+    public static BoltEntity Instantiate(PrefabId prefabId, IProtocolToken token) =>
+        Instantiate(prefabId, token, Vector3.zero, Quaternion.identity);
+
+    public static BoltEntity Instantiate(PrefabId prefabId, IProtocolToken token, Vector3 position, Quaternion rotation)
+    {
+        var prefab = Resources.Load(prefabId.ResourcePath, prefabId.RootComponent);
+        var prefabObject = prefab as GameObject ?? ((Component)prefab).gameObject;
+        return Attach(Object.Instantiate(prefabObject, position, rotation), token);
+    }
+
+    public static BoltEntity Instantiate(GameObject prefab) => Instantiate(prefab, Vector3.zero, Quaternion.identity);
+
+    public static BoltEntity Instantiate(GameObject prefab, Vector3 position, Quaternion rotation) =>
+        Attach(Object.Instantiate(prefab, position, rotation), null);
+
+    /// <summary>Detached runs on the entity's scripts, then the object is destroyed.</summary>
+    public static void Destroy(GameObject gameObject)
+    {
+        var entity = gameObject.GetComponent<BoltEntity>();
+        if (entity != null)
+        {
+            entity.Detach();
+        }
+
+        Object.Destroy(gameObject);
+    }
+
+    public static void Accept(UdpEndPoint endpoint) => Decide(endpoint, BoltSimulator.ClientState.Accepted);
+
+    public static void Refuse(UdpEndPoint endpoint) => Decide(endpoint, BoltSimulator.ClientState.Refused);
+
+    /// <summary>
+    /// BoltShutdownBegin on every listener, the clients disconnected, the entities detached and destroyed, Bolt's
+    /// own listeners removed; then the actions the listeners registered run.
+    /// </summary>
+    public static void ShutdownImmediate()
+    {
+        if (!IsRunning)
+        {
+            return;
+        }
+
+        var done = new List<Action>();
+        ForEachListener(l => l.BoltShutdownBegin(done.Add));
+
+        foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected).ToArray())
+        {
+            Drop(connection);
+        }
+
+        foreach (var entity in entities.ToArray())
+        {
+            Destroy(entity.gameObject);
+        }
+
+        listeners.RemoveAll(l => l == null || l.gameObject == host);
+        Object.Destroy(host);
+        host = null;
+
+        IsRunning = false;
+        IsServer = false;
+        HostedSession = null;
+        connections.Clear();
+        events.Clear();
+        later.Clear();
+
+        foreach (var callback in done)
+        {
+            Call(callback);
+        }
+    }
+
+    /// <summary>No session is ever listed here; the connect fails on the next step.</summary>
+    public static void Connect(UdpSession session, IProtocolToken token)
+    {
+        var endpoint = new UdpEndPoint(++lastPeer);
+        var carried = TokenCarrier.Carry(token);
+        ForEachListener(l => l.ConnectAttempt(endpoint, carried));
+        later.Enqueue(() => ForEachListener(l => l.ConnectFailed(endpoint, carried)));
+    }
+
+    /// <summary>What a client looking for sessions would see of this server: its name and token.</summary>
+    public static void SetDedicatedServerInfo(string sessionName, IProtocolToken token) =>
+        HostedSession = new UdpSession(sessionId, sessionName, TokenCarrier.Carry(token));
+
+    internal static void Start(bool server)
+    {
+        if (IsRunning)
+        {
+            Debug.LogWarning("Bolt: already running");
+            return;
+        }
+
+        IsRunning = true;
+        IsServer = server;
+        ServerFrame = 0;
+        sessionListTimer = 0;
+        sessionId = Guid.NewGuid();
+
+        host = new GameObject("Bolt");
+        Object.DontDestroyOnLoad(host);
+        host.AddComponent<BoltRunner>();
+        foreach (var type in GlobalBehaviours(server ? BoltNetworkModes.Server : BoltNetworkModes.Client))
+        {
+            host.AddComponent(type);
+        }
+
+        ForEachListener(l => l.BoltStartBegin());
+        later.Enqueue(() => ForEachListener(l => l.BoltStartDone()));
+    }
+
+    /// <summary>One Bolt step, on each fixed step of the engine.</summary>
+    internal static void Step()
+    {
+        if (!IsRunning)
+        {
+            return;
+        }
+
+        ServerFrame++;
+
+        for (int count = later.Count; count > 0 && IsRunning; count--)
+        {
+            later.Dequeue()();
+        }
+
+        foreach (var connection in connections.ToArray())
+        {
+            if (connection.State == BoltSimulator.ClientState.Accepted)
+            {
+                connection.State = BoltSimulator.ClientState.Connected;
+                ForEachListener(l => l.Connected(connection));
+            }
+        }
+
+        for (int count = events.Count; count > 0 && IsRunning; count--)
+        {
+            Deliver(events.Dequeue());
+        }
+
+        foreach (var entity in entities.ToArray())
+        {
+            if (entity.isAttached)
+            {
+                entity.Simulate();
+            }
+        }
+
+        if (IsClient && (sessionListTimer += Time.fixedDeltaTime) >= SessionListInterval)
+        {
+            sessionListTimer = 0;
+            ForEachListener(l => l.SessionListUpdated(new Map<Guid, UdpSession>()));
+        }
+    }
+
+    /// <summary>Forgets everything without callbacks, for a fresh engine world (after EngineLoop.Setup).</summary>
+    internal static void Reset()
+    {
+        listeners.Clear();
+        entities.Clear();
+        connections.Clear();
+        events.Clear();
+        later.Clear();
+        host = null;
+        IsRunning = false;
+        IsServer = false;
+        HostedSession = null;
+    }
+
+    internal static void AddListener(GlobalEventListenerBase listener)
+    {
+        if (!listeners.Contains(listener))
+        {
+            listeners.Add(listener);
+        }
+    }
+
+    internal static void RemoveListener(GlobalEventListenerBase listener) => listeners.Remove(listener);
+
+    internal static void RemoveEntity(BoltEntity entity) => entities.Remove(entity);
+
+    /// <summary>Runs a game callback; an exception is logged and the step goes on, as in the engine.</summary>
+    internal static void Call(Action callback)
+    {
+        try
+        {
+            callback();
+        }
+        catch (Exception e)
+        {
+            Debug.LogError($"Bolt callback failed: {e}");
+        }
+    }
+
+    internal static BoltConnection Request(IProtocolToken connectToken)
+    {
+        if (!IsServer)
+        {
+            throw new InvalidOperationException("BoltSimulator.Connect: this process is not a running server");
+        }
+
+        var connection = new BoltConnection(new UdpEndPoint(++lastPeer), TokenCarrier.Carry(connectToken));
+        connections.Add(connection);
+        ForEachListener(l => l.ConnectRequest(connection.RemoteEndPoint, connection.ConnectToken));
+        return connection;
+    }
+
+    /// <summary>The connection's control and scope end, then the listeners get Disconnected.</summary>
+    internal static void Drop(BoltConnection connection)
+    {
+        var wasConnected = connection.State == BoltSimulator.ClientState.Connected;
+        connection.State = BoltSimulator.ClientState.Disconnected;
+        connections.Remove(connection);
+        foreach (var entity in entities)
+        {
+            entity.Forget(connection);
+        }
+
+        if (wasConnected)
+        {
+            ForEachListener(l => l.Disconnected(connection));
+        }
+    }
+
+    internal static void Send(Event evnt)
+    {
+        if (!IsRunning)
+        {
+            Debug.LogWarning($"Bolt: {evnt.GetType().Name} sent while Bolt is not running");
+            return;
+        }
+
+        switch (evnt.Target)
+        {
+            case BoltConnection connection:
+                connection.Inbox.Add(evnt);
+                return;
+            case BoltEntity entity:
+                foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected && entity.IsInScope(c)))
+                {
+                    connection.Inbox.Add(evnt);
+                }
+
+                break;
+            case GlobalTargets.Everyone when IsServer:
+                foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected))
+                {
+                    connection.Inbox.Add(evnt);
+                }
+
+                break;
+            case GlobalTargets.OnlyServer when !IsServer:
+            case null:
+                Debug.LogWarning($"Bolt: {evnt.GetType().Name} has no one to reach");
+                return;
+        }
+
+        events.Enqueue(evnt);
+    }
+
+    /// <summary>An event from a remote client, delivered here on the next step.</summary>
+    internal static void Receive(BoltConnection from, Event evnt)
+    {
+        evnt.RaisedBy = from;
+        events.Enqueue(evnt);
+    }
+
+    private static void Deliver(Event evnt)
+    {
+        if (evnt.Target is BoltEntity entity)
+        {
+            if (entity != null && entity.isAttached)
+            {
+                foreach (var behaviour in entity.Behaviours)
+                {
+                    Call(() => behaviour.Dispatch(evnt));
+                }
+            }
+        }
+        else
+        {
+            ForEachListener(l => l.Dispatch(evnt));
+        }
+    }
+
+    private static BoltEntity Attach(GameObject gameObject, IProtocolToken token)
+    {
+        if (!IsRunning)
+        {
+            Object.Destroy(gameObject);
+            throw new InvalidOperationException("BoltNetwork.Instantiate: Bolt is not running");
+        }
+
+        var entity = gameObject.GetComponent<BoltEntity>();
+        if (entity == null)
+        {
+            entity = gameObject.AddComponent<BoltEntity>();
+        }
+
+        entities.Add(entity);
+        entity.Attach(TokenCarrier.Carry(token));
+        return entity;
+    }
+
+    private static void Decide(UdpEndPoint endpoint, BoltSimulator.ClientState decision)
+    {
+        var connection = connections.Find(c => c.RemoteEndPoint.Equals(endpoint) && c.State == BoltSimulator.ClientState.Pending);
+        if (connection == null)
+        {
+            Debug.LogWarning($"Bolt: no connect request from {endpoint}");
+            return;
+        }
+
+        connection.State = decision;
+        if (decision == BoltSimulator.ClientState.Refused)
+        {
+            connections.Remove(connection);
+        }
+    }
+
+    private static void ForEachListener(Action<GlobalEventListenerBase> callback)
+    {
+        foreach (var listener in listeners.ToArray())
+        {
+            if (listener != null && listeners.Contains(listener))
+            {
+                Call(() => callback(listener));
+            }
+        }
+    }
+
+    /// <summary>The [BoltGlobalBehaviour] scripts of the mode, in the loaded assemblies that build on this one.</summary>
+    private static IEnumerable<Type> GlobalBehaviours(BoltNetworkModes mode)
+    {
+        var stubs = typeof(BoltNetwork).Assembly.GetName().Name;
+        return AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == stubs))
+            .SelectMany(a => a.GetTypes())
+            .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && t.GetCustomAttribute<BoltGlobalBehaviourAttribute>()?.Mode == mode)
+            .ToList();
+    }
+
+    private sealed class BoltRunner : MonoBehaviour
+    {
+        private void FixedUpdate() => Step();
+    }
+}
