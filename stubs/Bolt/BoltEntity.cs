@@ -92,7 +92,7 @@ public class BoltEntity : MonoBehaviour
 
     internal EntityBehaviour[] Behaviours => GetComponentsInChildren<EntityBehaviour>();
 
-    internal void Attach(IProtocolToken token)
+    internal void AttachEntity(IProtocolToken token)
     {
         attachToken = token;
         isOwner = true;
@@ -103,7 +103,7 @@ public class BoltEntity : MonoBehaviour
         }
     }
 
-    internal void Detach()
+    internal void DetachEntity()
     {
         if (!isAttached)
         {
@@ -139,7 +139,7 @@ public class BoltEntity : MonoBehaviour
         }
     }
 
-    private void OnDestroy() => Detach();
+    private void OnDestroy() => DetachEntity();
 
     private static Type StateClass(Type stateInterface)
     {

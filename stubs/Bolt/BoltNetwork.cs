@@ -65,7 +65,7 @@ public static class BoltNetwork
         var entity = gameObject.GetComponent<BoltEntity>();
         if (entity != null)
         {
-            entity.Detach();
+            entity.DetachEntity();
         }
 
         Object.Destroy(gameObject);
@@ -234,7 +234,7 @@ public static class BoltNetwork
         }
         catch (Exception e)
         {
-            Debug.LogError($"Bolt callback failed: {e}");
+            Debug.LogException(e);
         }
     }
 
@@ -344,7 +344,7 @@ public static class BoltNetwork
         }
 
         entities.Add(entity);
-        entity.Attach(TokenCarrier.Carry(token));
+        entity.AttachEntity(TokenCarrier.Carry(token));
         return entity;
     }
 
