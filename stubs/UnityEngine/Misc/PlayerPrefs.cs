@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public static class PlayerPrefs
+    public class PlayerPrefs
     {
         private static Dictionary<string, JToken> s_values;
 
@@ -27,8 +27,6 @@ namespace UnityEngine
         internal static void Reset() => s_values = null;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void DeleteAll() => Values.Clear();
 
