@@ -64,7 +64,7 @@ namespace Valdalia.NPC.Core.Math
             {
                 // Inside the collider, the arc covers everything except a narrow gap around the
                 // direction out.
-                arcAbsAngle = 360 - 2 * (Mathf.Rad2Deg * Mathf.Sin(npcRadius / distance));
+                arcAbsAngle = 360 - 2 * (Mathf.Rad2Deg * Mathf.Asin(npcRadius / distance));
             }
 
             return new PerceptionPoint(colliderPosition, priority, nonNormalizedDirection, arcAbsAngle);

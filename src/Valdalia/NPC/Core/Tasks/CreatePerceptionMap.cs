@@ -111,7 +111,7 @@ namespace Valdalia.NPC.Core.Tasks
             if (magnitude >= endRadius || priority > 0)
             {
                 perceptionPoint = PerceptionPointsMath.GetNonIntersectedPerceptionPoint(collider2D,
-                    endRadius, npcRadius, magnitude, closestPointToNpc, priority);
+                    endRadius, npcRadius, magnitude, closestPointToNpc, priority, isOutside: true);
             }
             else if (magnitude < endRadius && magnitude > Mathf.Abs(npcRadius - endRadius))
             {
@@ -121,7 +121,7 @@ namespace Valdalia.NPC.Core.Tasks
             else
             {
                 perceptionPoint = PerceptionPointsMath.GetNonIntersectedPerceptionPoint(collider2D,
-                    endRadius, npcRadius, magnitude, closestPointToNpc, priority, isInsideCollider: true);
+                    endRadius, npcRadius, magnitude, closestPointToNpc, priority, isOutside: false);
             }
             
             AddPerceptionPoint(perceptionPoint, zoneCenter, zoneRadius);

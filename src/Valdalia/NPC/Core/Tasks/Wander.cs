@@ -1,5 +1,4 @@
 using Valdalia.NPC.Core.CustomSharedVariables;
-using Valdalia.NPC.Core.Enums;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 

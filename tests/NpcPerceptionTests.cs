@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Valdalia.NPC.Core;
+using Valdalia.NPC.Core.Math;
+using Xunit;
+
+namespace Tests
+{
+    public class NpcPerceptionTests
+    {
+        private static readonly Vector2 Bot = Vector2.zero;
+
+        [Fact]
+        public void FreeArcsLieBetweenDangerArcsAndEscapeHeadsIntoTheWidest()
+        {
+            var dangers = new List<PerceptionPoint>
+            {
+                new PerceptionPoint(default, -5, new Vector2(1f, 0f), 60f),
+                new PerceptionPoint(default, -5, new Vector2(0f, -1f), 40f)
+            };
+            var free = new List<PerceptionArc>();
+
+            ArcProcessingMath.CalculateAvailableArcs(free, dangers);
+            ArcProcessingMath.ChooseDirectionToLargestAvailableArcs(free, out var escape);
+
+            Assert.Equal(new[] { "0-60", "120-160", "200-360" },
+                free.Select(arc => $"{arc.StartAngle:0}-{arc.EndAngle:0}").OrderBy(text => text));
+            // The middle of 200..360 is 280 degrees clockwise from up.
+            Assert.Equal(-0.9848f, escape.x, 3);
+            Assert.Equal(0.1736f, escape.y, 3);
+        }
+
+        [Fact]
+        public void BestPriorityIsChosenOnlyAmongPointsInsideFreeArcs()
+        {
+            var dangers = new List<PerceptionPoint> { new PerceptionPoint(default, -5, new Vector2(1f, 0f), 60f) };
+            var insideDanger = Interest(new Vector2(10f, 0f), 9);
+            var nearWeak = Interest(new Vector2(-4f, 0f), 2);
+            var farStrong = Interest(new Vector2(-6f, -6f), 3);
+            var free = new List<PerceptionArc>();
+            var filtered = new List<PerceptionPoint>();
+
+            ArcProcessingMath.CalculateAvailableArcs(free, dangers);
+            ArcProcessingMath.FilterPoints(free, new List<PerceptionPoint> { insideDanger, nearWeak, farStrong }, ref filtered);
+            var best = ArcProcessingMath.FindMaximumPriorityWithList(Bot, filtered);
+
+            Assert.Equal(2, filtered.Count);
+            Assert.Equal(farStrong.Position, best.Position);
+        }
+
+        private static PerceptionPoint Interest(Vector2 position, int priority) =>
+            new PerceptionPoint(position, priority, position - Bot, 10f);
+    }
+}
