@@ -89,7 +89,7 @@ public static class BoltNetwork
         var done = new List<Action>();
         ForEachListener(l => l.BoltShutdownBegin(done.Add));
 
-        foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected).ToArray())
+        foreach (var connection in connections.ToArray())
         {
             Drop(connection);
         }
@@ -101,14 +101,7 @@ public static class BoltNetwork
 
         listeners.RemoveAll(l => l == null || l.gameObject == host);
         Object.Destroy(host);
-        host = null;
-
-        IsRunning = false;
-        IsServer = false;
-        HostedSession = null;
-        connections.Clear();
-        events.Clear();
-        later.Clear();
+        Stop();
 
         foreach (var callback in done)
         {
@@ -204,13 +197,7 @@ public static class BoltNetwork
     {
         listeners.Clear();
         entities.Clear();
-        connections.Clear();
-        events.Clear();
-        later.Clear();
-        host = null;
-        IsRunning = false;
-        IsServer = false;
-        HostedSession = null;
+        Stop();
     }
 
     internal static void AddListener(GlobalEventListenerBase listener)
@@ -307,6 +294,11 @@ public static class BoltNetwork
     /// <summary>An event from a remote client, delivered here on the next step.</summary>
     internal static void Receive(BoltConnection from, Event evnt)
     {
+        if (from.State != BoltSimulator.ClientState.Connected)
+        {
+            throw new InvalidOperationException($"BoltSimulator.Raise: {from} is not connected");
+        }
+
         evnt.RaisedBy = from;
         events.Enqueue(evnt);
     }
@@ -373,6 +365,17 @@ public static class BoltNetwork
                 Call(() => callback(listener));
             }
         }
+    }
+
+    private static void Stop()
+    {
+        IsRunning = false;
+        IsServer = false;
+        HostedSession = null;
+        host = null;
+        connections.Clear();
+        events.Clear();
+        later.Clear();
     }
 
     /// <summary>The [BoltGlobalBehaviour] scripts of the mode, in the loaded assemblies that build on this one.</summary>
