@@ -7,9 +7,14 @@ namespace UnityEngine
     public class Object
     {
         private static int s_nextId;
-        private readonly int _id = ++s_nextId;
+        private int _id = System.Threading.Interlocked.Increment(ref s_nextId);
         private string _name;
         internal bool Destroyed;
+
+        public Object()
+        {
+            lock (Lifecycle.All) Lifecycle.All.Add(this);
+        }
 
         public virtual string name
         {
@@ -21,11 +26,21 @@ namespace UnityEngine
 
         public override int GetHashCode() => _id;
 
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
+        /// <summary>The same object; null matches a destroyed object.</summary>
+        public override bool Equals(object other) => other == null ? !Alive(this) : ReferenceEquals(this, other);
 
         public override string ToString() => $"{name} ({GetType().Name})";
 
         internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.Destroyed;
+
+        /// <summary>A copy of a non-scene object (material, ScriptableObject, ...) for Instantiate.</summary>
+        internal virtual Object Copy()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy._id = System.Threading.Interlocked.Increment(ref s_nextId);
+            lock (Lifecycle.All) Lifecycle.All.Add(copy);
+            return copy;
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -51,9 +66,13 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Cloner.Clone(original, parent, true, (position, rotation));
 
+        /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Lifecycle.Destroy(obj);
 
-        public static void DontDestroyOnLoad(Object target) => Lifecycle.DontDestroyOnLoad(target);
+        /// <summary>Keeps the object across scene loads; the start builds its scenes itself, so nothing is unloaded here.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
 
         public static Object FindObjectOfType(Type type) => Lifecycle.FindObjectsOfType(type, false).FirstOrDefault();
     }

@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
@@ -26,7 +27,7 @@ namespace UnityEngine.UI
         public FontStyle fontStyle { get; set; }
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
-            new TextGenerationSettings { fontSize = fontSize, generationExtents = extents };
+            new TextGenerationSettings { fontSize = fontSize };
     }
 
     public class Image : MaskableGraphic
