@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Valdalia.Tools.Extensions;
 using Valdalia.UI.Popup;
 
 namespace Valdalia.HoldOn

@@ -1,6 +1,5 @@
 using System;
 
-using Valdalia.Tools.Extensions;
 
 using UnityEngine;
 using UnityEngine.UI.Extensions;

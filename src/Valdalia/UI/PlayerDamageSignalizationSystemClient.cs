@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Valdalia.Networking;
-using Valdalia.Tools.Extensions;
 using Valdalia.UI.Settings;
 
 using UnityEngine;

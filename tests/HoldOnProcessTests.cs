@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using MetaServerStandIn;
+using UnityEngine;
+using Valdalia.HoldOn;
+using Valdalia.Settings;
+using Xunit;
+using MetaServer = Valdalia.Meta.MetaServer;
+
+namespace Tests
+{
+    /// <summary>
+    /// A hold-on process run against the meta-server stand-in on a free loopback port.
+    /// </summary>
+    public sealed class HoldOnProcessTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateTempSubdirectory("hold-on-tests").FullName;
+        private MetaServerHost server;
+
+        public void Dispose()
+        {
+            server?.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void LoadingAchievementsCompletesAndTellsEachListenerOnce()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new MetaServerHost(port);
+            server.Start();
+
+            var root = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(root.FullName, "Assets", "Resources")))
+            {
+                root = root.Parent;
+            }
+
+            Directory.CreateDirectory(Path.Combine(folder, "Settings"));
+            File.WriteAllText(Path.Combine(folder, "Settings", "MetaServerSettings.json"),
+                File.ReadAllText(Path.Combine(root.FullName, "Assets", "Resources", "Settings", "MetaServerSettings.json"))
+                    .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+            EngineLoop.Setup(folder, folder);
+            var metaServer = new MetaServer(Resources.Load<MetaServerSettings>("Settings/MetaServerSettings"));
+
+            var told = new List<IHoldOnProcess>();
+            int toldSecond = 0;
+            var process = LoadPlayerAchievementsProcess.Create(metaServer, "hold-on-player", "Player")
+                .AddListener(told.Add)
+                .AddListener(_ => toldSecond++);
+            process.Start();
+
+            var clock = Stopwatch.StartNew();
+            while (told.Count == 0 && clock.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                EngineLoop.Step();
+                Thread.Sleep(5);
+            }
+            EngineLoop.Step(10);
+
+            Assert.Same(process, Assert.Single(told));
+            Assert.Equal(1, toldSecond);
+            var response = ((LoadPlayerAchievementsProcess)process).UserDataResponse;
+            Assert.True(response.IsSuccess);
+            Assert.NotEmpty(response.Achievements);
+        }
+    }
+}
