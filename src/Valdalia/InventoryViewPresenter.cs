@@ -1,4 +1,3 @@
-using Valdalia.Pool;
 using UnityEngine;
 using Zenject;
 
