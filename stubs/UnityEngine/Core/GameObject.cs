@@ -16,10 +16,11 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name)
+        public GameObject(string name, params Type[] components)
         {
             this.name = name;
             AddComponent(typeof(Transform));
+            foreach (var type in components) AddComponent(type);
         }
 
         public Transform transform => (Transform)Components[0];

@@ -20,7 +20,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            lock (All) All.Clear();
+            lock (All)
+            {
+                foreach (var obj in All) obj.Destroyed = true;
+                All.Clear();
+            }
             Scripts.Clear();
             PendingDestroy.Clear();
             BuildingAsset = 0;
