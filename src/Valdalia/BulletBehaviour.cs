@@ -35,7 +35,7 @@ namespace Valdalia
         /// </summary>
         private void Start()
         {
-            if (BulletData.DestructionType == BulletDestructionType.Velocity)
+            if (BulletData.DestructionType == BulletEffectData.Destruction.DestroyWhenStoped)
             {
                 StartCoroutine(CheckBodyVelocity());
             }
@@ -73,7 +73,7 @@ namespace Valdalia
         
         protected virtual void InteractWithBody(IPlayerBody playerBody)
         {
-            if (BulletData.InteractionType == BulletInteractionType.InternalEat)
+            if (BulletData.InteractionType == BulletEffectData.Interaction.Eat)
                 PlayerBodyEatBullet(playerBody);
             else
                 BulletBody.BeEaten();

@@ -8,7 +8,7 @@ namespace Valdalia
     /// Networked projectile body. Size is replicated through Bolt state: the owner writes it, and
     /// other peers read it back through a callback.
     /// </summary>
-    public class BulletBody : EntityBehaviour<IBulletBodyState>, IBulletBody
+    public class BulletBody : EntityBehaviour<IBulletBodyState>, IBulletBody, IDirectable
     {
         private const string Tag = nameof(BulletBody);
 

@@ -19,7 +19,7 @@ namespace Valdalia
         public override void Activate()
         {
             base.Activate();
-            SignalBusGarage.SignalBus.Fire(new ApplyBulletItemSignal(player, this.startValue));
+            SignalBusGarage.SignalBus.Fire(new ApplyBulletItemSignal(player, this.startValue, null));
         }
 
         public override void Use(ValdaliaPlayer player, Action successCallback)
@@ -33,7 +33,7 @@ namespace Valdalia
         protected override void Complete()
         {
             base.Complete();
-            SignalBusGarage.SignalBus.Fire(new ApplyBulletItemSignal(player, this.endValue));
+            SignalBusGarage.SignalBus.Fire(new ApplyBulletItemSignal(player, this.endValue, null));
         }
     }
 }

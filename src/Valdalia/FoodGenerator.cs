@@ -129,7 +129,7 @@ namespace Valdalia
         /// </summary>
         private void RegenerateFood()
         {
-            if (brZoneManagerServer.CurrentBRZoneState != BRZoneStates.Prepeare)
+            if (brZoneManagerServer.CurrentBRZoneState != BRZoneState.None)
             {
                 RegenerateFoodInArea(brZoneManagerServer.CurrentCenter, brZoneManagerServer.CurrentRadius);
             }

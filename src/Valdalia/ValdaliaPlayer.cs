@@ -247,7 +247,7 @@ namespace Valdalia
         private void AddInputCommandToQueue()
         {
             var inputCommand = InputPlayerCommand.Create();
-            inputCommand.Direction = inputManager.Direction;
+            inputCommand.Input.Direction = inputManager.Direction;
             entity.QueueInput(inputCommand);
         }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class LevelSettings
+{
+    private Vector3 spawnZoneCenter;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public partial class BRCameraLineDrawer
+    {
+        private Vector3 endPosition;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Valdalia
+{
+    public partial class MultiTargetPlayerCamera
+    {
+        private Vector3 cachedStartPosition;
+    }
+}
