@@ -125,11 +125,11 @@ namespace Valdalia
 
 
         /// <summary>
-        /// No regeneration happens during the zone's preparation state.
+        /// No regeneration happens while the zone is not running (before the match and after it).
         /// </summary>
         private void RegenerateFood()
         {
-            if (brZoneManagerServer.CurrentBRZoneState != BRZoneStates.Prepeare)
+            if (brZoneManagerServer.CurrentBRZoneState != BRZoneState.None)
             {
                 RegenerateFoodInArea(brZoneManagerServer.CurrentCenter, brZoneManagerServer.CurrentRadius);
             }
