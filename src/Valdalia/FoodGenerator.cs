@@ -125,7 +125,7 @@ namespace Valdalia
 
 
         /// <summary>
-        /// No regeneration happens during the zone's preparation state.
+        /// No regeneration happens while the zone is not running (before the match and after it).
         /// </summary>
         private void RegenerateFood()
         {
