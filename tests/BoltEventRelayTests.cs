@@ -19,7 +19,6 @@ namespace Tests
         {
             File.WriteAllText(Path.Combine(resources, "Imitation.json"), "{\"minStartPlayersCount\": 3, \"maxStartPlayersCount\": 3}");
             EngineLoop.Setup(resources, resources);
-            BoltSimulator.Reset();
             BoltLauncher.StartServer();
             EngineLoop.Step();
 

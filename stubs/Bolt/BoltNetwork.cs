@@ -124,6 +124,7 @@ public static class BoltNetwork
 
     internal static void Start(bool server)
     {
+        ForgetDestroyedWorld();
         if (IsRunning)
         {
             Debug.LogWarning("Bolt: already running");
@@ -190,14 +191,6 @@ public static class BoltNetwork
             sessionListTimer = 0;
             ForEachListener(l => l.SessionListUpdated(new Map<Guid, UdpSession>()));
         }
-    }
-
-    /// <summary>Forgets everything without callbacks, for a fresh engine world (after EngineLoop.Setup).</summary>
-    internal static void Reset()
-    {
-        listeners.Clear();
-        entities.Clear();
-        Stop();
     }
 
     internal static void AddListener(GlobalEventListenerBase listener)
@@ -364,6 +357,17 @@ public static class BoltNetwork
             {
                 Call(() => callback(listener));
             }
+        }
+    }
+
+    /// <summary>An engine reset (EngineLoop.Setup) destroys Bolt's objects without callbacks: Bolt stops with them.</summary>
+    private static void ForgetDestroyedWorld()
+    {
+        listeners.RemoveAll(l => l == null);
+        entities.RemoveAll(e => e == null);
+        if (IsRunning && host == null)
+        {
+            Stop();
         }
     }
 

@@ -51,9 +51,6 @@ public static class BoltSimulator
     /// <summary>What the other peer reads of a token: written with its Write into a packet and read back with its Read.</summary>
     public static IProtocolToken Carry(IProtocolToken token) => BoltInternal.TokenCarrier.Carry(token);
 
-    /// <summary>Bolt forgets its state without callbacks; call it after EngineLoop.Setup, whose reset drops Bolt's objects.</summary>
-    public static void Reset() => BoltNetwork.Reset();
-
     /// <summary>The session this server published with SetDedicatedServerInfo (name and token), or null.</summary>
     public static UdpSession HostedSession => BoltNetwork.HostedSession;
 }
