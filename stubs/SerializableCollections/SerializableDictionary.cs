@@ -24,6 +24,12 @@ namespace SerializableCollections
             values.Add(value);
         }
 
+        public void Clear()
+        {
+            keys.Clear();
+            values.Clear();
+        }
+
         private Dictionary<TKey, TValue> Map
         {
             get

@@ -43,14 +43,28 @@ namespace UnityEngine
         public static float SignedAngle(Vector2 from, Vector2 to) =>
             Angle(from, to) * Mathf.Sign(from.x * to.y - from.y * to.x);
 
-        public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
+        /// <summary>Critically damped spring towards the target, its change capped at maxSpeed * smoothTime.</summary>
+        public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime,
+            float maxSpeed = float.PositiveInfinity, float deltaTime = -1f)
         {
-            float vx = currentVelocity.x, vy = currentVelocity.y;
-            var result = new Vector2(
-                Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime),
-                Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime));
-            currentVelocity = new Vector2(vx, vy);
-            return result;
+            if (deltaTime < 0f) deltaTime = Time.deltaTime;
+            smoothTime = System.Math.Max(0.0001f, smoothTime);
+            float omega = 2f / smoothTime;
+            float x = omega * deltaTime;
+            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            Vector2 change = current - target;
+            float maxChange = maxSpeed * smoothTime;
+            if (change.sqrMagnitude > maxChange * maxChange) change = change.normalized * maxChange;
+            Vector2 goal = current - change;
+            Vector2 temp = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * temp) * exp;
+            Vector2 output = goal + (change + temp) * exp;
+            if (Dot(target - current, output - target) > 0f)
+            {
+                output = target;
+                currentVelocity = deltaTime > 0f ? (output - target) / deltaTime : zero;
+            }
+            return output;
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
