@@ -103,7 +103,11 @@ namespace Zenject
             }
         }
 
-        /// <summary>Makes the object, hands it to <paramref name="made"/> (so that injection cycles find it), then injects it.</summary>
+        /// <summary>
+        /// Makes the object, hands it to <paramref name="made"/> (so that injection cycles find it), then injects it.
+        /// A new component or prefab copy is built inactive and activated after its injection, so its Awake sees the
+        /// injected members.
+        /// </summary>
         object Build(Action<object> made)
         {
             switch (source)
