@@ -251,9 +251,9 @@ namespace Valdalia
 
         private void ExitGameSystemClient_OnPlayerDisconnected(BoltConnection connection, DisconnectionStatus disconnectionStatus)
         {
-            // A successful disconnect exits without showing a popup; any other status shows the
+            // The player's own leave exits without showing a popup; any other status shows the
             // disconnection popup first.
-            if (disconnectionStatus == DisconnectionStatus.Success)
+            if (disconnectionStatus == DisconnectionStatus.PlayerLeaveGame)
             {
                 PerformExitActions();
                 return;

@@ -286,9 +286,9 @@ namespace Valdalia
 
         private void ExitGameSystemServer_OnPlayerExitGame(BoltConnection boltConnection, DisconnectionStatus disconnectionStatus)
         {
-            // Only exits with status None count as a kill; other statuses leave the player in the
+            // Only a player's own leave counts as a kill; other statuses leave the player in the
             // match.
-            if (disconnectionStatus == DisconnectionStatus.None)
+            if (disconnectionStatus == DisconnectionStatus.PlayerLeaveGame)
             {
                 ValdaliaPlayer player = boltConnection.GetPlayer();
                 if (player != null)

@@ -352,15 +352,13 @@ namespace Valdalia
             var currentSpawnSideSize = CalculateSpawnZoneSideSize(currentRadius); 
             levelSettings.SetSpawnArea(currentCenter, currentSpawnSideSize);
 
-            // At about zero radius the zone stops and its collider is disabled; if t also reaches
-            // 1 in the same tick the state moves on to WaitingForZoneMoving.
+            // At about zero radius the zone stops for good and its collider is disabled.
             if (currentRadius <= 0.01f)
             {
                 SetBRZoneState(BRZoneState.None);
                 DestroyZoneCell();
             }
-
-            if(t >= 1)
+            else if(t >= 1)
             {
                 oldCenter = newCenter;
                 oldRadius = newRadius;

@@ -58,11 +58,9 @@ namespace Valdalia
             {
                 return;
             }
-            // Subscribed before the duplicate check, so a second start on the same body adds
-            // another handler even though no second entry is added.
-            playerBody.OnBodyEaten += StopLangolierDamage;
             if (!knockMassBodies.ContainsKey(playerBody))
             {
+                playerBody.OnBodyEaten += StopLangolierDamage;
                 knockMassBodies.Add(playerBody, new BeatData(langolierSignal.OffsetMassDamage,
                     langolierSignal.PercentMassDamage,
                     langolierSignal.PieceData));

@@ -15,7 +15,7 @@ namespace Valdalia
 
         /// <summary>
         /// Asks the server to drop this client; the status travels as an int and the server accepts
-        /// only PlayerLeaveGame.
+        /// only Leave.
         /// </summary>
         public void ExitGame(ExitGameStatus exitGameStatus)
         {

@@ -49,13 +49,13 @@ namespace Valdalia
         }
 
         /// <summary>
-        /// Only PlayerLeaveGame is mapped; any other status throws instead of disconnecting.
+        /// Only Leave is mapped; any other status throws instead of disconnecting.
         /// </summary>
         private void DisconnectPlayer(ValdaliaPlayer player, ExitGameStatus exitGameStatus)
         {
             DisconnectionStatus disconnectionStatus;
 
-            if (exitGameStatus == ExitGameStatus.PlayerLeaveGame)
+            if (exitGameStatus == ExitGameStatus.Leave)
             {
                 disconnectionStatus = DisconnectionStatus.PlayerLeaveGame;
             }

@@ -77,8 +77,7 @@ namespace Valdalia
                 }
 
                 eatableBody.BeEaten();
-                // Records one body's share, not the total added across all bodies.
-                gameStatistics.SetPlayerCollectedMass(player.UserData.Id, massToAdd);
+                gameStatistics.SetPlayerCollectedMass(player.UserData.Id, eatableBody.MassValue);
             }
         }
 

@@ -496,7 +496,7 @@ namespace Valdalia
         {
             // A player-initiated exit leaves the match. Any other disconnection status attempts
             // reconnection.
-            if(disconnectionStatus == DisconnectionStatus.InitiatorRequest)
+            if(disconnectionStatus == DisconnectionStatus.PlayerLeaveGame)
             {
                 GoToLeaveGame();
             }
@@ -513,7 +513,7 @@ namespace Valdalia
 
         /// <summary>
         /// The exit button only asks the exit system to leave. The actual transition arrives via
-        /// OnPlayerDisconnected with InitiatorRequest.
+        /// OnPlayerDisconnected with PlayerLeaveGame.
         /// </summary>
         private void GameScreenViewPresenter_OnExitGame()
         {

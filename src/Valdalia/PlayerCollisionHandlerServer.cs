@@ -91,15 +91,11 @@ namespace Valdalia
         {
             var valdaliaPlayer = playersContainer.GetPlayer(playerBody.PlayerId);
 
-            // Out-collision effects run only if this body was actually recorded as touching, so
-            // they fire at most once per recorded contact.
-            if (valdaliaPlayer != null && valdaliaPlayer.PlayerCollisionDataServer.RemoveBody(collideBody))
+            // RemoveBody sends the out-collision effects (PlayerCollisionEffectApplier) only if this
+            // body was actually recorded as touching, so they fire once per recorded contact.
+            if (valdaliaPlayer != null)
             {
-                var effects = valdaliaPlayer.PlayerEffectsDataContainerServer.CollideOtherBodyEffects;
-                foreach (var effect in effects)
-                {
-                    effect.OutCollisionAction(collideBody);
-                }
+                valdaliaPlayer.PlayerCollisionDataServer.RemoveBody(collideBody);
             }
         }
 
