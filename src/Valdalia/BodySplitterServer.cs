@@ -109,7 +109,7 @@ namespace Valdalia
                     if (newBody == null)
                     {
                         GameLogger.Error("BodySplitter: Split NullReferenceException");
-                        bodyToSplit.SetSizeArea(parentHalfMass * 2f);
+                        bodyToSplit.SetSize(parentHalfMass);
                         continue;
                     }
 

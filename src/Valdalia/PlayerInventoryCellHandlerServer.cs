@@ -155,7 +155,8 @@ namespace Valdalia
 
                 // OnUse runs only if Use invokes the success callback. Effects receive the
                 // original callback, not the one that includes OnUse, so it is not run again.
-                InventoryItemData.Use(player, onSuccessCallback + OnUse, onCompleteEffectCallback);
+                onSuccessCallback += OnUse;
+                InventoryItemData.Use(player, onSuccessCallback, onCompleteEffectCallback);
             }
             else if (currentCellState == PlayerInventoryCellState.ContainsActiveItemWhichCanBeUsed)
             {
