@@ -1,4 +1,3 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Valdalia;
 using Valdalia.Settings;
@@ -25,8 +24,9 @@ namespace Tests
             Assert.Equal(BoltSimulator.ClientState.Disconnected, BoltSimulator.State(annClient));
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);
             Assert.True(ann.IsDead);
-            JToken match = null;
-            ServerWorld.StepUntil(() => (match = JObject.Parse(File.ReadAllText(world.MetaState))["users"]["Ann"]["matches"]?.First) != null);
+            JObject match = null;
+            ServerWorld.StepUntil(() => world.MatchUploads.TryDequeue(out match));
+            Assert.Equal("Ann", (string)match["userUID"]);
             Assert.Equal(2, (int)match["place"]);
             Assert.Equal(world.Container.Resolve<BRMatchSettings>().MaxScoreForGame / 2, (int)match["score"]);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using MetaServerStandIn;
+using Newtonsoft.Json.Linq;
 using Toolset.StateMachine;
 using UnityEngine;
 using Valdalia;
@@ -17,27 +19,28 @@ namespace Tests
 {
     /// <summary>
     /// The server as GameInstallerServer joins it, on a running Bolt server with the room open, its meta server the
-    /// stand-in on a free loopback port. Players join as remote clients through the game's own connection path;
-    /// settings assets not given are blank.
+    /// stand-in on a free loopback port, except match results, which go to a recorder here. Players join as remote
+    /// clients through the game's own connection path; settings assets not given are blank.
     /// </summary>
     internal sealed class ServerWorld : IDisposable
     {
         private readonly string resources = Directory.CreateTempSubdirectory("server-world").FullName;
         private readonly MetaServerHost metaServer;
+        private readonly HttpListener matchUploads = new HttpListener();
 
         public ServerWorld(params (string Asset, string Json)[] settings)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            MetaState = Path.Combine(resources, "meta-state.json");
-            File.WriteAllText(MetaState, "{\"users\": {\"Ann\": {\"name\": \"Ann\"}, \"Bob\": {\"name\": \"Bob\"}}}");
-            metaServer = new MetaServerHost(port, MetaState);
+            int port = FreePort(), uploadPort = FreePort();
+            string metaState = Path.Combine(resources, "meta-state.json");
+            File.WriteAllText(metaState, "{\"users\": {\"Ann\": {\"name\": \"Ann\"}, \"Bob\": {\"name\": \"Bob\"}}}");
+            metaServer = new MetaServerHost(port, metaState);
             metaServer.Start();
+            matchUploads.Prefixes.Add($"http://127.0.0.1:{uploadPort}/");
+            matchUploads.Start();
+            new Thread(RecordUploads) { IsBackground = true }.Start();
 
             Write("MetaServerSettings", File.ReadAllText(Path.Combine(RepositoryRoot(), "Assets", "Resources", "Settings", "MetaServerSettings.json"))
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+                .Replace($":{MetaServerHost.DefaultPort}/user/match", $":{uploadPort}/user/match").Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
             Write("BoltPrefabs/ValdaliaPlayer", "{\"components\": [{\"$type\": \"PrefabInjector\"}, {\"$type\": \"Valdalia.ValdaliaPlayer\"}, {\"$type\": \"Valdalia.PlayerEffects\"}]}");
             Write("BoltPrefabs/ValdaliaPlayerBody", @"{""components"": [{""$type"": ""PrefabInjector""}, {""$type"": ""UnityEngine.CircleCollider2D"", ""isTrigger"": true},
                 {""$type"": ""Valdalia.PlayerPhysicalBody"", ""bodyObjectTransform"": ""#Body""},
@@ -76,8 +79,8 @@ namespace Tests
 
         public DiContainer Container => Scene.Container;
 
-        /// <summary>The meta server's stored users and matches, rewritten after each call it answers.</summary>
-        public string MetaState { get; }
+        /// <summary>The match results the server uploaded, as sent.</summary>
+        public ConcurrentQueue<JObject> MatchUploads { get; } = new ConcurrentQueue<JObject>();
 
         /// <summary>A remote client joins with a user the meta server knows; its player and first body are the game's.</summary>
         public (ValdaliaPlayer Player, BoltConnection Client) Join(string name)
@@ -110,7 +113,40 @@ namespace Tests
         {
             BoltNetwork.ShutdownImmediate();
             metaServer.Dispose();
+            matchUploads.Close();
             Directory.Delete(resources, true);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private void RecordUploads()
+        {
+            try
+            {
+                while (true)
+                {
+                    var context = matchUploads.GetContext();
+                    using (var reader = new StreamReader(context.Request.InputStream))
+                    {
+                        MatchUploads.Enqueue(JObject.Parse(reader.ReadToEnd()));
+                    }
+
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                    {
+                        writer.Write("{\"isSuccess\": true}");
+                    }
+                }
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
+            {
+            }
         }
 
         private Object Asset(Type type)

@@ -1,0 +1,107 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Valdalia;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    /// <summary>Server rules mended in issue 14, on the server world with Ann (a remote client) and Bob.</summary>
+    public class ServerSlipTests
+    {
+        private static readonly (string, string)[] Assets =
+        {
+            ("Langolier", "{\"$type\": \"Valdalia.LangolierEffectData\", \"duration\": 100, \"pieceBody\": \"PieceData\"}"),
+            ("PieceData", "{\"$type\": \"Valdalia.PlayerPieceBodyData\", \"prefab\": \"Piece\", \"mass\": 6}"),
+            ("Piece", "{\"components\": [{\"$type\": \"UnityEngine.CircleCollider2D\"}, {\"$type\": \"Valdalia.PlayerPieceBody\"}]}"),
+            ("BRZoneSettings", "{\"zoneRadiusRatiosInPercents\": [50], \"zoneReductionCount\": 1, \"firstTimer\": 0.25, " +
+                "\"timeBeforeZoneStartMoving\": 0.25, \"timeBeforeLastZone\": 0.25, \"timeOfZoneMoving\": 1}")
+        };
+
+        [Fact]
+        public void ALangolierLeavingOneOfTwoDevouredBodiesKeepsTheVictimsDamageAlertOn()
+        {
+            using var world = new ServerWorld(Assets);
+            var (ann, annClient, bob) = AnnWithTwoBodiesAndBob(world);
+            IPlayerBody devoured = ann.PlayerBodyContainer.Bodies[0], bobsBody = bob.PlayerBodyContainer.Bodies[0];
+            Resources.Load<LangolierEffectData>("Langolier").Apply(bob, bob.gameObject, null);
+
+            bobsBody.SetPosition(devoured.Position + Vector2.right);
+            EngineLoop.Step(3);
+            Assert.Single(BoltSimulator.Received(annClient).OfType<StartDamageSignalization>());
+            Devour(world, ann.PlayerBodyContainer.Bodies[1]);
+            bobsBody.SetPosition(devoured.Position + Vector2.right * -30);
+            EngineLoop.Step(3);
+
+            Assert.Empty(BoltSimulator.Received(annClient).OfType<StopDamageSignalization>());
+            world.Container.Resolve<SignalBus>().Fire(new StopLangolierSignal(ann.PlayerBodyContainer.Bodies[1]));
+            Assert.Single(BoltSimulator.Received(annClient).OfType<StopDamageSignalization>());
+        }
+
+        [Fact]
+        public void ADevouredBodyEatenAfterTwoLangoliersStartedOnItEndsItsDamageOnce()
+        {
+            using var world = new ServerWorld(Assets);
+            var (ann, annClient, _) = AnnWithTwoBodiesAndBob(world);
+            IPlayerBody eaten = ann.PlayerBodyContainer.Bodies[0], other = ann.PlayerBodyContainer.Bodies[1];
+            Devour(world, eaten);
+            Devour(world, eaten);
+            Devour(world, other);
+
+            eaten.BeEaten();
+            EngineLoop.Step();
+
+            Assert.Empty(BoltSimulator.Received(annClient).OfType<StopDamageSignalization>());
+            world.Container.Resolve<SignalBus>().Fire(new StopLangolierSignal(other));
+            Assert.Single(BoltSimulator.Received(annClient).OfType<StopDamageSignalization>());
+        }
+
+        [Fact]
+        public void TheZoneStopsAfterTheFinalZoneCloses()
+        {
+            using var world = new ServerWorld(Assets);
+            var (_, annClient) = world.Join("Ann");
+            world.StartMatch();
+
+            EngineLoop.Step(20, 0.25f);
+
+            Assert.Equal(new[] { 1, 2 }, BoltSimulator.Received(annClient).OfType<OnServerSetWaitingForZoneMovingState>().Select(e => e.ZoneNumber));
+            Assert.Equal(BRZoneState.None, world.Container.Resolve<BRZoneManagerServer>().CurrentBRZoneState);
+        }
+
+        [Fact]
+        public void FoodSharedOverAllBodiesCountsWhollyAsCollectedMass()
+        {
+            using var world = new ServerWorld(Assets);
+            var (ann, annClient, _) = AnnWithTwoBodiesAndBob(world);
+            var pieceData = Resources.Load<PlayerPieceBodyData>("PieceData");
+            var piece = world.Container.Resolve<PlayerPieceBodyFactory>().CreatePieceBody(Vector2.up * 30, pieceData);
+
+            world.Container.Resolve<SignalBus>().Fire(new EatFoodEvenlySignal(ann, piece));
+            var leave = ClientLeaveGame.Create();
+            leave.LeaveStatus = (int)ExitGameStatus.Leave;
+            BoltSimulator.Raise(annClient, leave);
+            JObject match = null;
+            ServerWorld.StepUntil(() => world.MatchUploads.TryDequeue(out match));
+
+            Assert.Equal((int)(pieceData.MassValue * UIConstants.MagicMassMultiplayer), (int)match["totalMass"]);
+        }
+
+        private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
+        {
+            var (ann, annClient) = world.Join("Ann");
+            var (bob, _) = world.Join("Bob");
+            world.StartMatch();
+            ann.PlayerBodyContainer.Bodies[0].SetPosition(Vector2.zero);
+            world.Container.Resolve<BodyFactory>().CreateBody(ann, Vector2.right * 30);
+            bob.PlayerBodyContainer.Bodies[0].SetPosition(Vector2.right * -30);
+            EngineLoop.Step();
+            return (ann, annClient, bob);
+        }
+
+        /// <summary>What a Langolier touching the body sends.</summary>
+        private static void Devour(ServerWorld world, IPlayerBody body) =>
+            world.Container.Resolve<SignalBus>().Fire(new StartLangolierSignal(body.GameObject, 0, 0, Resources.Load<PlayerPieceBodyData>("PieceData")));
+    }
+}
