@@ -9,7 +9,7 @@ public interface IInputPlayerCommandInput
 /// <summary>The controlling client's joystick direction, queued each step for the owner's ExecuteCommand.</summary>
 public class InputPlayerCommand : Command, IInputPlayerCommandInput
 {
-    public Vector2 Direction { get; set; }
+    Vector2 IInputPlayerCommandInput.Direction { get; set; }
 
     public IInputPlayerCommandInput Input => this;
 
