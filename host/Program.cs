@@ -1,16 +1,70 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Toolset.CommandLine;
+using UnityEngine;
 
 namespace Host
 {
     /// <summary>
-    /// The start: does Unity's part for the client or the dedicated server. The scenes are not built yet.
+    /// The start: does Unity's part. host server [--config file.json] [--data folder] [game args...]
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Console.Error.WriteLine("usage: host server|client (not built yet)");
-            return 1;
+            string config = null, data = Path.Combine(Directory.GetCurrentDirectory(), "persistent");
+            var gameArgs = new List<string>();
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (args[i] == "--config" && i + 1 < args.Length) config = File.ReadAllText(args[++i]);
+                else if (args[i] == "--data" && i + 1 < args.Length) data = Path.GetFullPath(args[++i]);
+                else gameArgs.Add(args[i]);
+            }
+
+            if (args.Length == 0 || args[0] != "server")
+            {
+                Console.Error.WriteLine("usage: host server [--config file.json] [--data <persistent folder>] [game args...]");
+                return 1;
+            }
+
+            Directory.CreateDirectory(data);
+            ComandLineArgumentsParser.Arguments = gameArgs.ToArray();
+            EngineLoop.Setup(ResourcesPath(), data);
+            ServerScene.Build(config);
+            var input = new Thread(ReadInput) { IsBackground = true };
+            input.Start();
+            EngineLoop.RunRealTime();
+            // The game's health listener runs on a foreground thread that never ends.
+            Environment.Exit(0);
+            return 0;
+        }
+
+        /// <summary>Assets/Resources of the repository this program was built in.</summary>
+        public static string ResourcesPath()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                var path = Path.Combine(dir.FullName, "Assets", "Resources");
+                if (Directory.Exists(path)) return path;
+            }
+
+            throw new DirectoryNotFoundException("Assets/Resources not found above " + AppContext.BaseDirectory);
+        }
+
+        /// <summary>Standard input, one command a line, handed to the frame loop; the end of input quits.</summary>
+        private static void ReadInput()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var command = line.Trim();
+                if (command == "quit") break;
+                if (command.Length > 0) Console.Error.WriteLine($"unknown command: {command}");
+            }
+
+            EngineLoop.Post(Application.Quit);
         }
     }
 }
