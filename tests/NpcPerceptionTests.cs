@@ -49,6 +49,23 @@ namespace Tests
             Assert.Equal(farStrong.Position, best.Position);
         }
 
+        [Fact]
+        public void BotInsideADangerColliderEscapesThroughTheGapItsBodySubtends()
+        {
+            var trap = new GameObject("trap").AddComponent<CircleCollider2D>();
+            trap.transform.position = new Vector3(0f, 2f, 0f);
+            var free = new List<PerceptionArc>();
+
+            var danger = PerceptionPointsMath.GetNonIntersectedPerceptionPoint(trap, 5f, 1f, 2f, new Vector2(0f, 2f), -3, false);
+            ArcProcessingMath.CalculateAvailableArcs(free, new List<PerceptionPoint> { danger });
+            ArcProcessingMath.ChooseDirectionToLargestAvailableArcs(free, out var escape);
+
+            // Radius 1 seen from 2 away: 2 * asin(1/2) = 60 degrees, straight away from the trap's centre.
+            Assert.Equal(60f, Assert.Single(free).GetAbsAngularWidth(), 3);
+            Assert.Equal(0f, escape.x, 3);
+            Assert.Equal(-1f, escape.y, 3);
+        }
+
         private static PerceptionPoint Interest(Vector2 position, int priority) =>
             new PerceptionPoint(position, priority, position - Bot, 10f);
     }
