@@ -44,9 +44,9 @@ public class DebugGUI : MonoBehaviour
             return;
         }
 
-        // Toggles only when exactly four fingers are down and the third one has just landed, so
+        // Toggles only when exactly four fingers are down and the fourth one has just landed, so
         // holding four fingers flips it once, not every frame.
-        if (Input.touchCount == 4 && Input.touches[2].phase == TouchPhase.Began)
+        if (Input.touchCount == 4 && Input.touches[3].phase == TouchPhase.Began)
         {
             isGUIEnabled = !isGUIEnabled;
         }

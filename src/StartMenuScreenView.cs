@@ -157,8 +157,6 @@ public class StartMenuScreenView : ScreenView, IStartMenuScreenView
 
         skinLibraryButton.onClick.AddListener(() => { OnSkinLibraryButtonClicked?.Invoke(); });
 
-        settingsButton.onClick.AddListener(() => { OnSettingsButtonClicked?.Invoke(); });
-
         cellButton.onClick.AddListener(() => { OnCellButtonClicked?.Invoke(); });
 
         noneCellButton.onClick.AddListener(() => { OnNoneCellButtonClicked?.Invoke(); });

@@ -28,9 +28,8 @@ namespace Valdalia
 
         /// <summary>
         /// Only the first completion since the last reset is kept here; -1 means none is pending.
-        /// The field starts at 0, not -1, until ResetIdOfNewUnlockedAchievement is called.
         /// </summary>
-        public int IdOfNewUnlockedAchievement { get; private set; }
+        public int IdOfNewUnlockedAchievement { get; private set; } = -1;
 
         public AchievementLoader(IAnalyticsSystem analyticsSystem, AchievementHolder achievementHolder)
         {

@@ -322,14 +322,14 @@ namespace Valdalia
         {
             appearingAnimationScaleTweener = appearingAnimationImage.rectTransform
                 .DOScale(effectPictogramsSettings.AppearingAnimationScaleInEndValue, effectPictogramsSettings.AppearingAnimationScaleInTime)
-                .SetEase(effectPictogramsSettings.AppearingAnimationScaleOutEase)
+                .SetEase(effectPictogramsSettings.AppearingAnimationScaleInEase)
                 .OnComplete(() =>
                 {
                     appearingAnimationImage.rectTransform.DOScale(effectPictogramsSettings.AppearingAnimationScaleOutEndValue, effectPictogramsSettings.AppearingAnimationScaleOutTime)
-                    .SetEase(effectPictogramsSettings.AppearingAnimationScaleInEase);
+                    .SetEase(effectPictogramsSettings.AppearingAnimationScaleOutEase);
 
                     appearingAnimationCanvasGroup.DOFade(effectPictogramsSettings.AppearingAnimationFadeOutValue, effectPictogramsSettings.AppearingAnimationScaleOutTime)
-                    .SetEase(effectPictogramsSettings.AppearingAnimationScaleInEase);
+                    .SetEase(effectPictogramsSettings.AppearingAnimationScaleOutEase);
                 });
         }
 

@@ -463,13 +463,12 @@ namespace Valdalia
         }
 
         /// <summary>
-        /// Defaults mark an ended match without results: place -1, score 0. The current mass is
-        /// passed for both mass arguments.
+        /// Defaults mark an ended match without results: place -1, score 0.
         /// </summary>
         private void SendBattleEndEvent(int place = -1, int score = 0)
         {
             analyticsSystem.LogBattleEndEvent(analyticStatistics.MatchId, analyticStatistics.CurrentPlayerMass,
-                analyticStatistics.CurrentPlayerMass, Time.time - analyticStatistics.StartGameTime,
+                analyticStatistics.MaxPlayerMass, Time.time - analyticStatistics.StartGameTime,
                 analyticStatistics.BRZoneNumber, analyticStatistics.AveragePing,
                 analyticStatistics.AverageFps, score, place);
 

@@ -323,10 +323,7 @@ namespace Valdalia
                     SetImageCanvasGroupAlpha(pickUpImageCanvasGroup, 1.0f);
                     SetImageCanvasGroupAlpha(backgroundCanvasGroup, 1.0f);
                     SetImageCanvasGroupAlpha(progressBarCanvasGroup, 1.0f);
-                    // Must run before currentCellState is updated at the end, but
-                    // UpdateTimeToClick checks the current state, so the click delay is only set
-                    // when the cell was already in this state.
-                    UpdateTimeToClick();
+                    timeToClick = Time.time + uiSettings.ButtonClickDelayForActiveState;
                     StartBarAnimation();
                     break;
                 
@@ -373,9 +370,7 @@ namespace Valdalia
                 StartFade();
             }
 
-            // The fill is counting down, so it only reaches 1 if the current time is at or above
-            // the total; it does not end when the bar empties.
-            if (amount == 1.0f)
+            if (amount == 0.0f)
             {
                 isBarAnimationTimeSet = false;
                 isBarAnimationActive = false;

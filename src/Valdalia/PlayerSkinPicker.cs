@@ -73,9 +73,7 @@ namespace Valdalia
 
                 if (!IsSkinIdValid(skinId))
                 {
-                    // This is a list index, not a skin id, so the lookup below matches it only if
-                    // some skin's id happens to equal it; otherwise no skin is chosen.
-                    skinId = GetLastUnlockedSkinIndex();
+                    skinId = unlockedSkinsData.Count > 0 ? unlockedSkinsData[GetLastUnlockedSkinIndex()].SkinId : -1;
                 }
             }
 

@@ -22,6 +22,7 @@ namespace Valdalia
         private readonly ISkinLockHelper skinLockHelper;
         private readonly AdViewsIncreaseSystem adViewsIncreaseSystem;
         private readonly SavedPlayerData savedPlayerData;
+        private readonly BodySettings bodySettings;
 
 
         public SkinLibraryState(
@@ -30,7 +31,8 @@ namespace Valdalia
             IPlayerSkinPicker playerSkinPicker,
             IMonetizationManager monetizationManager,
             ISkinLockHelper skinLockHelper,
-            AdViewsIncreaseSystem adViewsIncreaseSystem)
+            AdViewsIncreaseSystem adViewsIncreaseSystem,
+            BodySettings bodySettings)
         {
             this.screenManager = screenManager;
             this.savedPlayerData = savedPlayerData;
@@ -38,6 +40,7 @@ namespace Valdalia
             this.monetizationManager = monetizationManager;
             this.skinLockHelper = skinLockHelper;
             this.adViewsIncreaseSystem = adViewsIncreaseSystem;
+            this.bodySettings = bodySettings;
         }
 
         protected override void StartState()
@@ -62,12 +65,12 @@ namespace Valdalia
         }
 
         /// <summary>
-        /// A negative saved ID falls back to skin 0.
+        /// A saved ID that names no skin falls back to the first skin.
         /// </summary>
         private void SetSelectedSkin()
         {
-            int savedSkinID = savedPlayerData.SkinID >= 0 ? savedPlayerData.SkinID : 0;
-            skinLibraryScreenView.LoadSkins(savedSkinID);
+            int savedSkinIndex = System.Array.IndexOf(bodySettings.GetAllSkins(), bodySettings.GetSkinBySkinId(savedPlayerData.SkinID));
+            skinLibraryScreenView.LoadSkins(Mathf.Max(savedSkinIndex, 0));
         }
 
         #region callbacks

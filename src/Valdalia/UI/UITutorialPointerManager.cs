@@ -176,9 +176,9 @@ namespace Valdalia.UI
 
         private void TryCreatePickUpPointer(DropEntity dropEntity)
         {
-            // Drops are gated on the pickup counter here, not the drop counter. A second attach of
-            // the same entity throws, because Add does not accept duplicate keys.
-            if (ShouldCreatePickUpPointer())
+            // A second attach of the same entity throws, because Add does not accept duplicate
+            // keys.
+            if (ShouldCreateDropPointer())
             {
                 UIPickUpTutorialPointer uiPickUpPointer = CreatePointerInWorldSpace(dropEntity.transform.position, uiTutorialPointersSettings.XOffsetOfPointerForDrop, uiTutorialPointersSettings.PointerDropsText);
                 dropEntityPointersDict.Add(dropEntity, uiPickUpPointer);

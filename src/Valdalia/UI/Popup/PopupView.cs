@@ -58,7 +58,7 @@ namespace Valdalia.UI.Popup
             Initialize(notificationText, buttonName, buttonCallback, type);
 
             InstantiateButton(popupSettings.BasePopupButtonPrefab, buttonContainer,
-                secondButtonName, popupSettings.ButtonTextStyle, secondButtonCallback);
+                secondButtonName, popupSettings.SecondButtonTextStyle, secondButtonCallback);
         }
 
         public void Close()

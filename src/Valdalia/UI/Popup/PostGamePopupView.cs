@@ -115,8 +115,8 @@ namespace Valdalia.UI.Popup
 
         public void SetAchievementText(bool isSeveralAchievements)
         {
-            achievementHeaderText.text = isSeveralAchievements ? postGamePopupSettings.OneAchievementUnlockedHeaderText : postGamePopupSettings.SeveralAchievementsUnlockedHeaderText;
-            achievementBottomText.text = isSeveralAchievements ? postGamePopupSettings.OneAchievementUnlockedBottomText : postGamePopupSettings.SeveralAchievementsUnlockedBottomText;
+            achievementHeaderText.text = isSeveralAchievements ? postGamePopupSettings.SeveralAchievementsUnlockedHeaderText : postGamePopupSettings.OneAchievementUnlockedHeaderText;
+            achievementBottomText.text = isSeveralAchievements ? postGamePopupSettings.SeveralAchievementsUnlockedBottomText : postGamePopupSettings.OneAchievementUnlockedBottomText;
         }
 
         /// <summary>

@@ -28,8 +28,8 @@ namespace Valdalia.UI.Settings
         [SerializeField] private string googlePlayButtonStartMenuHeaderText;
         [SerializeField] private string googlePlayButtonStartMenuBottomText;
         
-        public string GooglePlayButtonStartMenuBottomText => LocalizationDataBase.Instance.GetValueByKey(googlePlayButtonStartMenuHeaderText);
-        public string GooglePlayButtonStartMenuHeaderText => LocalizationDataBase.Instance.GetValueByKey(googlePlayButtonStartMenuBottomText);
+        public string GooglePlayButtonStartMenuBottomText => LocalizationDataBase.Instance.GetValueByKey(googlePlayButtonStartMenuBottomText);
+        public string GooglePlayButtonStartMenuHeaderText => LocalizationDataBase.Instance.GetValueByKey(googlePlayButtonStartMenuHeaderText);
         
         [Header("Player Body Skin")] 
         [SerializeField] private GameObject playerBodyUnlockEffect = null;
