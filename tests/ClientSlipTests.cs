@@ -8,6 +8,8 @@ using Valdalia;
 using Valdalia.Analytics;
 using Valdalia.Localization;
 using Valdalia.Meta;
+using Valdalia.Settings;
+using Valdalia.UI;
 using Valdalia.UI.Popup;
 using Valdalia.UI.Popup.Settings;
 using Valdalia.UI.Settings;
@@ -104,6 +106,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ADropGetsItsPointerAfterAPickUpWasTaken()
+        {
+            container.BindInstance(new PlayersContainer());
+            container.BindInstance(ScriptableObject.CreateInstance<DropAnimationSettings>());
+            container.BindFactory<UIPickUpTutorialPointer, UIPickUpTutorialPointerFactory>().FromComponentInNewPrefabResource("UI/UIPickUpPointer");
+            var injector = new GameObject().AddComponent<PrefabInjectorInstaller>();
+            container.Inject(injector);
+            injector.InstallBindings();
+            UITutorialPointerManager.Create(Asset<UITutorialPointersSettings>("Pointers", "{'pointerDropsText': 'one'}"));
+            UITutorialPointerManager.Instance.SetupPickUpTutorial(container.Resolve<UIPickUpTutorialPointerFactory>());
+            BoltLauncher.StartClient();
+            EngineLoop.Step();
+            try
+            {
+                // The local player took a pick-up: what UIPickUpPointerObjectHelper tells when its pick-up goes.
+                ((Action)typeof(UIPickUpPointerObjectHelper).GetField(nameof(UIPickUpPointerObjectHelper.OnLocalPlayerPickedUpPickUp),
+                    BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Invoke();
+                BoltNetwork.Instantiate(Resources.Load<DropEntity>("Drop").gameObject);
+
+                var pointer = Assert.IsType<UIPickUpTutorialPointer>(Object.FindObjectOfType(typeof(UIPickUpTutorialPointer)));
+                Assert.Equal("One", Part<Text>(pointer, "textField").text);
+            }
+            finally
+            {
+                UITutorialPointerManager.Instance.Dispose();
+                BoltNetwork.ShutdownImmediate();
+            }
+        }
+
+        [Fact]
         public void TheFirstCompletedAchievementIsRecordedAsTheNewUnlock()
         {
             Asset<AchievementData>("Achievement4", "{'achievementId': 4}");
@@ -185,7 +217,7 @@ namespace Tests
         public void DebugOverlayTogglesWhenTheFourthFingerLands()
         {
             var debug = new GameObject("Debug").AddComponent<DebugGUI>();
-            container.BindInstance(ScriptableObject.CreateInstance<Valdalia.Settings.BuildSettings>());
+            container.BindInstance(ScriptableObject.CreateInstance<BuildSettings>());
             container.Inject(debug);
             for (int i = 0; i < 3; i++)
                 Device.Touch(new Vector2(i * 100, 0), TouchPhase.Stationary);
