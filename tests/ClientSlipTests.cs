@@ -44,7 +44,7 @@ namespace Tests
 
         private T Asset<T>(string path, string json) where T : Object
         {
-            File.WriteAllText(Path.Combine(folder, path + ".json"), json.Replace('\'', '"'));
+            File.WriteAllText(Path.Combine(folder, path + ".json"), json);
             return Resources.Load<T>(path);
         }
 
