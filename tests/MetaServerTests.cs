@@ -8,8 +8,12 @@ using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valdalia;
+using Valdalia.Analytics;
+using Valdalia.Monetization;
 using Valdalia.Settings;
+using Valdalia.Social;
 using Xunit;
+using Zenject;
 using MetaServer = Valdalia.Meta.MetaServer;
 
 namespace Tests
@@ -21,9 +25,13 @@ namespace Tests
     public sealed class MetaServerTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("meta-tests").FullName;
+        private readonly string resources;
         private readonly string serverData;
         private readonly int port;
         private readonly MetaServer metaServer;
+        private readonly AnalyticsSystem analytics = new AnalyticsSystem(null, null, null);
+        private readonly AchievementHolder achievements;
+        private readonly BonusHolder bonuses;
         private MetaServerHost server;
 
         public MetaServerTests()
@@ -40,20 +48,72 @@ namespace Tests
                 File.Copy(file, Path.Combine(serverData, Path.GetFileName(file)));
             }
 
-            var settingsFolder = Path.Combine(folder, "Resources", "Settings");
-            Directory.CreateDirectory(settingsFolder);
+            resources = Path.Combine(folder, "Resources");
             string asset = File.ReadAllText(Path.Combine(RepositoryRoot(), "Assets", "Resources", "Settings", "MetaServerSettings.json"));
-            File.WriteAllText(Path.Combine(settingsFolder, "MetaServerSettings.json"),
-                asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
-            EngineLoop.Setup(Path.Combine(folder, "Resources"), folder);
+            WriteAsset("Settings/MetaServerSettings", JObject.Parse(asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/")));
+            WriteAsset("Achievements/Achievement1", new JObject { ["achievementId"] = 1 });
+            WriteAsset("Achievements/Achievement2", new JObject { ["achievementId"] = 2 });
+            WriteAsset("Achievements/AchievementHolder", new JObject { ["achievementsData"] = new JArray("Achievements/Achievement1", "Achievements/Achievement2") });
+            WriteAsset("Achievements/Bonus1", new JObject { ["id"] = 1 });
+            WriteAsset("Achievements/BonusHolder", new JObject { ["bonusesData"] = new JArray("Achievements/Bonus1") });
+            EngineLoop.Setup(resources, folder);
 
             metaServer = new MetaServer(Resources.Load<MetaServerSettings>("Settings/MetaServerSettings"));
+            achievements = Resources.Load<AchievementHolder>("Achievements/AchievementHolder");
+            bonuses = Resources.Load<BonusHolder>("Achievements/BonusHolder");
         }
 
         public void Dispose()
         {
             server?.Dispose();
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void GuestSignInThenAnAdViewLoadsTheSeededAchievementsAndBonuses()
+        {
+            StartServer();
+            var achievementLoader = new AchievementLoader(analytics, achievements);
+            var bonusLoader = new BonusLoader(bonuses);
+            var socialData = new SocialDataHolder();
+            int unlocked = 0;
+            achievementLoader.OnNewAchievementsUnlocked += count => unlocked = count;
+
+            SignIn(socialData, new SignalBus(), achievementLoader, bonusLoader);
+            bool loaded = Answer<bool>(new AdViewsIncreaseSystem(metaServer, achievementLoader, socialData, bonusLoader).IncreaseAdViews);
+
+            Assert.True(loaded);
+            Assert.StartsWith("Guest", socialData.Name);
+            Assert.True(achievements.GetAchievementDataById(1).IsComplete);
+            Assert.False(achievements.GetAchievementDataById(2).IsComplete);
+            Assert.Equal(3, achievements.GetAchievementDataById(2).CurrentProgress);
+            Assert.Equal(1, unlocked);
+            Assert.Equal(3, bonuses.GetBonusDataById(1).LeftPlayCount);
+            Assert.True(bonuses.GetBonusDataById(1).IsEnabled);
+        }
+
+        [Fact]
+        public void StoppedMetaServerMakesTheGuestSignInAskForARetryThatSucceedsOnceItRuns()
+        {
+            StartServer().Dispose();
+            var container = new DiContainer();
+            SignalBusInstaller.Install(container);
+            container.DeclareSignal<MetaServerBadResponseSignal>();
+            MetaServerBadResponseSignal error = null;
+            container.BindInstance<Action<MetaServerBadResponseSignal>>(signal => error = signal);
+            container.BindSignal<MetaServerBadResponseSignal>().ToMethod<Action<MetaServerBadResponseSignal>>(handler => handler).FromResolve();
+            var socialData = new SocialDataHolder();
+
+            var authorization = new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics,
+                container.Resolve<SignalBus>(), null, new AchievementLoader(analytics, achievements), new BonusLoader(bonuses));
+            authorization.Authorize();
+            StepUntil(() => error != null);
+
+            Assert.False(socialData.IsSocialDataSet());
+            StartServer();
+            error.Callback();
+            StepUntil(socialData.IsSocialDataSet);
+            Assert.StartsWith("Guest", socialData.Name);
         }
 
         [Fact]
@@ -66,14 +126,17 @@ namespace Tests
             Assert.Equal(BuildVersionStateClient.Deprecated, state);
         }
 
-        [Fact]
-        public void StoppedMetaServerGivesAnInvalidBuildVersionResponse()
+        /// <summary>
+        /// The guest sign-in of the game's start; the hold-on system only serves the social sign-in.
+        /// </summary>
+        private void SignIn(SocialDataHolder socialData, SignalBus signalBus, IAchievementLoader achievementLoader, IBonusLoader bonusLoader)
         {
-            StartServer().Dispose();
-
-            var state = Answer<BuildVersionStateClient>(new BuildVersionCheckerClient(metaServer).CheckCurrentVersionState);
-
-            Assert.Equal(BuildVersionStateClient.InvalidResponse, state);
+            var authorization = new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics,
+                signalBus, null, achievementLoader, bonusLoader);
+            bool saved = false;
+            authorization.OnAuthorizationDataSaved += () => saved = true;
+            authorization.Authorize();
+            StepUntil(() => saved);
         }
 
         private MetaServerHost StartServer(Action<JObject> changeSettings = null)
@@ -91,6 +154,13 @@ namespace Tests
             return server;
         }
 
+        private void WriteAsset(string path, JObject fields)
+        {
+            string file = Path.Combine(resources, path + ".json");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, fields.ToString());
+        }
+
         /// <summary>
         /// Steps the frame loop until the callback has run, and checks that it ran on the loop's thread.
         /// </summary>
@@ -104,15 +174,21 @@ namespace Tests
                 thread = Environment.CurrentManagedThreadId;
             });
 
+            StepUntil(() => thread != null);
+            Assert.Equal(Environment.CurrentManagedThreadId, thread);
+            return result;
+        }
+
+        private static void StepUntil(Func<bool> done)
+        {
             var clock = Stopwatch.StartNew();
-            while (thread == null && clock.Elapsed < TimeSpan.FromSeconds(10))
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
             {
                 EngineLoop.Step();
                 Thread.Sleep(5);
             }
 
-            Assert.Equal(Environment.CurrentManagedThreadId, thread);
-            return result;
+            Assert.True(done());
         }
 
         private static string RepositoryRoot()
