@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valdalia;
 using Valdalia.Analytics;
+using Valdalia.Meta;
 using Valdalia.Monetization;
 using Valdalia.Settings;
 using Valdalia.Social;
@@ -33,6 +34,7 @@ namespace Tests
         private readonly AchievementHolder achievements;
         private readonly BonusHolder bonuses;
         private MetaServerHost server;
+        private BodySettings bodySettings;
 
         public MetaServerTests()
         {
@@ -79,7 +81,7 @@ namespace Tests
             int unlocked = 0;
             achievementLoader.OnNewAchievementsUnlocked += count => unlocked = count;
 
-            SignIn(socialData, new SignalBus(), achievementLoader, bonusLoader);
+            SignIn(socialData);
             bool loaded = Answer<bool>(new AdViewsIncreaseSystem(metaServer, achievementLoader, socialData, bonusLoader).IncreaseAdViews);
 
             Assert.True(loaded);
@@ -90,6 +92,31 @@ namespace Tests
             Assert.Equal(1, unlocked);
             Assert.Equal(3, bonuses.GetBonusDataById(1).LeftPlayCount);
             Assert.True(bonuses.GetBonusDataById(1).IsEnabled);
+        }
+
+        [Fact]
+        public void UploadedMatchResultAppearsInTheDailyTopPlayers()
+        {
+            StartServer();
+            var socialData = new SocialDataHolder();
+            SignIn(socialData);
+            var player = SpawnServerPlayer(new UserToken(socialData.Name, 1, 0, socialData.Id));
+            var statistics = new GameStatistics(ScriptableObject.CreateInstance<AchievementPickUpsContainer>(), metaServer, bodySettings);
+            statistics.StartBRMatch(new[] { player }, 1, "match-1");
+            statistics.SetPlayerScore(player.UserData.Id, 250);
+
+            bool uploaded = Answer<bool>(callback => statistics.SendPlayerStatisticToServer(player.UserData.Id, callback));
+            WriteAsset("TopPlayers", new JObject { ["leaderboardNames"] = new JArray("daily", "weekly", "total") });
+            var leaderboard = new TopPlayersLeaderboardLoader(metaServer, Resources.Load<TopPlayersLeaderboardInfo>("TopPlayers"), null, socialData);
+            var top = Answer<TopPlayer[]>(callback =>
+            {
+                leaderboard.OnCellsLoaded += callback;
+                leaderboard.LoadFirstLeaderboard();
+            });
+
+            Assert.True(uploaded);
+            var row = Assert.Single(top);
+            Assert.Equal((socialData.Name, 250, true), (row.PlayerName, row.Score, row.IsLocal));
         }
 
         [Fact]
@@ -104,9 +131,7 @@ namespace Tests
             container.BindSignal<MetaServerBadResponseSignal>().ToMethod<Action<MetaServerBadResponseSignal>>(handler => handler).FromResolve();
             var socialData = new SocialDataHolder();
 
-            var authorization = new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics,
-                container.Resolve<SignalBus>(), null, new AchievementLoader(analytics, achievements), new BonusLoader(bonuses));
-            authorization.Authorize();
+            Authorization(socialData, container.Resolve<SignalBus>()).Authorize();
             StepUntil(() => error != null);
 
             Assert.False(socialData.IsSocialDataSet());
@@ -127,16 +152,47 @@ namespace Tests
         }
 
         /// <summary>
-        /// The guest sign-in of the game's start; the hold-on system only serves the social sign-in.
+        /// The game's sign-in where no social platform is signed in; the hold-on system only serves the social one.
         /// </summary>
-        private void SignIn(SocialDataHolder socialData, SignalBus signalBus, IAchievementLoader achievementLoader, IBonusLoader bonusLoader)
+        private UserAuthorizationSystem Authorization(SocialDataHolder socialData, SignalBus signalBus) =>
+            new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics, signalBus, null,
+                new AchievementLoader(analytics, achievements), new BonusLoader(bonuses));
+
+        private void SignIn(SocialDataHolder socialData)
         {
-            var authorization = new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics,
-                signalBus, null, achievementLoader, bonusLoader);
+            var authorization = Authorization(socialData, new SignalBus());
             bool saved = false;
             authorization.OnAuthorizationDataSaved += () => saved = true;
             authorization.Authorize();
             StepUntil(() => saved);
+        }
+
+        /// <summary>
+        /// A connected player as the server's player factory makes it: its prefab injected from the scene container,
+        /// then attached by Bolt with the player's token.
+        /// </summary>
+        private ValdaliaPlayer SpawnServerPlayer(UserToken token)
+        {
+            WriteAsset("Skins/Skin1", new JObject { ["skinId"] = 1, ["bonusId"] = 1 });
+            WriteAsset("Skins/BodySettings", new JObject { ["playerAchievementSkins"] = new JArray("Skins/Skin1") });
+            WriteAsset("BoltPrefabs/ValdaliaPlayer", new JObject
+            {
+                ["components"] = new JArray(new JObject { ["$type"] = "PrefabInjector" }, new JObject { ["$type"] = "Valdalia.ValdaliaPlayer" })
+            });
+            bodySettings = Resources.Load<BodySettings>("Skins/BodySettings");
+            var container = new DiContainer();
+            SignalBusInstaller.Install(container);
+            container.DeclareSignal<PlayerConnectedSignal>();
+            container.DeclareSignal<PlayerDisconnectedSignal>();
+            container.BindInstance(bodySettings);
+            container.BindInstance(ScriptableObject.CreateInstance<LevelObjectData>());
+            var installer = new GameObject("Installers").AddComponent<PrefabInjectorInstaller>();
+            container.Inject(installer);
+            installer.InstallBindings();
+            new GameObject("NetworkCallbacks").AddComponent<NetworkCallbacks>();
+            BoltLauncher.StartServer();
+            EngineLoop.Step();
+            return BoltNetwork.Instantiate(BoltPrefabs.ValdaliaPlayer, token).GetComponent<ValdaliaPlayer>();
         }
 
         private MetaServerHost StartServer(Action<JObject> changeSettings = null)
