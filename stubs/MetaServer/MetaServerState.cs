@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 namespace MetaServerStandIn
 {
-    public sealed class MetaServerState
+    internal sealed class MetaServerState
     {
         public Dictionary<string, User> Users = new Dictionary<string, User>();
         public int GuestCount;
     }
 
-    public sealed class User
+    internal sealed class User
     {
         public string Name;
         public List<Achievement> Achievements = new List<Achievement>();
@@ -21,7 +21,7 @@ namespace MetaServerStandIn
         public int AdViews;
     }
 
-    public sealed class Achievement
+    internal sealed class Achievement
     {
         public int Id;
         public int CurrentProgress;
@@ -30,13 +30,13 @@ namespace MetaServerStandIn
         public bool IsHidden;
     }
 
-    public sealed class Bonus
+    internal sealed class Bonus
     {
         public int Id;
         public int LeftPlayCount;
     }
 
-    public sealed class MatchResult
+    internal sealed class MatchResult
     {
         public string MatchId;
         public int Score;
@@ -44,13 +44,13 @@ namespace MetaServerStandIn
         public DateTime Time;
     }
 
-    public sealed class Seed
+    internal sealed class Seed
     {
         public List<Achievement> Achievements = new List<Achievement>();
         public List<Bonus> Bonuses = new List<Bonus>();
     }
 
-    public sealed class Settings
+    internal sealed class Settings
     {
         public string HeaderKey;
         public string HeaderToken;
