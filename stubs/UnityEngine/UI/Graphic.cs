@@ -7,7 +7,10 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        private Material _material;
+
+        /// <summary>Unset, it is the default UI material, as in Unity.</summary>
+        public virtual Material material { get => _material ?? (_material = new Material()); set => _material = value; }
         public RectTransform rectTransform => transform as RectTransform;
 
         protected virtual void OnPopulateMesh(VertexHelper vh)
