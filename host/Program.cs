@@ -8,13 +8,14 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// The start: does Unity's part. host server [--config file.json] [--data folder] [game args...]
+    /// The start: does Unity's part. host server|client [--config file.json] [--data folder] [game args...]
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            string config = null, data = Path.Combine(Directory.GetCurrentDirectory(), "persistent");
+            string mode = args.Length > 0 ? args[0] : "";
+            string config = null, data = Path.Combine(Directory.GetCurrentDirectory(), mode == "client" ? "persistent-client" : "persistent");
             var gameArgs = new List<string>();
             for (int i = 1; i < args.Length; i++)
             {
@@ -23,17 +24,18 @@ namespace Host
                 else gameArgs.Add(args[i]);
             }
 
-            if (args.Length == 0 || args[0] != "server")
+            if (mode != "server" && mode != "client")
             {
-                Console.Error.WriteLine("usage: host server [--config file.json] [--data <persistent folder>] [game args...]");
+                Console.Error.WriteLine("usage: host server|client [--config file.json] [--data <persistent folder>] [game args...]");
                 return 1;
             }
 
             Directory.CreateDirectory(data);
             ComandLineArgumentsParser.Arguments = gameArgs.ToArray();
             EngineLoop.Setup(ResourcesPath(), data);
-            ServerScene.Build(config);
-            var input = new Thread(ReadInput) { IsBackground = true };
+            if (mode == "server") ServerScene.Build(config);
+            else ClientScene.Build(config);
+            var input = new Thread(() => ReadInput(mode == "client")) { IsBackground = true };
             input.Start();
             EngineLoop.RunRealTime();
             // The game's health listener runs on a foreground thread that never ends.
@@ -53,15 +55,17 @@ namespace Host
             throw new DirectoryNotFoundException("Assets/Resources not found above " + AppContext.BaseDirectory);
         }
 
-        /// <summary>Standard input, one command a line, handed to the frame loop; the end of input quits.</summary>
-        private static void ReadInput()
+        /// <summary>Standard input, one command a line, handed to the frame loop (the client's device commands); the end of input quits.</summary>
+        private static void ReadInput(bool device)
         {
             string line;
             while ((line = Console.ReadLine()) != null)
             {
                 var command = line.Trim();
                 if (command == "quit") break;
-                if (command.Length > 0) Console.Error.WriteLine($"unknown command: {command}");
+                if (device && DeviceCommands.WaitSeconds(command) is float seconds) Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                else if (device && command.Length > 0) EngineLoop.Post(() => DeviceCommands.Run(command, Console.Out));
+                else if (command.Length > 0) Console.Error.WriteLine($"unknown command: {command}");
             }
 
             EngineLoop.Post(Application.Quit);

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The client's device, driven by lines of text: <c>click name</c> (the Button of the visible, interactable object of
+    /// that name; the topmost one when several share it), <c>type name text</c> (an InputField's text, which fires its
+    /// change event), <c>key KeyCode</c> (the key is down for one frame), <c>dump</c> (the visible UI: each object with a
+    /// button, an input field or a text, indented under its screen). Each runs on the frame loop's thread; <c>wait
+    /// seconds</c> and <c>quit</c> are the caller's, who lets the loop run meanwhile or stops it.
+    /// </summary>
+    public static class DeviceCommands
+    {
+        public static void Run(string line, TextWriter output)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            var argument = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "click":
+                    var button = Find<Button>(argument, true);
+                    if (button == null) output.WriteLine($"no button to click named {argument}");
+                    else button.onClick.Invoke();
+                    break;
+                case "type":
+                    var words = argument.Split(new[] { ' ' }, 2);
+                    var field = Find<InputField>(words[0], true);
+                    if (field == null) output.WriteLine($"no input field named {words[0]}");
+                    else field.text = words.Length > 1 ? words[1] : "";
+                    break;
+                case "key":
+                    if (Enum.TryParse(argument, true, out KeyCode key)) Device.PressKey(key);
+                    else output.WriteLine($"no key {argument}");
+                    break;
+                case "dump":
+                    foreach (var (gameObject, depth, _) in Visible()) 
+                        if (depth == 0 || Describe(gameObject) != null)
+                            output.WriteLine(new string(' ', 2 * depth) + gameObject.name + Describe(gameObject));
+                    break;
+                default:
+                    output.WriteLine($"unknown command: {line.Trim()} (click, type, key, wait, dump, quit)");
+                    break;
+            }
+        }
+
+        /// <summary>The seconds of a <c>wait</c> line, or null for any other line.</summary>
+        public static float? WaitSeconds(string line)
+        {
+            var parts = line.Trim().Split(' ');
+            return parts.Length == 2 && parts[0] == "wait" && float.TryParse(parts[1], System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out var seconds) ? seconds : (float?)null;
+        }
+
+        private static string Describe(GameObject gameObject)
+        {
+            if (gameObject.GetComponent<InputField>() is InputField field) return $" [input] \"{field.text}\"";
+            if (gameObject.GetComponent<Button>() != null) return " [button]";
+            var text = gameObject.GetComponent<Text>()?.text;
+            return string.IsNullOrEmpty(text) ? null : $": \"{text.Replace("\n", " ")}\"";
+        }
+
+        private static T Find<T>(string name, bool interactable) where T : Selectable =>
+            Visible().Where(v => v.gameObject.name == name && (v.interactable || !interactable))
+                .Select(v => v.gameObject.GetComponent<T>()).LastOrDefault(c => c != null && (c.interactable || !interactable));
+
+        /// <summary>The objects of the main canvas that are shown (active, under no transparent canvas group), screen roots at depth 0.</summary>
+        private static IEnumerable<(GameObject gameObject, int depth, bool interactable)> Visible()
+        {
+            var canvas = (MainCanvas)UnityEngine.Object.FindObjectOfType(typeof(MainCanvas));
+            if (canvas == null) return Enumerable.Empty<(GameObject, int, bool)>();
+            var found = new List<(GameObject, int, bool)>();
+            foreach (Transform container in canvas.transform)
+            foreach (Transform root in container)
+                Collect(root, 0, true, found);
+            return found;
+        }
+
+        private static void Collect(Transform transform, int depth, bool interactable, List<(GameObject, int, bool)> found)
+        {
+            var gameObject = transform.gameObject;
+            var group = gameObject.GetComponent<CanvasGroup>();
+            if (!gameObject.activeInHierarchy || group != null && group.alpha <= 0f) return;
+            interactable &= group == null || group.interactable;
+            found.Add((gameObject, depth, interactable));
+            foreach (Transform child in transform) Collect(child, depth + 1, interactable, found);
+        }
+    }
+}
