@@ -15,7 +15,7 @@ namespace Host
         public static int Main(string[] args)
         {
             string mode = args.Length > 0 ? args[0] : "";
-            string config = null, data = Path.Combine(Directory.GetCurrentDirectory(), mode == "client" ? "persistent-client" : "persistent");
+            string config = null, data = Path.Combine(Directory.GetCurrentDirectory(), mode == "client" ? "persistent/client" : "persistent");
             var gameArgs = new List<string>();
             for (int i = 1; i < args.Length; i++)
             {
@@ -38,6 +38,8 @@ namespace Host
             var input = new Thread(() => ReadInput(mode == "client")) { IsBackground = true };
             input.Start();
             EngineLoop.RunRealTime();
+            // As Unity does when the application quits.
+            PlayerPrefs.Save();
             // The game's health listener runs on a foreground thread that never ends.
             Environment.Exit(0);
             return 0;

@@ -1,0 +1,152 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Host;
+using MetaServerStandIn;
+using Newtonsoft.Json.Linq;
+using Toolset.ConfigLoader;
+using UnityEngine;
+using Valdalia;
+using Valdalia.Settings;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    /// <summary>
+    /// The client's scene as the start builds it, against the meta-server stand-in on a free loopback port, driven
+    /// through the device commands with simulated frames. The server serves the bundled text one version ahead, with
+    /// its own text for the name tip.
+    /// </summary>
+    public sealed class ClientStartTests : IDisposable
+    {
+        private const string ServerNameTip = "Your nickname";
+
+        private readonly string folder = Directory.CreateTempSubdirectory("client-start").FullName;
+        private readonly MetaServerHost metaServer;
+        private readonly SceneContext scene;
+
+        public ClientStartTests()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            string serverData = Directory.CreateDirectory(Path.Combine(folder, "meta")).FullName;
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, MetaServerHost.DataFolderName)))
+                File.Copy(file, Path.Combine(serverData, Path.GetFileName(file)));
+            var text = JObject.Parse(File.ReadAllText(Path.Combine(Program.ResourcesPath(), "Localization", "LocalizationText.json")));
+            text["version"] = "2";
+            text["playerNameTipText"] = ServerNameTip;
+            File.WriteAllText(Path.Combine(serverData, "localization.json"), new JObject { ["English"] = text }.ToString());
+            var state = new JObject
+            {
+                ["users"] = new JObject
+                {
+                    ["zed"] = new JObject
+                    {
+                        ["name"] = "Zed",
+                        ["matches"] = new JArray(new JObject { ["matchId"] = "m1", ["score"] = 900, ["place"] = 1, ["time"] = DateTime.UtcNow })
+                    }
+                }
+            };
+            File.WriteAllText(Path.Combine(folder, "meta-state.json"), state.ToString());
+            metaServer = new MetaServerHost(port, Path.Combine(folder, "meta-state.json"), serverData);
+            metaServer.Start();
+
+            // A player who gave a name on this device before; the device keeps no sign-in.
+            string device = Directory.CreateDirectory(Path.Combine(folder, "device")).FullName;
+            File.WriteAllText(Path.Combine(device, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
+            EngineLoop.Setup(Program.ResourcesPath(), device);
+            Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
+            string config = ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
+                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/");
+            scene = ClientScene.Build(config);
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+        }
+
+        public void Dispose()
+        {
+            metaServer.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void LaunchSignsInAGuestAndReachesTheMainMenuWithThePlayersName()
+        {
+            string menu = Screen();
+
+            Assert.Contains("nameField [input] \"Alice\"", menu);
+            Assert.Contains($"playerNameTipTextLabel: \"{ServerNameTip}\"", menu);
+            Assert.False(string.IsNullOrEmpty(scene.Container.Resolve<SocialDataHolder>().Id));
+            Assert.True(scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(1).IsComplete);
+        }
+
+        [Fact]
+        public void MainMenuButtonsOpenTheirScreensAndBackReturns()
+        {
+            Do("click topPlayersButton");
+            StepUntil(() => Screen().Contains("playerNameText: \"Zed\""));
+            Assert.Matches("playerScoreText: \" *900\"", Screen());
+            Do("click backToMainMenuButton");
+            Assert.StartsWith("StartMenuScreenView", Screen());
+
+            Do("click wikiButton");
+            Assert.Contains("cellTextLabel: \"Speed\"", Screen());
+            Do("click backButton");
+            Assert.StartsWith("StartMenuScreenView", Screen());
+
+            Do("click skinLibraryButton");
+            Assert.Contains("skinNameText: \"Hunter\"", Screen());
+            Do("click backButton");
+            Assert.StartsWith("StartMenuScreenView", Screen());
+
+            Do("click settingsButton");
+            Assert.StartsWith("SettingsScreenView", Screen());
+            Do("key Escape");
+            Assert.StartsWith("StartMenuScreenView", Screen());
+        }
+
+        [Fact]
+        public void PlayWithNoServerToFindEndsInTheGameNotFoundPopup()
+        {
+            Do("click nextSkinButton");
+            Do("click playButton");
+            Assert.StartsWith("AnimatingTutorialView", Screen());
+
+            StepUntil(() => Screen().Contains("notificationText: \"No game found\""));
+            Assert.StartsWith("StartMenuScreenView", Screen());
+        }
+
+        /// <summary>Runs a device command, then a few frames (the state changes, the closed screens go).</summary>
+        private static void Do(string command)
+        {
+            DeviceCommands.Run(command, Console.Out);
+            EngineLoop.Step(5);
+        }
+
+        private static string Screen()
+        {
+            var output = new StringWriter();
+            DeviceCommands.Run("dump", output);
+            return output.ToString();
+        }
+
+        /// <summary>Frames of simulated time, with the meta server's answers coming in between, until done.</summary>
+        private static void StepUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                EngineLoop.Step();
+                Thread.Sleep(1);
+            }
+
+            Assert.True(done(), Screen());
+        }
+    }
+}
