@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -23,13 +24,13 @@ namespace Host
             switch (parts[0])
             {
                 case "click":
-                    var button = Find<Button>(argument, true);
+                    var button = Find<Button>(argument);
                     if (button == null) output.WriteLine($"no button to click named {argument}");
                     else button.onClick.Invoke();
                     break;
                 case "type":
                     var words = argument.Split(new[] { ' ' }, 2);
-                    var field = Find<InputField>(words[0], true);
+                    var field = Find<InputField>(words[0]);
                     if (field == null) output.WriteLine($"no input field named {words[0]}");
                     else field.text = words.Length > 1 ? words[1] : "";
                     break;
@@ -38,7 +39,7 @@ namespace Host
                     else output.WriteLine($"no key {argument}");
                     break;
                 case "dump":
-                    foreach (var (gameObject, depth, _) in Visible()) 
+                    foreach (var (gameObject, depth, _) in Visible())
                         if (depth == 0 || Describe(gameObject) != null)
                             output.WriteLine(new string(' ', 2 * depth) + gameObject.name + Describe(gameObject));
                     break;
@@ -52,8 +53,7 @@ namespace Host
         public static float? WaitSeconds(string line)
         {
             var parts = line.Trim().Split(' ');
-            return parts.Length == 2 && parts[0] == "wait" && float.TryParse(parts[1], System.Globalization.NumberStyles.Float,
-                System.Globalization.CultureInfo.InvariantCulture, out var seconds) ? seconds : (float?)null;
+            return parts.Length == 2 && parts[0] == "wait" && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) ? seconds : (float?)null;
         }
 
         private static string Describe(GameObject gameObject)
@@ -64,9 +64,9 @@ namespace Host
             return string.IsNullOrEmpty(text) ? null : $": \"{text.Replace("\n", " ")}\"";
         }
 
-        private static T Find<T>(string name, bool interactable) where T : Selectable =>
-            Visible().Where(v => v.gameObject.name == name && (v.interactable || !interactable))
-                .Select(v => v.gameObject.GetComponent<T>()).LastOrDefault(c => c != null && (c.interactable || !interactable));
+        private static T Find<T>(string name) where T : Selectable =>
+            Visible().Where(v => v.interactable && v.gameObject.name == name)
+                .Select(v => v.gameObject.GetComponent<T>()).LastOrDefault(c => c != null && c.interactable);
 
         /// <summary>The objects of the main canvas that are shown (active, under no transparent canvas group), screen roots at depth 0.</summary>
         private static IEnumerable<(GameObject gameObject, int depth, bool interactable)> Visible()
