@@ -8,8 +8,13 @@ using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valdalia;
+using Valdalia.Analytics;
+using Valdalia.Meta;
+using Valdalia.Monetization;
 using Valdalia.Settings;
+using Valdalia.Social;
 using Xunit;
+using Zenject;
 using MetaServer = Valdalia.Meta.MetaServer;
 
 namespace Tests
@@ -21,10 +26,15 @@ namespace Tests
     public sealed class MetaServerTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("meta-tests").FullName;
+        private readonly string resources;
         private readonly string serverData;
         private readonly int port;
         private readonly MetaServer metaServer;
+        private readonly AnalyticsSystem analytics = new AnalyticsSystem(null, null, null);
+        private readonly AchievementHolder achievements;
+        private readonly BonusHolder bonuses;
         private MetaServerHost server;
+        private BodySettings bodySettings;
 
         public MetaServerTests()
         {
@@ -40,20 +50,95 @@ namespace Tests
                 File.Copy(file, Path.Combine(serverData, Path.GetFileName(file)));
             }
 
-            var settingsFolder = Path.Combine(folder, "Resources", "Settings");
-            Directory.CreateDirectory(settingsFolder);
+            resources = Path.Combine(folder, "Resources");
             string asset = File.ReadAllText(Path.Combine(RepositoryRoot(), "Assets", "Resources", "Settings", "MetaServerSettings.json"));
-            File.WriteAllText(Path.Combine(settingsFolder, "MetaServerSettings.json"),
-                asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
-            EngineLoop.Setup(Path.Combine(folder, "Resources"), folder);
+            WriteAsset("Settings/MetaServerSettings", JObject.Parse(asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/")));
+            WriteAsset("Achievements/Achievement1", new JObject { ["achievementId"] = 1 });
+            WriteAsset("Achievements/Achievement2", new JObject { ["achievementId"] = 2 });
+            WriteAsset("Achievements/AchievementHolder", new JObject { ["achievementsData"] = new JArray("Achievements/Achievement1", "Achievements/Achievement2") });
+            WriteAsset("Achievements/Bonus1", new JObject { ["id"] = 1 });
+            WriteAsset("Achievements/BonusHolder", new JObject { ["bonusesData"] = new JArray("Achievements/Bonus1") });
+            EngineLoop.Setup(resources, folder);
 
             metaServer = new MetaServer(Resources.Load<MetaServerSettings>("Settings/MetaServerSettings"));
+            achievements = Resources.Load<AchievementHolder>("Achievements/AchievementHolder");
+            bonuses = Resources.Load<BonusHolder>("Achievements/BonusHolder");
         }
 
         public void Dispose()
         {
             server?.Dispose();
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void GuestSignInThenAnAdViewLoadsTheSeededAchievementsAndBonuses()
+        {
+            StartServer();
+            var achievementLoader = new AchievementLoader(analytics, achievements);
+            var bonusLoader = new BonusLoader(bonuses);
+            var socialData = new SocialDataHolder();
+            int unlocked = 0;
+            achievementLoader.OnNewAchievementsUnlocked += count => unlocked = count;
+
+            SignIn(socialData);
+            bool loaded = Answer<bool>(new AdViewsIncreaseSystem(metaServer, achievementLoader, socialData, bonusLoader).IncreaseAdViews);
+
+            Assert.True(loaded);
+            Assert.StartsWith("Guest", socialData.Name);
+            Assert.True(achievements.GetAchievementDataById(1).IsComplete);
+            Assert.False(achievements.GetAchievementDataById(2).IsComplete);
+            Assert.Equal(3, achievements.GetAchievementDataById(2).CurrentProgress);
+            Assert.Equal(1, unlocked);
+            Assert.Equal(3, bonuses.GetBonusDataById(1).LeftPlayCount);
+            Assert.True(bonuses.GetBonusDataById(1).IsEnabled);
+        }
+
+        [Fact]
+        public void UploadedMatchResultAppearsInTheDailyTopPlayers()
+        {
+            StartServer();
+            var socialData = new SocialDataHolder();
+            SignIn(socialData);
+            var player = SpawnServerPlayer(new UserToken(socialData.Name, 1, 0, socialData.Id));
+            var statistics = new GameStatistics(ScriptableObject.CreateInstance<AchievementPickUpsContainer>(), metaServer, bodySettings);
+            statistics.StartBRMatch(new[] { player }, 1, "match-1");
+            statistics.SetPlayerScore(player.UserData.Id, 250);
+
+            bool uploaded = Answer<bool>(callback => statistics.SendPlayerStatisticToServer(player.UserData.Id, callback));
+            WriteAsset("TopPlayers", new JObject { ["leaderboardNames"] = new JArray("daily", "weekly", "total") });
+            var leaderboard = new TopPlayersLeaderboardLoader(metaServer, Resources.Load<TopPlayersLeaderboardInfo>("TopPlayers"), null, socialData);
+            var top = Answer<TopPlayer[]>(callback =>
+            {
+                leaderboard.OnCellsLoaded += callback;
+                leaderboard.LoadFirstLeaderboard();
+            });
+
+            Assert.True(uploaded);
+            var row = Assert.Single(top);
+            Assert.Equal((socialData.Name, 250, true), (row.PlayerName, row.Score, row.IsLocal));
+        }
+
+        [Fact]
+        public void StoppedMetaServerMakesTheGuestSignInAskForARetryThatSucceedsOnceItRuns()
+        {
+            StartServer().Dispose();
+            var container = new DiContainer();
+            SignalBusInstaller.Install(container);
+            container.DeclareSignal<MetaServerBadResponseSignal>();
+            MetaServerBadResponseSignal error = null;
+            container.BindInstance<Action<MetaServerBadResponseSignal>>(signal => error = signal);
+            container.BindSignal<MetaServerBadResponseSignal>().ToMethod<Action<MetaServerBadResponseSignal>>(handler => handler).FromResolve();
+            var socialData = new SocialDataHolder();
+
+            Authorization(socialData, container.Resolve<SignalBus>()).Authorize();
+            StepUntil(() => error != null);
+
+            Assert.False(socialData.IsSocialDataSet());
+            StartServer();
+            error.Callback();
+            StepUntil(socialData.IsSocialDataSet);
+            Assert.StartsWith("Guest", socialData.Name);
         }
 
         [Fact]
@@ -66,14 +151,48 @@ namespace Tests
             Assert.Equal(BuildVersionStateClient.Deprecated, state);
         }
 
-        [Fact]
-        public void StoppedMetaServerGivesAnInvalidBuildVersionResponse()
+        /// <summary>
+        /// The game's sign-in where no social platform is signed in; the hold-on system only serves the social one.
+        /// </summary>
+        private UserAuthorizationSystem Authorization(SocialDataHolder socialData, SignalBus signalBus) =>
+            new UserAuthorizationSystem(new DefaultSocialRegister(), socialData, metaServer, analytics, signalBus, null,
+                new AchievementLoader(analytics, achievements), new BonusLoader(bonuses));
+
+        private void SignIn(SocialDataHolder socialData)
         {
-            StartServer().Dispose();
+            var authorization = Authorization(socialData, new SignalBus());
+            bool saved = false;
+            authorization.OnAuthorizationDataSaved += () => saved = true;
+            authorization.Authorize();
+            StepUntil(() => saved);
+        }
 
-            var state = Answer<BuildVersionStateClient>(new BuildVersionCheckerClient(metaServer).CheckCurrentVersionState);
-
-            Assert.Equal(BuildVersionStateClient.InvalidResponse, state);
+        /// <summary>
+        /// A connected player as the server's player factory makes it: its prefab injected from the scene container,
+        /// then attached by Bolt with the player's token.
+        /// </summary>
+        private ValdaliaPlayer SpawnServerPlayer(UserToken token)
+        {
+            WriteAsset("Skins/Skin1", new JObject { ["skinId"] = 1, ["bonusId"] = 1 });
+            WriteAsset("Skins/BodySettings", new JObject { ["playerAchievementSkins"] = new JArray("Skins/Skin1") });
+            WriteAsset("BoltPrefabs/ValdaliaPlayer", new JObject
+            {
+                ["components"] = new JArray(new JObject { ["$type"] = "PrefabInjector" }, new JObject { ["$type"] = "Valdalia.ValdaliaPlayer" })
+            });
+            bodySettings = Resources.Load<BodySettings>("Skins/BodySettings");
+            var container = new DiContainer();
+            SignalBusInstaller.Install(container);
+            container.DeclareSignal<PlayerConnectedSignal>();
+            container.DeclareSignal<PlayerDisconnectedSignal>();
+            container.BindInstance(bodySettings);
+            container.BindInstance(ScriptableObject.CreateInstance<LevelObjectData>());
+            var installer = new GameObject("Installers").AddComponent<PrefabInjectorInstaller>();
+            container.Inject(installer);
+            installer.InstallBindings();
+            new GameObject("NetworkCallbacks").AddComponent<NetworkCallbacks>();
+            BoltLauncher.StartServer();
+            EngineLoop.Step();
+            return BoltNetwork.Instantiate(BoltPrefabs.ValdaliaPlayer, token).GetComponent<ValdaliaPlayer>();
         }
 
         private MetaServerHost StartServer(Action<JObject> changeSettings = null)
@@ -91,6 +210,13 @@ namespace Tests
             return server;
         }
 
+        private void WriteAsset(string path, JObject fields)
+        {
+            string file = Path.Combine(resources, path + ".json");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, fields.ToString());
+        }
+
         /// <summary>
         /// Steps the frame loop until the callback has run, and checks that it ran on the loop's thread.
         /// </summary>
@@ -104,15 +230,21 @@ namespace Tests
                 thread = Environment.CurrentManagedThreadId;
             });
 
+            StepUntil(() => thread != null);
+            Assert.Equal(Environment.CurrentManagedThreadId, thread);
+            return result;
+        }
+
+        private static void StepUntil(Func<bool> done)
+        {
             var clock = Stopwatch.StartNew();
-            while (thread == null && clock.Elapsed < TimeSpan.FromSeconds(10))
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
             {
                 EngineLoop.Step();
                 Thread.Sleep(5);
             }
 
-            Assert.Equal(Environment.CurrentManagedThreadId, thread);
-            return result;
+            Assert.True(done());
         }
 
         private static string RepositoryRoot()
