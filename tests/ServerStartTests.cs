@@ -1,0 +1,178 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Bolt;
+using Bolt.Utils;
+using Host;
+using MetaServerStandIn;
+using Newtonsoft.Json.Linq;
+using Toolset.CommandLine;
+using Toolset.StateMachine;
+using UnityEngine;
+using Valdalia;
+using Valdalia.Meta;
+using Valdalia.NPC;
+using Xunit;
+using Zenject;
+
+namespace Tests
+{
+    /// <summary>
+    /// The server scene as the start builds it, on the shipped data with the shortened match of tests/ServerStart, against
+    /// the meta-server stand-in on a free loopback port named by the start's config.
+    /// </summary>
+    public sealed class ServerStartTests : IDisposable
+    {
+        private const int HealthPort = 13000;
+        private const float Frame = 1f / 30f;
+        private readonly string folder = Directory.CreateTempSubdirectory("server-start").FullName;
+        private readonly MetaServerHost meta;
+        private readonly SceneContext scene;
+        private readonly UdpKit.UdpSession earlierSession;
+
+        public ServerStartTests()
+        {
+            var resources = Path.Combine(folder, "Resources");
+            Copy(Program.ResourcesPath(), resources);
+            Copy(Path.Combine(Program.ResourcesPath(), "..", "..", "tests", "ServerStart"), resources);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            meta = new MetaServerHost(port, Path.Combine(folder, "meta.json"));
+            meta.Start();
+
+            EngineLoop.Setup(resources, folder);
+            earlierSession = BoltSimulator.HostedSession;
+            ComandLineArgumentsParser.Arguments = new string[0];
+            var uri = $"http://127.0.0.1:{port}/";
+            scene = ServerScene.Build(new JObject
+            {
+                ["MetaServerCheckVersionUri"] = uri + "version", ["MetaServerGenerateGuestUserDataUri"] = uri + "user/guest",
+                ["MetaServerCheckUserDataUri"] = uri + "user/check", ["MetaServerPostUserDataUri"] = uri + "user/match"
+            }.ToString());
+        }
+
+        public void Dispose()
+        {
+            meta.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void ClientPlaysAMatchAgainstBotsUntilTheServerRestarts()
+        {
+            var checkedVersion = Answer<BuildVersionStateServer>(Resolve<IBuildVersionCheckerServer>().CheckBuildVersion);
+            Assert.Equal(BuildVersionStateServer.Actual, checkedVersion);
+            var lobby = WaitForLobby(earlierSession);
+            EngineLoop.Step(30, Frame);
+            Assert.Equal(HttpStatusCode.OK, new HttpClient().GetAsync($"http://127.0.0.1:{HealthPort}/").Result.StatusCode);
+
+            var guest = Answer<GuestUserData>(Resolve<IMetaServer>().GenerateGuestUserData);
+            var client = BoltSimulator.Connect(new UserToken(guest.UserName, 0, 0, guest.UserUid));
+            var player = WaitFor(() => client.GetPlayer());
+            var zone = Resolve<BRZoneManagerServer>();
+            var players = Resolve<PlayersContainer>();
+            RunUntil(() => BoltSimulator.Received(client).OfType<LobbyStartMatch>().Any(), 10);
+            Assert.Equal(Resolve<BRMatchLauncher>().MaxPlayersCount - 1, players.GetNpcPlayersCount());
+
+            float startRadius = zone.CurrentRadius, startMass = player.PlayerData.Mass;
+            RunUntil(() => { SteerToFood(client, player); return player.PlayerData.Mass > startMass; }, 10);
+            RunUntil(() => zone.CurrentRadius < startRadius, 10);
+            var gameOver = RunUntil(() => BoltSimulator.Received(client).OfType<BRPlayerGameOver>().FirstOrDefault(), 30);
+            WaitForLobby(lobby);
+
+            var match = JObject.Parse(File.ReadAllText(Path.Combine(folder, "meta.json")))["users"][guest.UserUid]["matches"].Single();
+            Assert.Equal(gameOver.Place, (int)match["place"]);
+            Assert.Equal(gameOver.Score, (int)match["score"]);
+            Assert.InRange(gameOver.Place, 1, Resolve<BRMatchLauncher>().MaxPlayersCount);
+        }
+
+        [Fact]
+        public void BotNextToFoodMovesTowardIt()
+        {
+            // The first server of a test process keeps the fixed health port: this one goes to its lobby without it.
+            ((MainServer)UnityEngine.Object.FindObjectOfType(typeof(MainServer))).enabled = false;
+            Resolve<IStateMachine>().GoTo(StateId.GameRestartingServer);
+            WaitForLobby(earlierSession);
+            Resolve<BRZoneManagerServer>().Initialize();
+            var bot = Resolve<NPCFactory>().Create(Resolve<NPCManager>());
+            var body = bot.PlayerBodyContainer.Bodies.Single();
+            var foods = Resources.FindObjectsOfTypeAll<FoodObject>().Where(f => !f.IsHided).ToList();
+            var food = foods.First(f => f.Position.magnitude < 20f);
+            foreach (var other in foods.Where(f => f != food && Vector2.Distance(f.Position, food.Position) < 30f))
+                other.SetActiveObj(false);
+            body.SetPosition(food.Position + new Vector2(6f, 0f));
+
+            RunUntil(() => food.IsHided || Vector2.Distance(body.Position, food.Position) < 3f, 3);
+        }
+
+        private T Resolve<T>() => scene.Container.Resolve<T>();
+
+        /// <summary>The room this server publishes once its lobby opens, a new one after the given one.</summary>
+        private static UdpKit.UdpSession WaitForLobby(UdpKit.UdpSession earlier) => WaitFor(() =>
+        {
+            var session = BoltSimulator.HostedSession;
+            return session != null && session != earlier && ((ServerRoomToken)session.GetProtocolToken()).IsOpen ? session : null;
+        });
+
+        private static void SteerToFood(BoltConnection client, ValdaliaPlayer player)
+        {
+            var body = player.PlayerBodyContainer.Bodies.FirstOrDefault();
+            var food = Resources.FindObjectsOfTypeAll<FoodObject>().Where(f => !f.IsHided)
+                .OrderBy(f => (f.Position - body.Position).sqrMagnitude).FirstOrDefault();
+            if (food == null) return;
+            var command = InputPlayerCommand.Create();
+            command.Input.Direction = (food.Position - body.Position).normalized;
+            BoltSimulator.QueueInput(client, player.entity, command);
+        }
+
+        /// <summary>Steps simulated frames until the probe answers true or not null, failing after the given simulated time.</summary>
+        private static T RunUntil<T>(Func<T> probe, float seconds)
+        {
+            for (float time = 0f; ; time += Frame)
+            {
+                var value = probe();
+                if (Given(value)) return value;
+                Assert.True(time < seconds, $"nothing after {seconds} simulated seconds");
+                EngineLoop.Step(1, Frame);
+            }
+        }
+
+        /// <summary>Runs frames, letting real time pass for the meta server's answers, until the probe answers.</summary>
+        private static T WaitFor<T>(Func<T> probe)
+        {
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); ; Thread.Sleep(5))
+            {
+                var value = probe();
+                if (Given(value)) return value;
+                Assert.True(clock.Elapsed.TotalSeconds < 20, "no answer in time");
+                EngineLoop.Step(1, Frame);
+            }
+        }
+
+        private static bool Given<T>(T value) => value is bool done ? done : !Equals(value, default(T));
+
+        /// <summary>Makes the call and waits for its callback.</summary>
+        private static T Answer<T>(Action<Action<T>> call)
+        {
+            (T value, bool answered) answer = default;
+            call(value => answer = (value, true));
+            return WaitFor(() => answer.answered ? answer : default).value;
+        }
+
+        private static void Copy(string from, string to)
+        {
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+        }
+    }
+}
