@@ -19,7 +19,7 @@ namespace Tests
             var leave = ClientLeaveGame.Create();
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(annClient, leave);
-            UnityEngine.EngineLoop.Step();
+            UnityEngine.EngineLoop.Step(2);
 
             Assert.Equal(BoltSimulator.ClientState.Disconnected, BoltSimulator.State(annClient));
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);

@@ -7,25 +7,16 @@ using Zenject;
 
 namespace Tests
 {
-    /// <summary>Server rules mended in issue 14, on the server world with Ann (a remote client) and Bob.</summary>
+    /// <summary>Server rules mended in issue 14, on the server scene with Ann (a remote client) and Bob.</summary>
     public class ServerSlipTests
     {
-        private static readonly (string, string)[] Assets =
-        {
-            ("Langolier", "{\"$type\": \"Valdalia.LangolierEffectData\", \"duration\": 100, \"pieceBody\": \"PieceData\"}"),
-            ("PieceData", "{\"$type\": \"Valdalia.PlayerPieceBodyData\", \"prefab\": \"Piece\", \"mass\": 6}"),
-            ("Piece", "{\"components\": [{\"$type\": \"UnityEngine.CircleCollider2D\"}, {\"$type\": \"Valdalia.PlayerPieceBody\"}]}"),
-            ("BRZoneSettings", "{\"zoneRadiusRatiosInPercents\": [50], \"zoneReductionCount\": 1, \"firstTimer\": 0.25, " +
-                "\"timeBeforeZoneStartMoving\": 0.25, \"timeBeforeLastZone\": 0.25, \"timeOfZoneMoving\": 1}")
-        };
-
         [Fact]
         public void ALangolierLeavingOneOfTwoDevouredBodiesKeepsTheVictimsDamageAlertOn()
         {
-            using var world = new ServerWorld(Assets);
+            using var world = new ServerWorld();
             var (ann, annClient, bob) = AnnWithTwoBodiesAndBob(world);
             IPlayerBody devoured = ann.PlayerBodyContainer.Bodies[0], bobsBody = bob.PlayerBodyContainer.Bodies[0];
-            Resources.Load<LangolierEffectData>("Langolier").Apply(bob, bob.gameObject, null);
+            Resources.Load<LangolierEffectData>("Objects/Effects/Langolier").Apply(bob, bob.gameObject, null);
 
             bobsBody.SetPosition(devoured.Position + Vector2.right);
             EngineLoop.Step(3);
@@ -42,7 +33,7 @@ namespace Tests
         [Fact]
         public void ADevouredBodyEatenAfterTwoLangoliersStartedOnItEndsItsDamageOnce()
         {
-            using var world = new ServerWorld(Assets);
+            using var world = new ServerWorld();
             var (ann, annClient, _) = AnnWithTwoBodiesAndBob(world);
             IPlayerBody eaten = ann.PlayerBodyContainer.Bodies[0], other = ann.PlayerBodyContainer.Bodies[1];
             Devour(world, eaten);
@@ -60,7 +51,8 @@ namespace Tests
         [Fact]
         public void TheZoneStopsAfterTheFinalZoneCloses()
         {
-            using var world = new ServerWorld(Assets);
+            using var world = new ServerWorld(("Settings/BRZoneSettings", "{\"zoneRadiusRatiosInPercents\": [50], \"zoneReductionCount\": 1, " +
+                "\"firstTimer\": 0.25, \"timeBeforeZoneStartMoving\": 0.25, \"timeBeforeLastZone\": 0.25, \"timeOfZoneMoving\": 1}"));
             var (_, annClient) = world.Join("Ann");
             world.StartMatch();
 
@@ -73,9 +65,9 @@ namespace Tests
         [Fact]
         public void FoodSharedOverAllBodiesCountsWhollyAsCollectedMass()
         {
-            using var world = new ServerWorld(Assets);
+            using var world = new ServerWorld();
             var (ann, annClient, _) = AnnWithTwoBodiesAndBob(world);
-            var pieceData = Resources.Load<PlayerPieceBodyData>("PieceData");
+            var pieceData = Resources.Load<PlayerPieceBodyData>("Objects/PlayerPiece");
             var piece = world.Container.Resolve<PlayerPieceBodyFactory>().CreatePieceBody(Vector2.up * 30, pieceData);
 
             world.Container.Resolve<SignalBus>().Fire(new EatFoodEvenlySignal(ann, piece));
@@ -102,6 +94,6 @@ namespace Tests
 
         /// <summary>What a Langolier touching the body sends.</summary>
         private static void Devour(ServerWorld world, IPlayerBody body) =>
-            world.Container.Resolve<SignalBus>().Fire(new StartLangolierSignal(body.GameObject, 0, 0, Resources.Load<PlayerPieceBodyData>("PieceData")));
+            world.Container.Resolve<SignalBus>().Fire(new StartLangolierSignal(body.GameObject, 0, 0, Resources.Load<PlayerPieceBodyData>("Objects/PlayerPiece")));
     }
 }
