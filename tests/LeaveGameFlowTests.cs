@@ -1,6 +1,16 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Host;
+using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
+using Toolset.ConfigLoader;
+using Toolset.StateMachine;
+using UnityEngine;
 using Valdalia;
 using Valdalia.Settings;
+using Valdalia.UI.Popup.Settings;
 using Xunit;
 
 namespace Tests
@@ -16,10 +26,7 @@ namespace Tests
             world.Join("Bob");
             world.StartMatch();
 
-            var leave = ClientLeaveGame.Create();
-            leave.LeaveStatus = (int)ExitGameStatus.Leave;
-            BoltSimulator.Raise(annClient, leave);
-            UnityEngine.EngineLoop.Step(2);
+            Leave(annClient);
 
             Assert.Equal(BoltSimulator.ClientState.Disconnected, BoltSimulator.State(annClient));
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);
@@ -29,6 +36,78 @@ namespace Tests
             Assert.Equal("Ann", (string)match["userUID"]);
             Assert.Equal(2, (int)match["place"]);
             Assert.Equal(world.Container.Resolve<BRMatchSettings>().MaxScoreForGame / 2, (int)match["score"]);
+        }
+
+        /// <summary>
+        /// The server drops a lobby player who leaves; the client, given that disconnection as Bolt hands it over, goes
+        /// back to the main menu. The client's Bolt stand-in joins no server, so the test takes the client into the lobby
+        /// as GameConnectionState does when its player arrives.
+        /// </summary>
+        [Fact]
+        public void ALobbyPlayerWhoLeavesGoesBackToTheMainMenuWithoutTheDisconnectionPopup()
+        {
+            BoltConnection annClient;
+            using (var world = new ServerWorld())
+            {
+                (_, annClient) = world.Join("Ann");
+                Leave(annClient);
+            }
+
+            string folder = Directory.CreateTempSubdirectory("leave-client").FullName;
+            int port = ServerWorld.FreePort();
+            using var meta = new MetaServerHost(port, Path.Combine(folder, "meta-state.json"));
+            meta.Start();
+            try
+            {
+                EngineLoop.Setup(Program.ResourcesPath(), folder);
+                Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
+                var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
+                    .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+                StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+                foreach (var command in new[] { "click nextSkinButton", "click playButton" })
+                {
+                    DeviceCommands.Run(command, Console.Out);
+                    EngineLoop.Step(5);
+                }
+
+                scene.Container.Resolve<IStateMachine>().GoTo(StateId.BRLobby);
+                EngineLoop.Step(5);
+                Assert.StartsWith("BRLobbyScreenView", Screen());
+
+                ((ClientCallbacks)scene.Container.Resolve<IClientCallbacks>()).Disconnected(annClient);
+                StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+
+                Assert.DoesNotContain(Resources.Load<PopupTextSettings>("Settings/UI/PopupTextSettings").DisconnectionTitleText, Screen());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void Leave(BoltConnection client)
+        {
+            var leave = ClientLeaveGame.Create();
+            leave.LeaveStatus = (int)ExitGameStatus.Leave;
+            BoltSimulator.Raise(client, leave);
+            EngineLoop.Step(2);
+        }
+
+        private static string Screen()
+        {
+            var output = new StringWriter();
+            DeviceCommands.Run("dump", output);
+            return output.ToString();
+        }
+
+        private static void StepUntil(Func<bool> done)
+        {
+            for (var clock = Stopwatch.StartNew(); !done() && clock.Elapsed < TimeSpan.FromSeconds(20); Thread.Sleep(1))
+            {
+                EngineLoop.Step();
+            }
+
+            Assert.True(done(), Screen());
         }
     }
 }

@@ -106,7 +106,7 @@ namespace Tests
             Directory.Delete(folder, true);
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
