@@ -42,7 +42,7 @@ namespace Tests
             var text = JObject.Parse(File.ReadAllText(Path.Combine(Program.ResourcesPath(), "Localization", "LocalizationText.json")));
             text["version"] = "2";
             text["playerNameTipText"] = ServerNameTip;
-            File.WriteAllText(Path.Combine(serverData, "localization.json"), new JObject { ["English"] = text }.ToString());
+            File.WriteAllText(Path.Combine(serverData, "localization.json"), text.ToString());
             var state = new JObject
             {
                 ["users"] = new JObject

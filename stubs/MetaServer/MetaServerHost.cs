@@ -43,7 +43,8 @@ namespace MetaServerStandIn
             dataFolder = dataFolder ?? Path.Combine(AppContext.BaseDirectory, DataFolderName);
             settings = Read<Settings>(Path.Combine(dataFolder, "settings.json"));
             seed = Read<Seed>(Path.Combine(dataFolder, "seed.json"));
-            localization = Read<Dictionary<string, Dictionary<string, string>>>(Path.Combine(dataFolder, "localization.json"));
+            var text = Read<Dictionary<string, string>>(Path.Combine(dataFolder, "localization.json"));
+            localization = new Dictionary<string, Dictionary<string, string>> { [text["language"]] = text };
             this.stateFile = stateFile;
             state = stateFile != null && File.Exists(stateFile) ? Read<MetaServerState>(stateFile) : new MetaServerState();
             Port = port;
