@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public bool CompareTag(string value) => _gameObject.tag == value;
 
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
         public T GetComponentInChildren<T>()

@@ -19,10 +19,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine co, IEnumerator routine)
+        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (var c in Running.ToArray())
-                if (c.Owner == owner && (c == co || routine != null && c.Routine == routine)) Finish(c);
+                if (c.Owner == owner && routine != null && c.Routine == routine) Finish(c);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -41,8 +41,6 @@ namespace UnityEngine
         /// <summary>Sets the flag without messages, while a copy or an asset is being built.</summary>
         internal void SetActiveQuietly(bool value) => _activeSelf = value;
 
-        public bool CompareTag(string value) => tag == value;
-
         /// <summary>Adds the component after the ones its [RequireComponent] names; a RectTransform replaces the Transform.</summary>
         public Component AddComponent(Type type)
         {
@@ -73,8 +71,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
-
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
         public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
 

@@ -20,9 +20,7 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine, null);
-
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, null, routine);
+        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 
         public void StopAllCoroutines() => Coroutines.StopAll(this);
     }

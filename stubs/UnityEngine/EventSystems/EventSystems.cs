@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerDown,
         BeginDrag,
         EndDrag
     }

@@ -33,8 +33,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
 
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
         public void Invoke(T0 arg0)
         {
             foreach (var listener in _listeners.ToArray()) listener(arg0);

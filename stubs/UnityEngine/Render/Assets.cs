@@ -31,9 +31,5 @@ namespace UnityEngine
 
     public enum FontStyle
     {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: SceneManager; the start builds scenes itself, so loading only announces it.
+// Stand-in for the Unity engine: SceneManager; the start builds its one scene itself, so no scene load happens and sceneLoaded never fires.
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -10,12 +10,9 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        public string name { get; internal set; }
     }
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
     }
 }

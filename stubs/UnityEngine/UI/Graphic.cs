@@ -44,27 +44,17 @@ namespace UnityEngine.UI
 
         public enum Type
         {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
+            Filled = 3
         }
 
         public enum FillMethod
         {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
+            Radial360 = 4
         }
 
         public enum Origin360
         {
-            Bottom,
-            Right,
-            Top,
-            Left
+            Top = 2
         }
     }
 
