@@ -1,4 +1,4 @@
-// Stand-in for Photon Bolt: a connection to a remote peer; here, to a client brought in by BoltSimulator.
+// Stand-in for Photon Bolt: a connection to a remote peer; here, to a peer BoltSimulator plays.
 using Bolt;
 using BoltInternal;
 using UdpKit;
@@ -18,7 +18,7 @@ public class BoltConnection
 
     public IProtocolToken ConnectToken { get; }
 
-    public IProtocolToken DisconnectToken { get; private set; }
+    public IProtocolToken DisconnectToken { get; internal set; }
 
     public object UserData { get; set; }
 

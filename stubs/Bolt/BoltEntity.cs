@@ -12,15 +12,16 @@ public class BoltEntity : MonoBehaviour
     private readonly HashSet<BoltConnection> inScope = new HashSet<BoltConnection>();
     private readonly HashSet<BoltConnection> idle = new HashSet<BoltConnection>();
     private readonly Queue<Command> input = new Queue<Command>();
+    private readonly List<Command> sentInput = new List<Command>();
     private IState state;
 
     public bool isAttached { get; private set; }
 
-    /// <summary>True where the entity was instantiated: every entity of this process.</summary>
+    /// <summary>True where the entity was instantiated; false for an entity a client got from its server.</summary>
     public bool isOwner { get; private set; }
 
-    /// <summary>Control is only ever assigned to remote connections here.</summary>
-    public bool hasControl => false;
+    /// <summary>True on the client that was given control of the entity (see BoltSimulator.Replicate).</summary>
+    public bool hasControl { get; private set; }
 
     public IProtocolToken attachToken { get; private set; }
 
@@ -58,8 +59,14 @@ public class BoltEntity : MonoBehaviour
         }
     }
 
-    /// <summary>The owner's ExecuteCommand gets the command on the next fixed step.</summary>
+    /// <summary>
+    /// ExecuteCommand gets the command on the next fixed step: the owner's, and on a controlling client its own
+    /// (the command is also sent to the server).
+    /// </summary>
     public void QueueInput(Command command) => input.Enqueue(command);
+
+    /// <summary>The commands a controlling client sent to the server, oldest first.</summary>
+    internal IReadOnlyList<Command> SentInput => sentInput;
 
     internal bool IsInScope(BoltConnection connection) => inScope.Contains(connection);
 
@@ -92,10 +99,11 @@ public class BoltEntity : MonoBehaviour
 
     internal EntityBehaviour[] Behaviours => GetComponentsInChildren<EntityBehaviour>();
 
-    internal void AttachEntity(IProtocolToken token)
+    internal void AttachEntity(IProtocolToken token, bool owned, bool controlled)
     {
         attachToken = token;
-        isOwner = true;
+        isOwner = owned;
+        hasControl = controlled;
         isAttached = true;
         foreach (var behaviour in Behaviours)
         {
@@ -118,12 +126,26 @@ public class BoltEntity : MonoBehaviour
         }
     }
 
+    /// <summary>One step: the controller's SimulateController, the queued commands, the owner's SimulateOwner.</summary>
     internal void Simulate()
     {
         var behaviours = Behaviours;
+        if (hasControl)
+        {
+            foreach (var behaviour in behaviours)
+            {
+                BoltNetwork.Call(behaviour.SimulateController);
+            }
+        }
+
         while (input.Count > 0)
         {
             var command = input.Dequeue();
+            if (!isOwner)
+            {
+                sentInput.Add(command);
+            }
+
             foreach (var behaviour in behaviours)
             {
                 BoltNetwork.Call(() => behaviour.ExecuteCommand(command, false));
@@ -132,7 +154,7 @@ public class BoltEntity : MonoBehaviour
 
         foreach (var behaviour in behaviours)
         {
-            if (isAttached)
+            if (isAttached && isOwner)
             {
                 BoltNetwork.Call(behaviour.SimulateOwner);
             }

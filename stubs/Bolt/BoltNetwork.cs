@@ -1,6 +1,6 @@
-// Stand-in for Photon Bolt: the network in one process. This process is the server (or a client that finds no
-// sessions); remote clients are simulated through BoltSimulator. Bolt's per-step work runs from a hidden
-// MonoBehaviour's FixedUpdate.
+// Stand-in for Photon Bolt: the network in one process. This process is the server or a client; the other peers
+// (remote clients of a server, the server of a client) are simulated through BoltSimulator. Bolt's per-step work
+// runs from a hidden MonoBehaviour's FixedUpdate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,8 @@ public static class BoltNetwork
     private static readonly List<BoltConnection> connections = new List<BoltConnection>();
     private static readonly Queue<Event> events = new Queue<Event>();
     private static readonly Queue<Action> later = new Queue<Action>();
+    private static readonly List<SessionOffer> offers = new List<SessionOffer>();
+    private static GameObject offersWorld;
     private static GameObject host;
     private static float sessionListTimer;
     private static Guid sessionId;
@@ -32,8 +34,8 @@ public static class BoltNetwork
 
     public static bool IsClient => IsRunning && !IsServer;
 
-    /// <summary>A client's connection to its server: a client here never gets one.</summary>
-    public static BoltConnection Server => null;
+    /// <summary>A client's connection to its server, once connected; null on the server.</summary>
+    public static BoltConnection Server => IsClient ? connections.Find(c => c.State == BoltSimulator.ClientState.Connected) : null;
 
     /// <summary>Fixed steps since the start.</summary>
     public static int ServerFrame { get; private set; }
@@ -47,17 +49,13 @@ public static class BoltNetwork
     public static BoltEntity Instantiate(PrefabId prefabId, IProtocolToken token) =>
         Instantiate(prefabId, token, Vector3.zero, Quaternion.identity);
 
-    public static BoltEntity Instantiate(PrefabId prefabId, IProtocolToken token, Vector3 position, Quaternion rotation)
-    {
-        var prefab = Resources.Load(prefabId.ResourcePath, prefabId.RootComponent);
-        var prefabObject = prefab as GameObject ?? ((Component)prefab).gameObject;
-        return Attach(Object.Instantiate(prefabObject, position, rotation), token);
-    }
+    public static BoltEntity Instantiate(PrefabId prefabId, IProtocolToken token, Vector3 position, Quaternion rotation) =>
+        Attach(Object.Instantiate(Prefab(prefabId), position, rotation), token, true);
 
     public static BoltEntity Instantiate(GameObject prefab) => Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
     public static BoltEntity Instantiate(GameObject prefab, Vector3 position, Quaternion rotation) =>
-        Attach(Object.Instantiate(prefab, position, rotation), null);
+        Attach(Object.Instantiate(prefab, position, rotation), null, true);
 
     /// <summary>Detached runs on the entity's scripts, then the object is destroyed.</summary>
     public static void Destroy(GameObject gameObject)
@@ -109,13 +107,25 @@ public static class BoltNetwork
         }
     }
 
-    /// <summary>No session is ever listed here; the connect fails on the next step.</summary>
+    /// <summary>
+    /// A session offered through BoltSimulator accepts the connect: Connected follows on the next step. Any other
+    /// session fails on the next step.
+    /// </summary>
     public static void Connect(UdpSession session, IProtocolToken token)
     {
-        var endpoint = new UdpEndPoint(++lastPeer);
+        var offer = Offers().Find(o => o.Id == session.Id);
         var carried = TokenCarrier.Carry(token);
-        ForEachListener(l => l.ConnectAttempt(endpoint, carried));
-        later.Enqueue(() => ForEachListener(l => l.ConnectFailed(endpoint, carried)));
+        if (offer == null)
+        {
+            var endpoint = new UdpEndPoint(++lastPeer);
+            ForEachListener(l => l.ConnectAttempt(endpoint, carried));
+            later.Enqueue(() => ForEachListener(l => l.ConnectFailed(endpoint, carried)));
+            return;
+        }
+
+        var server = new BoltConnection(offer.EndPoint, carried) { State = BoltSimulator.ClientState.Accepted };
+        connections.Add(server);
+        ForEachListener(l => l.ConnectAttempt(server.RemoteEndPoint, carried));
     }
 
     /// <summary>What a client looking for sessions would see of this server: its name and token.</summary>
@@ -189,7 +199,13 @@ public static class BoltNetwork
         if (IsClient && (sessionListTimer += Time.fixedDeltaTime) >= SessionListInterval)
         {
             sessionListTimer = 0;
-            ForEachListener(l => l.SessionListUpdated(new Map<Guid, UdpSession>()));
+            var sessions = new Map<Guid, UdpSession>();
+            foreach (var offer in Offers())
+            {
+                sessions.Add(offer.Id, new UdpSession(offer.Id, offer.HostName, TokenCarrier.Carry(offer.Token)));
+            }
+
+            ForEachListener(l => l.SessionListUpdated(sessions));
         }
     }
 
@@ -231,15 +247,22 @@ public static class BoltNetwork
         return connection;
     }
 
-    /// <summary>The connection's control and scope end, then the listeners get Disconnected.</summary>
+    /// <summary>
+    /// The connection's control and scope end (on a client, the entities replicated from the server are destroyed),
+    /// then the listeners get Disconnected.
+    /// </summary>
     internal static void Drop(BoltConnection connection)
     {
         var wasConnected = connection.State == BoltSimulator.ClientState.Connected;
         connection.State = BoltSimulator.ClientState.Disconnected;
         connections.Remove(connection);
-        foreach (var entity in entities)
+        foreach (var entity in entities.ToArray())
         {
             entity.Forget(connection);
+            if (IsClient && !entity.isOwner)
+            {
+                Destroy(entity.gameObject);
+            }
         }
 
         if (wasConnected)
@@ -261,6 +284,19 @@ public static class BoltNetwork
             case BoltConnection connection:
                 connection.Inbox.Add(evnt);
                 return;
+            case null:
+                Debug.LogWarning($"Bolt: {evnt.GetType().Name} has no one to reach");
+                return;
+            case GlobalTargets.OnlySelf:
+                break;
+            case var _ when IsClient:
+                Server?.Inbox.Add(evnt);
+                if (Equals(evnt.Target, GlobalTargets.OnlyServer))
+                {
+                    return;
+                }
+
+                break;
             case BoltEntity entity:
                 foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected && entity.IsInScope(c)))
                 {
@@ -268,28 +304,24 @@ public static class BoltNetwork
                 }
 
                 break;
-            case GlobalTargets.Everyone when IsServer:
+            case GlobalTargets.Everyone:
                 foreach (var connection in connections.Where(c => c.State == BoltSimulator.ClientState.Connected))
                 {
                     connection.Inbox.Add(evnt);
                 }
 
                 break;
-            case GlobalTargets.OnlyServer when !IsServer:
-            case null:
-                Debug.LogWarning($"Bolt: {evnt.GetType().Name} has no one to reach");
-                return;
         }
 
         events.Enqueue(evnt);
     }
 
-    /// <summary>An event from a remote client, delivered here on the next step.</summary>
+    /// <summary>An event from the peer at the other end of the connection, delivered here on the next step.</summary>
     internal static void Receive(BoltConnection from, Event evnt)
     {
-        if (from.State != BoltSimulator.ClientState.Connected)
+        if (from == null || from.State != BoltSimulator.ClientState.Connected)
         {
-            throw new InvalidOperationException($"BoltSimulator.Raise: {from} is not connected");
+            throw new InvalidOperationException($"BoltSimulator.Raise: {from?.ToString() ?? "no connection"} is not connected");
         }
 
         evnt.RaisedBy = from;
@@ -314,7 +346,45 @@ public static class BoltNetwork
         }
     }
 
-    private static BoltEntity Attach(GameObject gameObject, IProtocolToken token)
+    /// <summary>On a client, an entity of the server arrives: attached here, not owned, controlled if asked.</summary>
+    internal static BoltEntity Replicate(PrefabId prefabId, IProtocolToken token, bool controlled)
+    {
+        if (Server == null)
+        {
+            throw new InvalidOperationException("BoltSimulator.Replicate: this process is not a client connected to a server");
+        }
+
+        var entity = Attach(Object.Instantiate(Prefab(prefabId)), token, false, controlled);
+        if (controlled)
+        {
+            foreach (var behaviour in entity.Behaviours)
+            {
+                Call(behaviour.ControlGained);
+            }
+
+            ForEachListener(l => l.ControlOfEntityGained(entity));
+        }
+
+        return entity;
+    }
+
+    internal static void Offer(string hostName, IProtocolToken token)
+    {
+        Offers().Add(new SessionOffer { Id = Guid.NewGuid(), HostName = hostName, Token = token, EndPoint = new UdpEndPoint(++lastPeer) });
+        if (offersWorld == null)
+        {
+            offersWorld = new GameObject("Bolt session offers");
+            Object.DontDestroyOnLoad(offersWorld);
+        }
+    }
+
+    private static GameObject Prefab(PrefabId prefabId)
+    {
+        var prefab = Resources.Load(prefabId.ResourcePath, prefabId.RootComponent);
+        return prefab as GameObject ?? ((Component)prefab).gameObject;
+    }
+
+    private static BoltEntity Attach(GameObject gameObject, IProtocolToken token, bool owned, bool controlled = false)
     {
         if (!IsRunning)
         {
@@ -329,8 +399,19 @@ public static class BoltNetwork
         }
 
         entities.Add(entity);
-        entity.AttachEntity(TokenCarrier.Carry(token));
+        entity.AttachEntity(TokenCarrier.Carry(token), owned, controlled);
         return entity;
+    }
+
+    /// <summary>The sessions offered to clients; they last until the engine world is reset (EngineLoop.Setup).</summary>
+    private static List<SessionOffer> Offers()
+    {
+        if (offersWorld == null)
+        {
+            offers.Clear();
+        }
+
+        return offers;
     }
 
     private static void Decide(UdpEndPoint endpoint, BoltSimulator.ClientState decision)
@@ -391,6 +472,14 @@ public static class BoltNetwork
             .SelectMany(a => a.GetTypes())
             .Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && t.GetCustomAttribute<BoltGlobalBehaviourAttribute>()?.Mode == mode)
             .ToList();
+    }
+
+    private sealed class SessionOffer
+    {
+        public Guid Id;
+        public string HostName;
+        public IProtocolToken Token;
+        public UdpEndPoint EndPoint;
     }
 
     private sealed class BoltRunner : MonoBehaviour

@@ -1,4 +1,5 @@
-// Stand-in for Photon Bolt: the control surface for tests and the start, which plays remote clients of this server.
+// Stand-in for Photon Bolt: the control surface for tests and the start, which plays the other peers: the remote
+// clients of this server, or the server of this client.
 using System.Collections.Generic;
 using Bolt;
 using UdpKit;
@@ -24,8 +25,12 @@ public static class BoltSimulator
 
     public static ClientState State(BoltConnection client) => client.State;
 
-    /// <summary>The client sends an event it created with the event's Create; the listeners here get it with RaisedBy set.</summary>
-    public static void Raise(BoltConnection client, Event evnt) => BoltNetwork.Receive(client, evnt);
+    /// <summary>
+    /// The peer at the other end of the connection (a remote client, or on a client BoltNetwork.Server) raises an
+    /// event made with the event's Create; the listeners here (or the target entity's scripts) get it on the next
+    /// step with RaisedBy set.
+    /// </summary>
+    public static void Raise(BoltConnection peer, Event evnt) => BoltNetwork.Receive(peer, evnt);
 
     /// <summary>The client's input for an entity it controls; the owner's ExecuteCommand gets it on the next fixed step.</summary>
     public static void QueueInput(BoltConnection client, BoltEntity entity, Command command)
@@ -38,11 +43,21 @@ public static class BoltSimulator
         entity.QueueInput(command);
     }
 
-    /// <summary>The client leaves: its control and scope end and the listeners get Disconnected.</summary>
-    public static void Disconnect(BoltConnection client) => BoltNetwork.Drop(client);
+    /// <summary>
+    /// The peer ends the connection, on a client with the server's disconnect token (carried through a packet): its
+    /// control and scope end, a client's replicated entities are destroyed, and the listeners get Disconnected.
+    /// </summary>
+    public static void Disconnect(BoltConnection peer, IProtocolToken disconnectToken = null)
+    {
+        peer.DisconnectToken = BoltInternal.TokenCarrier.Carry(disconnectToken);
+        BoltNetwork.Drop(peer);
+    }
 
-    /// <summary>The events this server sent to the client (to it, to everyone, or on an entity in its scope), oldest first.</summary>
-    public static IReadOnlyList<Event> Received(BoltConnection client) => client.Inbox;
+    /// <summary>
+    /// The events this process sent to the peer (a client: to it, to everyone, or on an entity in its scope; on a
+    /// client, the server: the client's own events), oldest first.
+    /// </summary>
+    public static IReadOnlyList<Event> Received(BoltConnection peer) => peer.Inbox;
 
     public static bool IsInScope(BoltEntity entity, BoltConnection client) => entity.IsInScope(client);
 
@@ -53,4 +68,22 @@ public static class BoltSimulator
 
     /// <summary>The session this server published with SetDedicatedServerInfo (name and token), or null.</summary>
     public static UdpSession HostedSession => BoltNetwork.HostedSession;
+
+    /// <summary>
+    /// A server a client can join: listed (name and token) in each session list a running client gets, until the
+    /// engine is reset. BoltNetwork.Connect to it is accepted: Connected follows on the next step, and
+    /// BoltNetwork.Server is then the connection, carrying the client's connect token.
+    /// </summary>
+    public static void OfferSession(string hostName, IProtocolToken roomToken) => BoltNetwork.Offer(hostName, roomToken);
+
+    /// <summary>
+    /// On a connected client, an entity of the server arrives: created from the prefab, not owned, attached with the
+    /// token; if controlled, it is this client's (hasControl in Attached, then ControlGained and ControlOfEntityGained).
+    /// The test then sets its state through the scripts' state, as the server's updates would.
+    /// </summary>
+    public static BoltEntity Replicate(PrefabId prefab, IProtocolToken attachToken, bool controlled = false) =>
+        BoltNetwork.Replicate(prefab, attachToken, controlled);
+
+    /// <summary>The input this client queued for an entity it controls, sent to the server, oldest first.</summary>
+    public static IReadOnlyList<Command> SentInput(BoltEntity entity) => entity.SentInput;
 }

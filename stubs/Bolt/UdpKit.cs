@@ -58,6 +58,8 @@ namespace UdpKit
 
         public int Count => items.Count;
 
+        internal void Add(TKey key, TValue value) => items.Add(key, value);
+
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
