@@ -19,9 +19,8 @@ namespace Tests
             var leave = ClientLeaveGame.Create();
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(annClient, leave);
-            UnityEngine.EngineLoop.Step();
+            ServerWorld.StepUntil(() => BoltSimulator.State(annClient) == BoltSimulator.ClientState.Disconnected);
 
-            Assert.Equal(BoltSimulator.ClientState.Disconnected, BoltSimulator.State(annClient));
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);
             Assert.True(ann.IsDead);
             JObject match = null;
