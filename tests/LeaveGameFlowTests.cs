@@ -28,7 +28,6 @@ namespace Tests
 
             Leave(annClient);
 
-            Assert.Equal(BoltSimulator.ClientState.Disconnected, BoltSimulator.State(annClient));
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);
             Assert.True(ann.IsDead);
             JObject match = null;
@@ -90,7 +89,7 @@ namespace Tests
             var leave = ClientLeaveGame.Create();
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(client, leave);
-            EngineLoop.Step(2);
+            ServerWorld.StepUntil(() => BoltSimulator.State(client) == BoltSimulator.ClientState.Disconnected);
         }
 
         private static string Screen()
