@@ -53,10 +53,10 @@ namespace Tests
             }
 
             EngineLoop.Setup(resources, folder);
-            Scene = ServerScene.Build(new JObject
+            Container = ServerScene.Build(new JObject
             {
                 ["MetaServerCheckUserDataUri"] = $"http://127.0.0.1:{port}/user/check", ["MetaServerPostUserDataUri"] = $"http://127.0.0.1:{uploadPort}/user/match"
-            }.ToString());
+            }.ToString()).Container;
             ((MainServer)Object.FindObjectOfType(typeof(MainServer))).enabled = false;
             var launcher = Container.Resolve<INetworkLauncherServer>();
             launcher.OnBoltStartDone += () => launcher.UpdateServerInfo(true);
@@ -64,9 +64,7 @@ namespace Tests
             StepUntil(() => launcher.IsServerRoomOpen);
         }
 
-        public SceneContext Scene { get; }
-
-        public DiContainer Container => Scene.Container;
+        public DiContainer Container { get; }
 
         /// <summary>The match results the server uploaded, as sent.</summary>
         public ConcurrentQueue<JObject> MatchUploads { get; } = new ConcurrentQueue<JObject>();
