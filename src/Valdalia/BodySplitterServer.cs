@@ -109,7 +109,7 @@ namespace Valdalia
                     if (newBody == null)
                     {
                         GameLogger.Error("BodySplitter: Split NullReferenceException");
-                        bodyToSplit.SetSize(parentHalfMass);
+                        bodyToSplit.SetSizeArea(parentHalfMass * 2f);
                         continue;
                     }
 

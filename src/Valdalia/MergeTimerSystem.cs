@@ -68,7 +68,7 @@ namespace Valdalia
                 for (int i = 1, iLength = playerBodies.Count; i < iLength; i++)
                 {
                     float lifeTime = playerBodies[i].LifeTime;
-                    if ((minLifeTime <= 0 && lifeTime > 0) || lifeTime < minLifeTime)
+                    if ((minLifeTime <= 0 && (lifeTime > 0 || lifeTime < minLifeTime)) || (lifeTime > 0 && lifeTime < minLifeTime))
                     {
                         minLifeTime = lifeTime;
                     }

@@ -155,8 +155,7 @@ namespace Valdalia
 
                 // OnUse runs only if Use invokes the success callback. Effects receive the
                 // original callback, not the one that includes OnUse, so it is not run again.
-                onSuccessCallback += OnUse;
-                InventoryItemData.Use(player, onSuccessCallback, onCompleteEffectCallback);
+                InventoryItemData.Use(player, onSuccessCallback + OnUse, onCompleteEffectCallback);
             }
             else if (currentCellState == PlayerInventoryCellState.ContainsActiveItemWhichCanBeUsed)
             {
