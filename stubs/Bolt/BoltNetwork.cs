@@ -346,15 +346,17 @@ public static class BoltNetwork
         }
     }
 
-    /// <summary>On a client, an entity of the server arrives: attached here, not owned, controlled if asked.</summary>
-    internal static BoltEntity Replicate(PrefabId prefabId, IProtocolToken token, bool controlled)
+    /// <summary>
+    /// On a client, an entity of the server arrives with its state: attached here, not owned, controlled if asked.
+    /// </summary>
+    internal static BoltEntity Replicate(PrefabId prefabId, IProtocolToken token, bool controlled, Action<BoltEntity> setState)
     {
         if (Server == null)
         {
             throw new InvalidOperationException("BoltSimulator.Replicate: this process is not a client connected to a server");
         }
 
-        var entity = Attach(Object.Instantiate(Prefab(prefabId)), token, false, controlled);
+        var entity = Attach(Object.Instantiate(Prefab(prefabId)), token, false, controlled, setState);
         if (controlled)
         {
             foreach (var behaviour in entity.Behaviours)
@@ -384,7 +386,7 @@ public static class BoltNetwork
         return prefab as GameObject ?? ((Component)prefab).gameObject;
     }
 
-    private static BoltEntity Attach(GameObject gameObject, IProtocolToken token, bool owned, bool controlled = false)
+    private static BoltEntity Attach(GameObject gameObject, IProtocolToken token, bool owned, bool controlled = false, Action<BoltEntity> setState = null)
     {
         if (!IsRunning)
         {
@@ -399,6 +401,7 @@ public static class BoltNetwork
         }
 
         entities.Add(entity);
+        setState?.Invoke(entity);
         entity.AttachEntity(TokenCarrier.Carry(token), owned, controlled);
         return entity;
     }

@@ -77,12 +77,14 @@ public static class BoltSimulator
     public static void OfferSession(string hostName, IProtocolToken roomToken) => BoltNetwork.Offer(hostName, roomToken);
 
     /// <summary>
-    /// On a connected client, an entity of the server arrives: created from the prefab, not owned, attached with the
-    /// token; if controlled, it is this client's (hasControl in Attached, then ControlGained and ControlOfEntityGained).
-    /// The test then sets its state through the scripts' state, as the server's updates would.
+    /// On a connected client, an entity of the server arrives: created from the prefab, not owned, its state holding
+    /// the server's values (initialState, no callbacks), attached with the token; if controlled, it is this client's
+    /// (hasControl in Attached, then ControlGained and ControlOfEntityGained). Later changes of the state through the
+    /// scripts' state fire the callbacks, as the server's updates would.
     /// </summary>
-    public static BoltEntity Replicate(PrefabId prefab, IProtocolToken attachToken, bool controlled = false) =>
-        BoltNetwork.Replicate(prefab, attachToken, controlled);
+    public static BoltEntity Replicate<TState>(PrefabId prefab, IProtocolToken attachToken, bool controlled = false, System.Action<TState> initialState = null)
+        where TState : IState =>
+        BoltNetwork.Replicate(prefab, attachToken, controlled, initialState == null ? (System.Action<BoltEntity>)null : e => initialState((TState)e.GetState(typeof(TState))));
 
     /// <summary>The input this client queued for an entity it controls, sent to the server, oldest first.</summary>
     public static IReadOnlyList<Command> SentInput(BoltEntity entity) => entity.SentInput;
