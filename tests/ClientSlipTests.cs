@@ -1,7 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using Host;
+using MetaServerStandIn;
+using Toolset.ConfigLoader;
 using UnityEngine;
 using UnityEngine.UI;
 using Valdalia;
@@ -26,6 +33,7 @@ namespace Tests
     {
         private readonly string folder = Directory.CreateTempSubdirectory("client-slips").FullName;
         private readonly DiContainer container = new DiContainer();
+        private MetaServerHost metaServer;
 
         public ClientSlipTests()
         {
@@ -38,6 +46,7 @@ namespace Tests
 
         public void Dispose()
         {
+            metaServer?.Dispose();
             LocalizationDataBase.Instance.SetLocalizationBase(new Dictionary<string, string>());
             Directory.Delete(folder, true);
         }
@@ -60,6 +69,48 @@ namespace Tests
         /// <summary>The placeholder prefab's child that stands for the view's field of that name.</summary>
         private static T Part<T>(Component view, string field) where T : Component =>
             Array.Find(view.GetComponentsInChildren<T>(), part => part.name == field);
+
+        /// <summary>The client scene of the start at its main menu, with the meta-server stand-in on a free loopback port.</summary>
+        private SceneContext Boot()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            metaServer = new MetaServerHost(port);
+            metaServer.Start();
+            EngineLoop.Setup(Program.ResourcesPath(), folder);
+            Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
+            var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
+                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+            return scene;
+        }
+
+        private static void Do(string command)
+        {
+            DeviceCommands.Run(command, Console.Out);
+            EngineLoop.Step(5);
+        }
+
+        private static string Screen()
+        {
+            var output = new StringWriter();
+            DeviceCommands.Run("dump", output);
+            return output.ToString();
+        }
+
+        private static void StepUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                EngineLoop.Step();
+                Thread.Sleep(1);
+            }
+
+            Assert.True(done(), Screen());
+        }
 
         [Fact]
         public void StartMenuSettingsTapIsForwardedOnceAndGooglePlayLabelsReadTheirOwnTexts()
@@ -164,6 +215,20 @@ namespace Tests
 
             Assert.Equal(20, chosen);
             Assert.Equal(20, saved.SkinID);
+        }
+
+        [Fact]
+        public void TheSkinLibraryOpensOnTheSavedSkinWhoseIdIsNotItsPosition()
+        {
+            var scene = Boot();
+            // The shipped skins are listed in the order of their ids; listed backwards, the Hunter (id 1) is fifth.
+            Array.Reverse(scene.Container.Resolve<BodySettings>().GetAllSkins());
+            scene.Container.Resolve<SavedPlayerData>().SetSkinID(1);
+
+            Do("click skinLibraryButton");
+
+            // The info panel shows the selected skin: the Hunter is the one that starts with Speed.
+            Assert.Contains("startAbilityNameText: \"Speed\"", Screen());
         }
 
         [Fact]
