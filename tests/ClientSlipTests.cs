@@ -46,6 +46,7 @@ namespace Tests
 
         public void Dispose()
         {
+            BoltNetwork.ShutdownImmediate();
             metaServer?.Dispose();
             LocalizationDataBase.Instance.SetLocalizationBase(new Dictionary<string, string>());
             Directory.Delete(folder, true);
@@ -229,6 +230,40 @@ namespace Tests
 
             // The info panel shows the selected skin: the Hunter is the one that starts with Speed.
             Assert.Contains("startAbilityNameText: \"Speed\"", Screen());
+        }
+
+        [Fact]
+        public void TheBattleEndEventCarriesThePeakMassOfTheMatch()
+        {
+            Boot();
+            BoltSimulator.OfferSession("match", new ServerRoomToken(true, Resources.Load<NetworkMatchSettings>("Settings/NetworkMatchSettings").MatchConnectionVersion));
+            Do("click nextSkinButton");
+            Do("click playButton");
+            StepUntil(() => BoltNetwork.Server != null);
+            BoltSimulator.Replicate<IPlayerState>(BoltPrefabs.ValdaliaPlayer, new UserToken("Alice", 1, 1, "uid"), true);
+            BoltSimulator.Raise(BoltNetwork.Server, LobbyStartMatch.Create());
+            var body = BoltSimulator.Replicate<IPlayerBodyState>(BoltPrefabs.ValdaliaPlayerBody, new PlayerBodyToken(1)).GetComponent<PlayerBody>();
+            body.state.Size = 4;
+            EngineLoop.Step(30);
+            float peak = body.MassValue * UIConstants.MagicMassMultiplayer;
+            body.state.Size = 2;
+            EngineLoop.Step(30);
+
+            // The server drops the player who chose to leave; the analytics stand-ins write the events to the console.
+            var console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                BoltSimulator.Disconnect(BoltNetwork.Server, new GameDisconnectionToken((int)DisconnectionStatus.PlayerLeaveGame));
+                EngineLoop.Step(5);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains($"MaxMass={peak}", log.ToString());
         }
 
         [Fact]
