@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Host;
 using MetaServerStandIn;
@@ -12,6 +13,7 @@ using Toolset.ConfigLoader;
 using UnityEngine;
 using UnityEngine.UI;
 using Valdalia;
+using Valdalia.Networking;
 using Valdalia.Settings;
 using Xunit;
 using Zenject;
@@ -27,16 +29,19 @@ namespace Tests
     public sealed class ClientMatchTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("client-match").FullName;
-        private readonly MetaServerHost metaServer;
+        private readonly string stateFile;
+        private readonly int port;
+        private MetaServerHost metaServer;
         private readonly SceneContext scene;
 
         public ClientMatchTests()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            metaServer = new MetaServerHost(port, Path.Combine(folder, "meta-state.json"));
+            stateFile = Path.Combine(folder, "meta-state.json");
+            metaServer = new MetaServerHost(port, stateFile);
             metaServer.Start();
 
             // The shipped data, with named art for the selected inventory cell (the shipped art is blank), and the
@@ -58,6 +63,16 @@ namespace Tests
             });
 
             File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
+            // EngineLoop.Setup drops the earlier tests' objects without OnDisable, so their handlers would stay on the
+            // game's static Bolt relays: they start empty, as in a new process.
+            foreach (var relay in new[] { typeof(BRCallbacksClient), typeof(GameCallbacksClient) })
+            {
+                foreach (var handlers in relay.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                {
+                    handlers.SetValue(null, null);
+                }
+            }
+
             EngineLoop.Setup(resources, folder);
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
@@ -76,7 +91,7 @@ namespace Tests
         [Fact]
         public void PlayJoinsTheOfferedSessionWithTheNameAndSkinAndOpensTheLobby()
         {
-            var player = Join();
+            Join();
             var token = (UserToken)BoltNetwork.Server.ConnectToken;
             Assert.Equal(("Alice", scene.Container.Resolve<SavedPlayerData>().SkinID), (token.UserName, token.SkinId));
             Assert.StartsWith("BRLobbyScreenView", Screen());
@@ -113,15 +128,7 @@ namespace Tests
             Assert.Equal(2, player.PlayerBodyContainer.BodyCount);
             Assert.Equal(new Vector2(1, 1), (Vector2)Camera.main.transform.position);
             var mass = bodies.Sum(b => b.MassValue);
-            Console.WriteLine(Screen());
-            Console.WriteLine(mass);
             Assert.Contains($"scoreText: \"{(int)(mass * UIConstants.MagicMassMultiplayer)}\"", Screen());
-        }
-
-        private static void Server(Bolt.Event evnt)
-        {
-            BoltSimulator.Raise(BoltNetwork.Server, evnt);
-            EngineLoop.Step(5);
         }
 
         [Fact]
@@ -153,6 +160,147 @@ namespace Tests
             Assert.False(CellPart<Button>("cellButton").enabled);
         }
 
+        [Fact]
+        public void ALeaderboardEventFillsTheLeaderboard()
+        {
+            Play();
+            var leaderboard = LeaderboardUpdateEvent.Create(Bolt.ReliabilityModes.Unreliable);
+            (leaderboard.FirstName, leaderboard.FirstScore, leaderboard.FirstId) = ("Bob", 40, 2);
+            (leaderboard.SecondName, leaderboard.SecondScore, leaderboard.SecondId) = ("Alice", 30, 1);
+            (leaderboard.ThirdName, leaderboard.ThirdScore, leaderboard.ThirdId) = ("Cid", 20, 3);
+            (leaderboard.FourthName, leaderboard.FourthScore, leaderboard.FourthId) = ("Dee", 10, 4);
+            leaderboard.TotalPlayersCount = 9;
+            Server(leaderboard);
+
+            Assert.Equal(new[] { "Bob", "Alice", "Cid", "Dee" }, Labels("playerName"));
+            // The local player's row shows its own mass: no bodies yet.
+            Assert.Equal(new[] { "200", "0", "100", "50" }, Labels("playerScore"));
+            Assert.Equal(new[] { "9" }, Labels("totalPlayersNumberLabel"));
+        }
+
+        [Fact]
+        public void TheZoneEventsStartTheBattleRoyaleTimerAndTheZoneDrawer()
+        {
+            Play();
+            var init = OnServerInitializedBRZoneManager.Create();
+            init.ZoneSize = new Vector2(100, 100);
+            Server(init);
+            var waiting = OnServerSetWaitingForZoneMovingState.Create();
+            (waiting.NewCenter, waiting.NewRadius, waiting.TimeToStartMovingZone, waiting.ZoneNumber) = (new Vector2(10, 5), 20, 30, 1);
+            Server(waiting);
+            Assert.Equal(new[] { "29" }, Labels("timerDynamicText"));
+            EngineLoop.Step(60);
+            Assert.Equal(new[] { "28" }, Labels("timerDynamicText"));
+            var nextZone = (Component)Object.FindObjectOfType(typeof(BRPointedZoneDrawer));
+            Assert.Equal(new Vector3(10, 5), nextZone.transform.position);
+            Assert.True(nextZone.GetComponent<LineRenderer>().enabled);
+
+            var moving = OnServerSetMovingZoneState.Create();
+            moving.TimeOfMovingZone = 10;
+            Server(moving);
+            Assert.Equal(new[] { "The zone is moving!" }, Labels("notificationText"));
+        }
+
+        [Fact]
+        public void ADropAlertShowsItsMarker()
+        {
+            Play();
+            var alert = DropAlertEvent.Create();
+            (alert.Position, alert.Time, alert.Radius, alert.DropPosition) = (new Vector2(30, 0), 10, 5, new Vector2(31, 1));
+            Server(alert);
+            EngineLoop.Step(60);
+            Assert.Equal(new[] { "9" }, Labels("timerText"));
+        }
+
+        [Fact]
+        public void TheDamageEventsFlashTheHud()
+        {
+            Play();
+            var flash = ((Component)Object.FindObjectOfType(typeof(Valdalia.UI.PlayerDamageSignalizationSystemClient))).GetComponent<CanvasGroup>();
+            Server(ApplySingleDamageSignalization.Create(BoltNetwork.Server, Bolt.ReliabilityModes.Unreliable));
+            Assert.True(flash.alpha > 0.5f);
+            EngineLoop.Step(30);
+            Assert.Equal(0f, flash.alpha);
+
+            Server(StartDamageSignalization.Create(BoltNetwork.Server));
+            EngineLoop.Step(60);
+            Assert.True(flash.alpha > 0.2f);
+            Server(StopDamageSignalization.Create(BoltNetwork.Server));
+            Assert.Equal(0f, flash.alpha);
+        }
+
+        [Fact]
+        public void GameOverOpensThePostGamePopupAfterItsDelayAndReloadsAchievementsAndBonusesFromTheMetaServer()
+        {
+            Play();
+            // Meanwhile the meta server has recorded the second achievement and bonus plays.
+            metaServer.Dispose();
+            var state = JObject.Parse(File.ReadAllText(stateFile));
+            foreach (var user in state["users"].Values())
+            {
+                user["achievements"].Single(a => (int)a["id"] == 2)["currentProgress"] = 10;
+                user["achievements"].Single(a => (int)a["id"] == 2)["isEnabled"] = true;
+                user["bonuses"].Single(b => (int)b["id"] == 2)["leftPlayCount"] = 4;
+            }
+            File.WriteAllText(stateFile, state.ToString());
+            metaServer = new MetaServerHost(port, stateFile);
+            metaServer.Start();
+
+            var over = BRPlayerGameOver.Create(BoltNetwork.Server);
+            (over.Place, over.IsDeadByPlayer, over.PlayerKillerName, over.TotalPlayersInGame, over.Score) = (8, false, "", 9, 150);
+            Server(over);
+            EngineLoop.Step(100);
+            Assert.DoesNotContain("PostGamePopup", Screen());
+            EngineLoop.Step(20);
+            Assert.Contains("PostGamePopup", Screen());
+
+            StepUntil(() => Labels("scoreUINumberAnimation").SequenceEqual(new[] { "150" }));
+            Assert.Equal(new[] { "8", "9" }, Labels("placeUINumberAnimation").Concat(Labels("totalPlaceText")));
+            StepUntil(() => scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(2).IsComplete);
+            Assert.Equal(4, scene.Container.Resolve<BonusHolder>().GetBonusDataById(2).LeftPlayCount);
+        }
+
+        [Fact]
+        public void ExitSendsTheLeaveRequestAndTheServersLeaveStatusGoesToLeaveGame()
+        {
+            Play();
+            Do("click settingButton");
+            Do("click leaveGameButton");
+            Do("click yesButton");
+            Assert.Equal((int)ExitGameStatus.Leave, BoltSimulator.Received(BoltNetwork.Server).OfType<ClientLeaveGame>().Single().LeaveStatus);
+
+            BoltSimulator.Disconnect(BoltNetwork.Server, new GameDisconnectionToken((int)DisconnectionStatus.InitiatorRequest));
+            EngineLoop.Step(5);
+            Assert.StartsWith("LoadingScreenView", Screen());
+            Assert.DoesNotContain("Reconnecting", Screen());
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+        }
+
+        [Fact]
+        public void ADroppedConnectionGoesToReconnectionWhichRejoinsTheSessionAndTheMatch()
+        {
+            Play();
+            BoltSimulator.Disconnect(BoltNetwork.Server);
+            EngineLoop.Step(5);
+            Assert.Contains("hederText: \"Reconnecting\"", Screen());
+
+            StepUntil(() => BoltNetwork.Server != null);
+            Replicate();
+            Assert.StartsWith("GameScreenView", Screen());
+        }
+
+        /// <summary>The server raises the event on the client; a few frames follow.</summary>
+        private static void Server(Bolt.Event evnt)
+        {
+            BoltSimulator.Raise(BoltNetwork.Server, evnt);
+            EngineLoop.Step(5);
+        }
+
+        /// <summary>The texts of the shown labels of that name, top to bottom.</summary>
+        private static string[] Labels(string name) =>
+            Screen().Split('\n').Select(line => line.Trim()).Where(line => line.StartsWith(name + ": "))
+                .Select(line => line.Substring(name.Length + 3).TrimEnd('"')).ToArray();
+
         /// <summary>A part of the first inventory cell of the game screen.</summary>
         private static T CellPart<T>(string name) where T : Component =>
             ((Component)Object.FindObjectOfType(typeof(GameScreenView))).GetComponentsInChildren<Transform>()
@@ -179,7 +327,12 @@ namespace Tests
             Do("click nextSkinButton");
             Do("click playButton");
             StepUntil(() => BoltNetwork.Server != null);
-            // As the server attaches it: no item in the cells, none selected, nothing buffered.
+            return Replicate();
+        }
+
+        /// <summary>The server sends the client its player, as it attaches it: no item in the cells, none selected, nothing buffered.</summary>
+        private static ValdaliaPlayer Replicate()
+        {
             var player = BoltSimulator.Replicate<IPlayerState>(BoltPrefabs.ValdaliaPlayer, new UserToken("Alice", 1, 1, "uid"), true, state =>
             {
                 state.InventoryData.SelectedSlotIndex = -1;
