@@ -269,7 +269,7 @@ namespace Tests
             Do("click yesButton");
             Assert.Equal((int)ExitGameStatus.Leave, BoltSimulator.Received(BoltNetwork.Server).OfType<ClientLeaveGame>().Single().LeaveStatus);
 
-            BoltSimulator.Disconnect(BoltNetwork.Server, new GameDisconnectionToken((int)DisconnectionStatus.InitiatorRequest));
+            BoltSimulator.Disconnect(BoltNetwork.Server, new GameDisconnectionToken((int)DisconnectionStatus.PlayerLeaveGame));
             EngineLoop.Step(5);
             Assert.StartsWith("LoadingScreenView", Screen());
             Assert.DoesNotContain("Reconnecting", Screen());
