@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using Host;
 using MetaServerStandIn;
@@ -44,36 +43,8 @@ namespace Tests
             metaServer = new MetaServerHost(port, stateFile);
             metaServer.Start();
 
-            // The shipped data, with named art for the selected inventory cell (the shipped art is blank), and the
-            // inventory cells' RectTransform, which their pulse tweens (the shipped prefab leaves it out).
-            string resources = Path.Combine(folder, "Resources");
-            foreach (var file in Directory.GetFiles(Program.ResourcesPath(), "*", SearchOption.AllDirectories))
-            {
-                var copy = Path.Combine(resources, Path.GetRelativePath(Program.ResourcesPath(), file));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            Patch(resources, "Settings/UI/UISettings", data => data["inventoryCellSelectedOuterButtonSprite"] = "Art/SelectedCell");
-            Patch(resources, "UI/Screens/GameScreenView", data =>
-            {
-                foreach (var cell in data.SelectTokens("$..children[?(@.name =~ /Cell$/)].components"))
-                {
-                    ((JArray)cell).AddFirst(new JObject { ["$type"] = "UnityEngine.RectTransform" });
-                }
-            });
-
             File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
-            // EngineLoop.Setup drops the earlier tests' objects without OnDisable, so their handlers would stay on the
-            // game's static Bolt relays: they start empty, as in a new process.
-            foreach (var relay in new[] { typeof(BRCallbacksClient), typeof(GameCallbacksClient) })
-            {
-                foreach (var handlers in relay.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                {
-                    handlers.SetValue(null, null);
-                }
-            }
-
-            EngineLoop.Setup(resources, folder);
+            EngineLoop.Setup(Program.ResourcesPath(), folder);
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
                 .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
@@ -146,7 +117,7 @@ namespace Tests
             Assert.True(CellPart<Button>("cellButton").enabled);
 
             player.state.InventoryData.SelectedSlotIndex = 0;
-            Assert.Same(Resources.Load<Sprite>("Art/SelectedCell"), CellPart<Image>("progressBarImage").sprite);
+            Assert.Same(Resources.Load<Sprite>("Sprites/UI/InventoryCellSelectedOuterButton"), CellPart<Image>("progressBarImage").sprite);
 
             CellPart<Button>("cellButton").onClick.Invoke();
             EngineLoop.Step();
@@ -305,14 +276,6 @@ namespace Tests
         private static T CellPart<T>(string name) where T : Component =>
             ((Component)Object.FindObjectOfType(typeof(GameScreenView))).GetComponentsInChildren<Transform>()
             .First(t => t.name == "firstCell").GetComponentsInChildren<T>().First(c => c.name == name);
-
-        private static void Patch(string resources, string asset, Action<JObject> change)
-        {
-            var file = Path.Combine(resources, asset + ".json");
-            var data = JObject.Parse(File.ReadAllText(file));
-            change(data);
-            File.WriteAllText(file, data.ToString());
-        }
 
         /// <summary>Joins, and the match starts.</summary>
         private ValdaliaPlayer Play()

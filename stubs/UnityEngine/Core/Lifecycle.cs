@@ -18,8 +18,12 @@ namespace UnityEngine
         /// <summary>While above zero, added components get no Awake/OnEnable (Instantiate sends them once the copy is complete).</summary>
         internal static int Suspended;
 
+        /// <summary>Ends the world as Unity ends a scene it unloads: its scripts get OnDisable and OnDestroy.</summary>
         internal static void Reset()
         {
+            foreach (var script in Scripts.ToArray()) Sleep(script);
+            foreach (var script in Scripts.ToArray())
+                if (script.Awoken) Messages.Send(script, "OnDestroy");
             lock (All)
             {
                 foreach (var obj in All) obj.Destroyed = true;

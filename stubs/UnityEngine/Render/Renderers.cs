@@ -20,7 +20,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private Vector3[] _positions = new Vector3[0];
+        /// <summary>A new line has two points, as in Unity.</summary>
+        private Vector3[] _positions = new Vector3[2];
 
         public int positionCount
         {
