@@ -14,8 +14,7 @@ namespace Host
         {
             "Installers/ServerSettingInstaller", "Installers/GeneralSettingsInstaller", "Installers/PlayerSettingInstaller",
             "Installers/LevelSettingInstaller", "Installers/NPCSettingInstaller", "Installers/NetworkingSettingInstaller",
-            "Installers/BRSettingInstaller", "Installers/BushSettingInstaller", "Installers/TrapSettingInstaller",
-            "Installers/FoodSettingInstaller"
+            "Installers/BRSettingInstaller", "Installers/TrapSettingInstaller", "Installers/FoodSettingInstaller"
         };
 
         /// <summary>Builds the scene in the engine set up by EngineLoop.Setup; config is the JSON of the config file, or null.</summary>
