@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Host;
+using MetaServerStandIn;
+using Newtonsoft.Json.Linq;
+using Toolset.StateMachine;
+using UnityEngine;
+using Valdalia;
+using Valdalia.Networking;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>
+    /// The server scene as the start builds it on the shipped data (assets given here written over it), with MainServer
+    /// held back: the test opens the room and starts the match. Its meta server is the stand-in on a free loopback port,
+    /// except match results, which go to a recorder here. Players join as remote clients through the game's own path.
+    /// </summary>
+    internal sealed class ServerWorld : IDisposable
+    {
+        private readonly string folder = Directory.CreateTempSubdirectory("server-world").FullName;
+        private readonly MetaServerHost metaServer;
+        private readonly HttpListener matchUploads = new HttpListener();
+
+        public ServerWorld(params (string Asset, string Json)[] assets)
+        {
+            int port = FreePort(), uploadPort = FreePort();
+            string metaState = Path.Combine(folder, "meta-state.json");
+            File.WriteAllText(metaState, "{\"users\": {\"Ann\": {\"name\": \"Ann\"}, \"Bob\": {\"name\": \"Bob\"}}}");
+            metaServer = new MetaServerHost(port, metaState);
+            metaServer.Start();
+            matchUploads.Prefixes.Add($"http://127.0.0.1:{uploadPort}/");
+            matchUploads.Start();
+            new Thread(RecordUploads) { IsBackground = true }.Start();
+
+            var resources = Path.Combine(folder, "Resources");
+            foreach (var file in Directory.GetFiles(Program.ResourcesPath(), "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(resources, Path.GetRelativePath(Program.ResourcesPath(), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            foreach (var (asset, json) in assets)
+            {
+                File.WriteAllText(Path.Combine(resources, asset + ".json"), json);
+            }
+
+            EngineLoop.Setup(resources, folder);
+            Container = ServerScene.Build(new JObject
+            {
+                ["MetaServerCheckUserDataUri"] = $"http://127.0.0.1:{port}/user/check", ["MetaServerPostUserDataUri"] = $"http://127.0.0.1:{uploadPort}/user/match"
+            }.ToString()).Container;
+            ((MainServer)Object.FindObjectOfType(typeof(MainServer))).enabled = false;
+            var launcher = Container.Resolve<INetworkLauncherServer>();
+            launcher.OnBoltStartDone += () => launcher.UpdateServerInfo(true);
+            launcher.StartConnection(null);
+            StepUntil(() => launcher.IsServerRoomOpen);
+        }
+
+        public DiContainer Container { get; }
+
+        /// <summary>The match results the server uploaded, as sent.</summary>
+        public ConcurrentQueue<JObject> MatchUploads { get; } = new ConcurrentQueue<JObject>();
+
+        /// <summary>A remote client joins with a user the meta server knows; its player and first body are the game's.</summary>
+        public (ValdaliaPlayer Player, BoltConnection Client) Join(string name)
+        {
+            var client = BoltSimulator.Connect(new UserToken(name, 0, 0, name));
+            var players = Container.Resolve<PlayersContainer>();
+            StepUntil(() => players.GetRealPlayers().Any(p => p.UserData.UserUID == name));
+            return (players.GetRealPlayers().Single(p => p.UserData.UserUID == name), client);
+        }
+
+        public void StartMatch() => Container.Resolve<BaseState<GameStateServer>.Factory>().Create().Start();
+
+        /// <summary>Steps frames until the condition holds, letting the meta server's answers arrive.</summary>
+        public static void StepUntil(Func<bool> condition)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed > TimeSpan.FromSeconds(10))
+                {
+                    throw new TimeoutException("the server did not get there");
+                }
+
+                EngineLoop.Step();
+                Thread.Sleep(2);
+            }
+        }
+
+        public void Dispose()
+        {
+            BoltNetwork.ShutdownImmediate();
+            metaServer.Dispose();
+            matchUploads.Close();
+            Directory.Delete(folder, true);
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private void RecordUploads()
+        {
+            try
+            {
+                while (true)
+                {
+                    var context = matchUploads.GetContext();
+                    using (var reader = new StreamReader(context.Request.InputStream))
+                    {
+                        MatchUploads.Enqueue(JObject.Parse(reader.ReadToEnd()));
+                    }
+
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                    {
+                        writer.Write("{\"isSuccess\": true}");
+                    }
+                }
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
+            {
+            }
+        }
+    }
+}
