@@ -83,7 +83,7 @@ namespace Tests
             float startRadius = zone.CurrentRadius, startMass = player.PlayerData.Mass;
             RunUntil(() => { SteerToFood(client, player); return player.PlayerData.Mass > startMass; }, 10);
             RunUntil(() => zone.CurrentRadius < startRadius, 10);
-            var gameOver = RunUntil(() => BoltSimulator.Received(client).OfType<BRPlayerGameOver>().FirstOrDefault(), 30);
+            var gameOver = WaitFor(() => BoltSimulator.Received(client).OfType<BRPlayerGameOver>().FirstOrDefault());
             WaitForLobby(lobby);
 
             var match = JObject.Parse(File.ReadAllText(Path.Combine(folder, "meta.json")))["users"][guest.UserUid]["matches"].Single();
