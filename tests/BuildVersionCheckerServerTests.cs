@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
@@ -27,26 +25,13 @@ namespace Tests
 
         public BuildVersionCheckerServerTests()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            string data = Directory.CreateDirectory(Path.Combine(folder, "server")).FullName;
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, MetaServerHost.DataFolderName)))
-            {
-                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
-            }
+            string data = TestMetaServer.CopyData(folder);
             var settings = JObject.Parse(File.ReadAllText(Path.Combine(data, "settings.json")));
             settings["serverVersion"] = $"{new Version(Application.version).Major + 1}.0";
             File.WriteAllText(Path.Combine(data, "settings.json"), settings.ToString());
-            server = new MetaServerHost(port, dataFolder: data);
-            server.Start();
+            server = TestMetaServer.Start(dataFolder: data);
 
-            string asset = File.ReadAllText(Path.Combine(RepositoryRoot(), "Assets", "Resources", "Settings", "MetaServerSettings.json"));
-            Directory.CreateDirectory(Path.Combine(folder, "Resources", "Settings"));
-            File.WriteAllText(Path.Combine(folder, "Resources", "Settings", "MetaServerSettings.json"),
-                asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+            TestMetaServer.WriteSettingsAsset(Path.Combine(folder, "Resources"), server.Port);
             EngineLoop.Setup(Path.Combine(folder, "Resources"), folder);
             checker = new BuildVersionCheckerServer(new MetaServer(Resources.Load<MetaServerSettings>("Settings/MetaServerSettings")));
         }
@@ -80,17 +65,6 @@ namespace Tests
             }
 
             return state.Value;
-        }
-
-        private static string RepositoryRoot()
-        {
-            var directory = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(directory.FullName, "Assets", "Resources")))
-            {
-                directory = directory.Parent;
-            }
-
-            return directory.FullName;
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Host;
 using MetaServerStandIn;
@@ -29,25 +27,19 @@ namespace Tests
     {
         private readonly string folder = Directory.CreateTempSubdirectory("client-match").FullName;
         private readonly string stateFile;
-        private readonly int port;
         private MetaServerHost metaServer;
         private readonly SceneContext scene;
 
         public ClientMatchTests()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             stateFile = Path.Combine(folder, "meta-state.json");
-            metaServer = new MetaServerHost(port, stateFile);
-            metaServer.Start();
+            metaServer = TestMetaServer.Start(stateFile);
 
             File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
             EngineLoop.Setup(Program.ResourcesPath(), folder);
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
             StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
             BoltSimulator.OfferSession("match", new ServerRoomToken(true, Resources.Load<NetworkMatchSettings>("Settings/NetworkMatchSettings").MatchConnectionVersion));
         }
@@ -214,8 +206,7 @@ namespace Tests
                 user["bonuses"].Single(b => (int)b["id"] == 2)["leftPlayCount"] = 4;
             }
             File.WriteAllText(stateFile, state.ToString());
-            metaServer = new MetaServerHost(port, stateFile);
-            metaServer.Start();
+            metaServer = TestMetaServer.Start(stateFile, port: metaServer.Port);
 
             var over = BRPlayerGameOver.Create(BoltNetwork.Server);
             (over.Place, over.IsDeadByPlayer, over.PlayerKillerName, over.TotalPlayersInGame, over.Score) = (8, false, "", 9, 150);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Host;
@@ -74,16 +72,11 @@ namespace Tests
         /// <summary>The client scene of the start at its main menu, with the meta-server stand-in on a free loopback port.</summary>
         private SceneContext Boot()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            metaServer = new MetaServerHost(port);
-            metaServer.Start();
+            metaServer = TestMetaServer.Start();
             EngineLoop.Setup(Program.ResourcesPath(), folder);
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
             StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
             return scene;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Host;
 using MetaServerStandIn;
@@ -31,14 +29,7 @@ namespace Tests
 
         public ClientStartTests()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            string serverData = Directory.CreateDirectory(Path.Combine(folder, "meta")).FullName;
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, MetaServerHost.DataFolderName)))
-                File.Copy(file, Path.Combine(serverData, Path.GetFileName(file)));
+            string serverData = TestMetaServer.CopyData(folder);
             var text = JObject.Parse(File.ReadAllText(Path.Combine(Program.ResourcesPath(), "Localization", "LocalizationText.json")));
             text["version"] = "2";
             text["playerNameTipText"] = ServerNameTip;
@@ -55,8 +46,7 @@ namespace Tests
                 }
             };
             File.WriteAllText(Path.Combine(folder, "meta-state.json"), state.ToString());
-            metaServer = new MetaServerHost(port, Path.Combine(folder, "meta-state.json"), serverData);
-            metaServer.Start();
+            metaServer = TestMetaServer.Start(Path.Combine(folder, "meta-state.json"), serverData);
 
             // A player who gave a name on this device before; the device keeps no sign-in.
             string device = Directory.CreateDirectory(Path.Combine(folder, "device")).FullName;
@@ -64,7 +54,7 @@ namespace Tests
             EngineLoop.Setup(Program.ResourcesPath(), device);
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             string config = ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/");
+                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/");
             scene = ClientScene.Build(config);
             StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
         }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using MetaServerStandIn;
 using UnityEngine;
@@ -31,23 +29,8 @@ namespace Tests
         [Fact]
         public void LoadingAchievementsCompletesAndTellsEachListenerOnce()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new MetaServerHost(port);
-            server.Start();
-
-            var root = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(root.FullName, "Assets", "Resources")))
-            {
-                root = root.Parent;
-            }
-
-            Directory.CreateDirectory(Path.Combine(folder, "Settings"));
-            File.WriteAllText(Path.Combine(folder, "Settings", "MetaServerSettings.json"),
-                File.ReadAllText(Path.Combine(root.FullName, "Assets", "Resources", "Settings", "MetaServerSettings.json"))
-                    .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+            server = TestMetaServer.Start();
+            TestMetaServer.WriteSettingsAsset(folder, server.Port);
             EngineLoop.Setup(folder, folder);
             var metaServer = new MetaServer(Resources.Load<MetaServerSettings>("Settings/MetaServerSettings"));
 

@@ -53,15 +53,13 @@ namespace Tests
             }
 
             string folder = Directory.CreateTempSubdirectory("leave-client").FullName;
-            int port = ServerWorld.FreePort();
-            using var meta = new MetaServerHost(port, Path.Combine(folder, "meta-state.json"));
-            meta.Start();
+            using var meta = TestMetaServer.Start(Path.Combine(folder, "meta-state.json"));
             try
             {
                 EngineLoop.Setup(Program.ResourcesPath(), folder);
                 Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
                 var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                    .Replace($":{MetaServerHost.DefaultPort}/", $":{port}/"));
+                    .Replace($":{MetaServerHost.DefaultPort}/", $":{meta.Port}/"));
                 StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
                 foreach (var command in new[] { "click nextSkinButton", "click playButton" })
                 {

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
@@ -28,7 +26,7 @@ namespace Tests
         private readonly string folder = Directory.CreateTempSubdirectory("meta-tests").FullName;
         private readonly string resources;
         private readonly string serverData;
-        private readonly int port;
+        private readonly int port = TestMetaServer.FreePort();
         private readonly MetaServer metaServer;
         private readonly AnalyticsSystem analytics = new AnalyticsSystem(null, null, null);
         private readonly AchievementHolder achievements;
@@ -38,21 +36,9 @@ namespace Tests
 
         public MetaServerTests()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            serverData = Path.Combine(folder, "server");
-            Directory.CreateDirectory(serverData);
-            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, MetaServerHost.DataFolderName)))
-            {
-                File.Copy(file, Path.Combine(serverData, Path.GetFileName(file)));
-            }
-
+            serverData = TestMetaServer.CopyData(folder);
             resources = Path.Combine(folder, "Resources");
-            string asset = File.ReadAllText(Path.Combine(RepositoryRoot(), "Assets", "Resources", "Settings", "MetaServerSettings.json"));
-            WriteAsset("Settings/MetaServerSettings", JObject.Parse(asset.Replace($":{MetaServerHost.DefaultPort}/", $":{port}/")));
+            TestMetaServer.WriteSettingsAsset(resources, port);
             WriteAsset("Achievements/Achievement1", new JObject { ["achievementId"] = 1 });
             WriteAsset("Achievements/Achievement2", new JObject { ["achievementId"] = 2 });
             WriteAsset("Achievements/AchievementHolder", new JObject { ["achievementsData"] = new JArray("Achievements/Achievement1", "Achievements/Achievement2") });
@@ -205,9 +191,7 @@ namespace Tests
                 File.WriteAllText(file, settings.ToString());
             }
 
-            server = new MetaServerHost(port, dataFolder: serverData);
-            server.Start();
-            return server;
+            return server = TestMetaServer.Start(dataFolder: serverData, port: port);
         }
 
         private void WriteAsset(string path, JObject fields)
@@ -245,17 +229,6 @@ namespace Tests
             }
 
             Assert.True(done());
-        }
-
-        private static string RepositoryRoot()
-        {
-            var directory = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(directory.FullName, "Assets", "Resources")))
-            {
-                directory = directory.Parent;
-            }
-
-            return directory.FullName;
         }
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading;
 using Bolt;
 using Bolt.Utils;
@@ -39,17 +38,12 @@ namespace Tests
             var resources = Path.Combine(folder, "Resources");
             Copy(Program.ResourcesPath(), resources);
             Copy(Path.Combine(Program.ResourcesPath(), "..", "..", "tests", "ServerStart"), resources);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            meta = new MetaServerHost(port, Path.Combine(folder, "meta.json"));
-            meta.Start();
+            meta = TestMetaServer.Start(Path.Combine(folder, "meta.json"));
 
             EngineLoop.Setup(resources, folder);
             earlierSession = BoltSimulator.HostedSession;
             ComandLineArgumentsParser.Arguments = new string[0];
-            var uri = $"http://127.0.0.1:{port}/";
+            var uri = $"http://127.0.0.1:{meta.Port}/";
             scene = ServerScene.Build(new JObject
             {
                 ["MetaServerCheckVersionUri"] = uri + "version", ["MetaServerGenerateGuestUserDataUri"] = uri + "user/guest",

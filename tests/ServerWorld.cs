@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Host;
 using MetaServerStandIn;
@@ -31,11 +30,10 @@ namespace Tests
 
         public ServerWorld(params (string Asset, string Json)[] assets)
         {
-            int port = FreePort(), uploadPort = FreePort();
+            int uploadPort = TestMetaServer.FreePort();
             string metaState = Path.Combine(folder, "meta-state.json");
             File.WriteAllText(metaState, "{\"users\": {\"Ann\": {\"name\": \"Ann\"}, \"Bob\": {\"name\": \"Bob\"}}}");
-            metaServer = new MetaServerHost(port, metaState);
-            metaServer.Start();
+            metaServer = TestMetaServer.Start(metaState);
             matchUploads.Prefixes.Add($"http://127.0.0.1:{uploadPort}/");
             matchUploads.Start();
             new Thread(RecordUploads) { IsBackground = true }.Start();
@@ -55,7 +53,7 @@ namespace Tests
             EngineLoop.Setup(resources, folder);
             Container = ServerScene.Build(new JObject
             {
-                ["MetaServerCheckUserDataUri"] = $"http://127.0.0.1:{port}/user/check", ["MetaServerPostUserDataUri"] = $"http://127.0.0.1:{uploadPort}/user/match"
+                ["MetaServerCheckUserDataUri"] = $"http://127.0.0.1:{metaServer.Port}/user/check", ["MetaServerPostUserDataUri"] = $"http://127.0.0.1:{uploadPort}/user/match"
             }.ToString()).Container;
             ((MainServer)Object.FindObjectOfType(typeof(MainServer))).enabled = false;
             var launcher = Container.Resolve<INetworkLauncherServer>();
@@ -102,15 +100,6 @@ namespace Tests
             metaServer.Dispose();
             matchUploads.Close();
             Directory.Delete(folder, true);
-        }
-
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private void RecordUploads()
