@@ -10,6 +10,7 @@ using Valdalia;
 using Valdalia.Settings;
 using Xunit;
 using MetaServer = Valdalia.Meta.MetaServer;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -56,14 +57,7 @@ namespace Tests
         {
             BuildVersionStateServer? state = null;
             checker.CheckBuildVersion(answer => state = answer);
-
-            var clock = Stopwatch.StartNew();
-            while (state == null && clock.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(5);
-            }
-
+            StepUntil(() => state != null);
             return state.Value;
         }
     }

@@ -15,6 +15,7 @@ using Valdalia.Settings;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -40,7 +41,7 @@ namespace Tests
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
                 .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
             BoltSimulator.OfferSession("match", new ServerRoomToken(true, Resources.Load<NetworkMatchSettings>("Settings/NetworkMatchSettings").MatchConnectionVersion));
         }
 
@@ -216,9 +217,9 @@ namespace Tests
             EngineLoop.Step(20);
             Assert.Contains("PostGamePopup", Screen());
 
-            StepUntil(() => Labels("scoreUINumberAnimation").SequenceEqual(new[] { "150" }));
+            StepUntil(() => Labels("scoreUINumberAnimation").SequenceEqual(new[] { "150" }), Screen);
             Assert.Equal(new[] { "8", "9" }, Labels("placeUINumberAnimation").Concat(Labels("totalPlaceText")));
-            StepUntil(() => scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(2).IsComplete);
+            StepUntil(() => scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(2).IsComplete, Screen);
             Assert.Equal(4, scene.Container.Resolve<BonusHolder>().GetBonusDataById(2).LeftPlayCount);
         }
 
@@ -235,7 +236,7 @@ namespace Tests
             EngineLoop.Step(5);
             Assert.StartsWith("LoadingScreenView", Screen());
             Assert.DoesNotContain("Reconnecting", Screen());
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
         }
 
         [Fact]
@@ -246,7 +247,7 @@ namespace Tests
             EngineLoop.Step(5);
             Assert.Contains("hederText: \"Reconnecting\"", Screen());
 
-            StepUntil(() => BoltNetwork.Server != null);
+            StepUntil(() => BoltNetwork.Server != null, Screen);
             Replicate();
             Assert.StartsWith("GameScreenView", Screen());
         }
@@ -280,7 +281,7 @@ namespace Tests
         {
             Do("click nextSkinButton");
             Do("click playButton");
-            StepUntil(() => BoltNetwork.Server != null);
+            StepUntil(() => BoltNetwork.Server != null, Screen);
             return Replicate();
         }
 
@@ -311,18 +312,6 @@ namespace Tests
             var output = new StringWriter();
             DeviceCommands.Run("dump", output);
             return output.ToString();
-        }
-
-        private static void StepUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-
-            Assert.True(done(), Screen());
         }
     }
 }

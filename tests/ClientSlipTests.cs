@@ -21,6 +21,7 @@ using Valdalia.UI.Settings;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -77,7 +78,7 @@ namespace Tests
             Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
             var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
                 .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
             return scene;
         }
 
@@ -92,18 +93,6 @@ namespace Tests
             var output = new StringWriter();
             DeviceCommands.Run("dump", output);
             return output.ToString();
-        }
-
-        private static void StepUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-
-            Assert.True(done(), Screen());
         }
 
         [Fact]
@@ -232,7 +221,7 @@ namespace Tests
             BoltSimulator.OfferSession("match", new ServerRoomToken(true, Resources.Load<NetworkMatchSettings>("Settings/NetworkMatchSettings").MatchConnectionVersion));
             Do("click nextSkinButton");
             Do("click playButton");
-            StepUntil(() => BoltNetwork.Server != null);
+            StepUntil(() => BoltNetwork.Server != null, Screen);
             BoltSimulator.Replicate<IPlayerState>(BoltPrefabs.ValdaliaPlayer, new UserToken("Alice", 1, 1, "uid"), true);
             BoltSimulator.Raise(BoltNetwork.Server, LobbyStartMatch.Create());
             var body = BoltSimulator.Replicate<IPlayerBodyState>(BoltPrefabs.ValdaliaPlayerBody, new PlayerBodyToken(1)).GetComponent<PlayerBody>();

@@ -11,6 +11,7 @@ using Valdalia;
 using Valdalia.Settings;
 using Xunit;
 using Zenject;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -56,7 +57,7 @@ namespace Tests
             string config = ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
                 .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/");
             scene = ClientScene.Build(config);
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
         }
 
         public void Dispose()
@@ -80,7 +81,7 @@ namespace Tests
         public void MainMenuButtonsOpenTheirScreensAndBackReturns()
         {
             Do("click topPlayersButton");
-            StepUntil(() => Screen().Contains("playerNameText: \"Zed\""));
+            StepUntil(() => Screen().Contains("playerNameText: \"Zed\""), Screen);
             Assert.Matches("playerScoreText: \" *900\"", Screen());
             Do("click backToMainMenuButton");
             Assert.StartsWith("StartMenuScreenView", Screen());
@@ -108,7 +109,7 @@ namespace Tests
             Do("click playButton");
             Assert.StartsWith("AnimatingTutorialView", Screen());
 
-            StepUntil(() => Screen().Contains("notificationText: \"No game found\""));
+            StepUntil(() => Screen().Contains("notificationText: \"No game found\""), Screen);
             Assert.StartsWith("StartMenuScreenView", Screen());
         }
 
@@ -124,19 +125,6 @@ namespace Tests
             var output = new StringWriter();
             DeviceCommands.Run("dump", output);
             return output.ToString();
-        }
-
-        /// <summary>Frames of simulated time, with the meta server's answers coming in between, until done.</summary>
-        private static void StepUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(1);
-            }
-
-            Assert.True(done(), Screen());
         }
     }
 }

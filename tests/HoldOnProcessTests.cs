@@ -9,6 +9,7 @@ using Valdalia.HoldOn;
 using Valdalia.Settings;
 using Xunit;
 using MetaServer = Valdalia.Meta.MetaServer;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -40,13 +41,7 @@ namespace Tests
                 .AddListener(told.Add)
                 .AddListener(_ => toldSecond++);
             process.Start();
-
-            var clock = Stopwatch.StartNew();
-            while (told.Count == 0 && clock.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(5);
-            }
+            StepUntil(() => told.Count > 0);
             EngineLoop.Step(10);
 
             Assert.Same(process, Assert.Single(told));

@@ -12,6 +12,7 @@ using Valdalia;
 using Valdalia.Settings;
 using Valdalia.UI.Popup.Settings;
 using Xunit;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -31,7 +32,7 @@ namespace Tests
             Assert.Equal((int)DisconnectionStatus.PlayerLeaveGame, ((GameDisconnectionToken)annClient.DisconnectToken).StatusCode);
             Assert.True(ann.IsDead);
             JObject match = null;
-            ServerWorld.StepUntil(() => world.MatchUploads.TryDequeue(out match));
+            StepUntil(() => world.MatchUploads.TryDequeue(out match));
             Assert.Equal("Ann", (string)match["userUID"]);
             Assert.Equal(2, (int)match["place"]);
             Assert.Equal(world.Container.Resolve<BRMatchSettings>().MaxScoreForGame / 2, (int)match["score"]);
@@ -60,7 +61,7 @@ namespace Tests
                 Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
                 var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
                     .Replace($":{MetaServerHost.DefaultPort}/", $":{meta.Port}/"));
-                StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+                StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
                 foreach (var command in new[] { "click nextSkinButton", "click playButton" })
                 {
                     DeviceCommands.Run(command, Console.Out);
@@ -72,7 +73,7 @@ namespace Tests
                 Assert.StartsWith("BRLobbyScreenView", Screen());
 
                 ((ClientCallbacks)scene.Container.Resolve<IClientCallbacks>()).Disconnected(annClient);
-                StepUntil(() => Screen().StartsWith("StartMenuScreenView"));
+                StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
 
                 Assert.DoesNotContain(Resources.Load<PopupTextSettings>("Settings/UI/PopupTextSettings").DisconnectionTitleText, Screen());
             }
@@ -87,7 +88,7 @@ namespace Tests
             var leave = ClientLeaveGame.Create();
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(client, leave);
-            ServerWorld.StepUntil(() => BoltSimulator.State(client) == BoltSimulator.ClientState.Disconnected);
+            StepUntil(() => BoltSimulator.State(client) == BoltSimulator.ClientState.Disconnected);
         }
 
         private static string Screen()
@@ -95,16 +96,6 @@ namespace Tests
             var output = new StringWriter();
             DeviceCommands.Run("dump", output);
             return output.ToString();
-        }
-
-        private static void StepUntil(Func<bool> done)
-        {
-            for (var clock = Stopwatch.StartNew(); !done() && clock.Elapsed < TimeSpan.FromSeconds(20); Thread.Sleep(1))
-            {
-                EngineLoop.Step();
-            }
-
-            Assert.True(done(), Screen());
         }
     }
 }

@@ -14,6 +14,7 @@ using Valdalia.Social;
 using Xunit;
 using Zenject;
 using MetaServer = Valdalia.Meta.MetaServer;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -217,18 +218,6 @@ namespace Tests
             StepUntil(() => thread != null);
             Assert.Equal(Environment.CurrentManagedThreadId, thread);
             return result;
-        }
-
-        private static void StepUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                EngineLoop.Step();
-                Thread.Sleep(5);
-            }
-
-            Assert.True(done());
         }
     }
 }

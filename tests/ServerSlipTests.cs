@@ -4,6 +4,7 @@ using UnityEngine;
 using Valdalia;
 using Xunit;
 using Zenject;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -75,7 +76,7 @@ namespace Tests
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(annClient, leave);
             JObject match = null;
-            ServerWorld.StepUntil(() => world.MatchUploads.TryDequeue(out match));
+            StepUntil(() => world.MatchUploads.TryDequeue(out match));
 
             Assert.Equal((int)(pieceData.MassValue * UIConstants.MagicMassMultiplayer), (int)match["totalMass"]);
         }

@@ -14,6 +14,7 @@ using Valdalia;
 using Valdalia.Networking;
 using Zenject;
 using Object = UnityEngine.Object;
+using static Tests.EngineSteps;
 
 namespace Tests
 {
@@ -77,22 +78,6 @@ namespace Tests
         }
 
         public void StartMatch() => Container.Resolve<BaseState<GameStateServer>.Factory>().Create().Start();
-
-        /// <summary>Steps frames until the condition holds, letting the meta server's answers arrive.</summary>
-        public static void StepUntil(Func<bool> condition)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed > TimeSpan.FromSeconds(10))
-                {
-                    throw new TimeoutException("the server did not get there");
-                }
-
-                EngineLoop.Step();
-                Thread.Sleep(2);
-            }
-        }
 
         public void Dispose()
         {
