@@ -15,6 +15,7 @@ using Valdalia.Settings;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
+using static Tests.ClientWorld;
 using static Tests.EngineSteps;
 
 namespace Tests
@@ -37,11 +38,7 @@ namespace Tests
             metaServer = TestMetaServer.Start(stateFile);
 
             File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
-            EngineLoop.Setup(Program.ResourcesPath(), folder);
-            Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
-            scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
+            scene = Boot(folder, metaServer.Port);
             BoltSimulator.OfferSession("match", new ServerRoomToken(true, Resources.Load<NetworkMatchSettings>("Settings/NetworkMatchSettings").MatchConnectionVersion));
         }
 
@@ -299,19 +296,6 @@ namespace Tests
             }).GetComponent<ValdaliaPlayer>();
             EngineLoop.Step(5);
             return player;
-        }
-
-        private static void Do(string command)
-        {
-            DeviceCommands.Run(command, Console.Out);
-            EngineLoop.Step(5);
-        }
-
-        private static string Screen()
-        {
-            var output = new StringWriter();
-            DeviceCommands.Run("dump", output);
-            return output.ToString();
         }
     }
 }

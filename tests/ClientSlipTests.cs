@@ -21,6 +21,7 @@ using Valdalia.UI.Settings;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
+using static Tests.ClientWorld;
 using static Tests.EngineSteps;
 
 namespace Tests
@@ -74,25 +75,7 @@ namespace Tests
         private SceneContext Boot()
         {
             metaServer = TestMetaServer.Start();
-            EngineLoop.Setup(Program.ResourcesPath(), folder);
-            Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
-            var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/"));
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
-            return scene;
-        }
-
-        private static void Do(string command)
-        {
-            DeviceCommands.Run(command, Console.Out);
-            EngineLoop.Step(5);
-        }
-
-        private static string Screen()
-        {
-            var output = new StringWriter();
-            DeviceCommands.Run("dump", output);
-            return output.ToString();
+            return ClientWorld.Boot(folder, metaServer.Port);
         }
 
         [Fact]

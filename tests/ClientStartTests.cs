@@ -11,6 +11,7 @@ using Valdalia;
 using Valdalia.Settings;
 using Xunit;
 using Zenject;
+using static Tests.ClientWorld;
 using static Tests.EngineSteps;
 
 namespace Tests
@@ -52,12 +53,7 @@ namespace Tests
             // A player who gave a name on this device before; the device keeps no sign-in.
             string device = Directory.CreateDirectory(Path.Combine(folder, "device")).FullName;
             File.WriteAllText(Path.Combine(device, "PlayerPrefs.json"), "{ \"PlayerName\": \"Alice\" }");
-            EngineLoop.Setup(Program.ResourcesPath(), device);
-            Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
-            string config = ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                .Replace($":{MetaServerHost.DefaultPort}/", $":{metaServer.Port}/");
-            scene = ClientScene.Build(config);
-            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
+            scene = Boot(device, metaServer.Port);
         }
 
         public void Dispose()
@@ -111,20 +107,6 @@ namespace Tests
 
             StepUntil(() => Screen().Contains("notificationText: \"No game found\""), Screen);
             Assert.StartsWith("StartMenuScreenView", Screen());
-        }
-
-        /// <summary>Runs a device command, then a few frames (the state changes, the closed screens go).</summary>
-        private static void Do(string command)
-        {
-            DeviceCommands.Run(command, Console.Out);
-            EngineLoop.Step(5);
-        }
-
-        private static string Screen()
-        {
-            var output = new StringWriter();
-            DeviceCommands.Run("dump", output);
-            return output.ToString();
         }
     }
 }

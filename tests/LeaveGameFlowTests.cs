@@ -12,6 +12,7 @@ using Valdalia;
 using Valdalia.Settings;
 using Valdalia.UI.Popup.Settings;
 using Xunit;
+using static Tests.ClientWorld;
 using static Tests.EngineSteps;
 
 namespace Tests
@@ -57,16 +58,9 @@ namespace Tests
             using var meta = TestMetaServer.Start(Path.Combine(folder, "meta-state.json"));
             try
             {
-                EngineLoop.Setup(Program.ResourcesPath(), folder);
-                Resources.Load<MetaServerSettings>("Settings/MetaServerSettings");
-                var scene = ClientScene.Build(ConfigLoaderFactory.Create().GetConfig<ConfigAssetAttribute, ConfigFieldAttribute>()
-                    .Replace($":{MetaServerHost.DefaultPort}/", $":{meta.Port}/"));
-                StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
-                foreach (var command in new[] { "click nextSkinButton", "click playButton" })
-                {
-                    DeviceCommands.Run(command, Console.Out);
-                    EngineLoop.Step(5);
-                }
+                var scene = Boot(folder, meta.Port);
+                Do("click nextSkinButton");
+                Do("click playButton");
 
                 scene.Container.Resolve<IStateMachine>().GoTo(StateId.BRLobby);
                 EngineLoop.Step(5);
@@ -89,13 +83,6 @@ namespace Tests
             leave.LeaveStatus = (int)ExitGameStatus.Leave;
             BoltSimulator.Raise(client, leave);
             StepUntil(() => BoltSimulator.State(client) == BoltSimulator.ClientState.Disconnected);
-        }
-
-        private static string Screen()
-        {
-            var output = new StringWriter();
-            DeviceCommands.Run("dump", output);
-            return output.ToString();
         }
     }
 }
