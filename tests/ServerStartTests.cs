@@ -36,8 +36,8 @@ namespace Tests
         public ServerStartTests()
         {
             var resources = Path.Combine(folder, "Resources");
-            Copy(Program.ResourcesPath(), resources);
-            Copy(Path.Combine(Program.ResourcesPath(), "..", "..", "tests", "ServerStart"), resources);
+            ServerWorld.Copy(Program.ResourcesPath(), resources);
+            ServerWorld.Copy(Path.Combine(Program.ResourcesPath(), "..", "..", "tests", "ServerStart"), resources);
             meta = TestMetaServer.Start(Path.Combine(folder, "meta.json"));
 
             EngineLoop.Setup(resources, folder);
@@ -157,16 +157,6 @@ namespace Tests
             (T value, bool answered) answer = default;
             call(value => answer = (value, true));
             return WaitFor(() => answer.answered ? answer : default).value;
-        }
-
-        private static void Copy(string from, string to)
-        {
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(to, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target, true);
-            }
         }
     }
 }

@@ -40,12 +40,7 @@ namespace Tests
             new Thread(RecordUploads) { IsBackground = true }.Start();
 
             var resources = Path.Combine(folder, "Resources");
-            foreach (var file in Directory.GetFiles(Program.ResourcesPath(), "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(resources, Path.GetRelativePath(Program.ResourcesPath(), file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            Copy(Program.ResourcesPath(), resources);
             foreach (var (asset, json) in assets)
             {
                 File.WriteAllText(Path.Combine(resources, asset + ".json"), json);
@@ -85,6 +80,17 @@ namespace Tests
             metaServer.Dispose();
             matchUploads.Close();
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>Copies the folder's files, in their subfolders, over those of the other.</summary>
+        public static void Copy(string from, string to)
+        {
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
         }
 
         private void RecordUploads()
