@@ -1,16 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using Host;
 using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
-using Toolset.ConfigLoader;
 using UnityEngine;
 using UnityEngine.UI;
 using Valdalia;
-using Valdalia.Networking;
 using Valdalia.Settings;
 using Xunit;
 using Zenject;

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Threading;
-using Host;
 using MetaServerStandIn;
-using Toolset.ConfigLoader;
 using UnityEngine;
 using UnityEngine.UI;
 using Valdalia;

@@ -1,14 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Host;
 using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
-using Toolset.ConfigLoader;
 using UnityEngine;
 using Valdalia;
-using Valdalia.Settings;
 using Xunit;
 using Zenject;
 using static Tests.ClientWorld;

@@ -1,11 +1,5 @@
-using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
-using Host;
-using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
-using Toolset.ConfigLoader;
 using Toolset.StateMachine;
 using UnityEngine;
 using Valdalia;

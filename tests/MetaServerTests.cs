@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using MetaServerStandIn;
 using Newtonsoft.Json.Linq;
 using UnityEngine;

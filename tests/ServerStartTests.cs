@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
-using Bolt;
 using Bolt.Utils;
 using Host;
 using MetaServerStandIn;
