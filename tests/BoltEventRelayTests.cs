@@ -1,12 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using UnityEngine;
-using Valdalia;
 using Valdalia.Networking;
-using Valdalia.Settings;
-using Xunit;
 
 namespace Tests
 {

@@ -1,6 +1,3 @@
-using Valdalia;
-using Xunit;
-
 namespace Tests
 {
     /// <summary>The game's tokens as the other peer reads them: written with their Write, read back with their Read.</summary>

@@ -1,14 +1,5 @@
-using System;
-using System.IO;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
 using Toolset.CommandLine;
-using UnityEngine;
-using Valdalia;
-using Valdalia.Settings;
-using Xunit;
 using MetaServer = Valdalia.Meta.MetaServer;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

@@ -1,17 +1,5 @@
-using System;
-using System.IO;
-using System.Linq;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
-using UnityEngine;
 using UnityEngine.UI;
-using Valdalia;
-using Valdalia.Settings;
-using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
 using static Tests.ClientWorld;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

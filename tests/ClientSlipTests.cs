@@ -1,24 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using MetaServerStandIn;
-using UnityEngine;
 using UnityEngine.UI;
-using Valdalia;
 using Valdalia.Analytics;
 using Valdalia.Localization;
 using Valdalia.Meta;
-using Valdalia.Settings;
 using Valdalia.UI;
 using Valdalia.UI.Popup;
 using Valdalia.UI.Popup.Settings;
 using Valdalia.UI.Settings;
-using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
 using static Tests.ClientWorld;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

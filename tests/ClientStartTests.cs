@@ -1,14 +1,4 @@
-using System;
-using System.IO;
-using Host;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
-using UnityEngine;
-using Valdalia;
-using Xunit;
-using Zenject;
 using static Tests.ClientWorld;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

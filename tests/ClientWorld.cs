@@ -1,11 +1,4 @@
-using System;
-using System.IO;
-using Host;
 using Toolset.ConfigLoader;
-using UnityEngine;
-using Valdalia.Settings;
-using Zenject;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

@@ -1,10 +1,4 @@
-using System;
-using System.IO;
-using Newtonsoft.Json.Linq;
 using Toolset.ConfigLoader;
-using UnityEngine;
-using Valdalia.Settings;
-using Xunit;
 
 namespace Tests
 {

@@ -1,8 +1,5 @@
-using System;
 using System.Diagnostics;
 using System.Threading;
-using UnityEngine;
-using Xunit;
 
 namespace Tests
 {

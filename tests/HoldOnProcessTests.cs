@@ -1,13 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using MetaServerStandIn;
-using UnityEngine;
 using Valdalia.HoldOn;
-using Valdalia.Settings;
-using Xunit;
 using MetaServer = Valdalia.Meta.MetaServer;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

@@ -1,9 +1,4 @@
-using System;
-using System.IO;
-using UnityEngine;
 using UnityEngine.EventSystems;
-using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Tests
 {

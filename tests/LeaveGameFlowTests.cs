@@ -1,13 +1,5 @@
-using System.IO;
-using Newtonsoft.Json.Linq;
-using Toolset.StateMachine;
-using UnityEngine;
-using Valdalia;
-using Valdalia.Settings;
 using Valdalia.UI.Popup.Settings;
-using Xunit;
 using static Tests.ClientWorld;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

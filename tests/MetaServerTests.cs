@@ -1,18 +1,8 @@
-using System;
-using System.IO;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
-using UnityEngine;
-using Valdalia;
 using Valdalia.Analytics;
 using Valdalia.Meta;
 using Valdalia.Monetization;
-using Valdalia.Settings;
 using Valdalia.Social;
-using Xunit;
-using Zenject;
 using MetaServer = Valdalia.Meta.MetaServer;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

@@ -1,9 +1,5 @@
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 using Valdalia.NPC.Core;
 using Valdalia.NPC.Core.Math;
-using Xunit;
 
 namespace Tests
 {

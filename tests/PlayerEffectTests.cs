@@ -1,10 +1,3 @@
-using System;
-using System.IO;
-using UnityEngine;
-using Valdalia;
-using Xunit;
-using Zenject;
-
 namespace Tests
 {
     /// <summary>

@@ -1,11 +1,3 @@
-using System.Linq;
-using Newtonsoft.Json.Linq;
-using UnityEngine;
-using Valdalia;
-using Xunit;
-using Zenject;
-using static Tests.EngineSteps;
-
 namespace Tests
 {
     /// <summary>Server rules mended in issue 14, on the server scene with Ann (a remote client) and Bob.</summary>

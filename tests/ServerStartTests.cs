@@ -1,21 +1,10 @@
-using System;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
 using Bolt.Utils;
-using Host;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
 using Toolset.CommandLine;
-using Toolset.StateMachine;
-using UnityEngine;
-using Valdalia;
 using Valdalia.Meta;
 using Valdalia.NPC;
-using Xunit;
-using Zenject;
 
 namespace Tests
 {

@@ -1,19 +1,7 @@
-using System;
 using System.Collections.Concurrent;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Threading;
-using Host;
-using MetaServerStandIn;
-using Newtonsoft.Json.Linq;
-using Toolset.StateMachine;
-using UnityEngine;
-using Valdalia;
 using Valdalia.Networking;
-using Zenject;
-using Object = UnityEngine.Object;
-using static Tests.EngineSteps;
 
 namespace Tests
 {

@@ -1,13 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using Toolset.StateMachine;
-using UnityEngine;
-using Valdalia;
-using Xunit;
-using Zenject;
-
 namespace Tests
 {
     /// <summary>

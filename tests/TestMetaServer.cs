@@ -1,9 +1,5 @@
-using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using Host;
-using MetaServerStandIn;
 
 namespace Tests
 {

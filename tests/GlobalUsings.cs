@@ -1,0 +1,15 @@
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using Host;
+global using MetaServerStandIn;
+global using Newtonsoft.Json.Linq;
+global using Toolset.StateMachine;
+global using UnityEngine;
+global using Valdalia;
+global using Valdalia.Settings;
+global using Xunit;
+global using Zenject;
+global using static Tests.EngineSteps;
+global using Object = UnityEngine.Object;
