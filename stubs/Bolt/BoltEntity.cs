@@ -10,9 +10,7 @@ public class BoltEntity : MonoBehaviour
     private static readonly Dictionary<Type, Type> stateClasses = new Dictionary<Type, Type>();
 
     private readonly HashSet<BoltConnection> inScope = new HashSet<BoltConnection>();
-    private readonly HashSet<BoltConnection> idle = new HashSet<BoltConnection>();
     private readonly Queue<Command> input = new Queue<Command>();
-    private readonly List<Command> sentInput = new List<Command>();
     private IState state;
 
     public bool isAttached { get; private set; }
@@ -47,30 +45,15 @@ public class BoltEntity : MonoBehaviour
         }
     }
 
+    /// <summary>No state is replicated in this process, so an idle connection misses nothing.</summary>
     public void Idle(BoltConnection connection, bool idle)
     {
-        if (idle)
-        {
-            this.idle.Add(connection);
-        }
-        else
-        {
-            this.idle.Remove(connection);
-        }
     }
 
-    /// <summary>
-    /// ExecuteCommand gets the command on the next fixed step: the owner's, and on a controlling client its own
-    /// (the command is also sent to the server).
-    /// </summary>
+    /// <summary>ExecuteCommand gets the command on the next fixed step: the owner's, and on a controlling client its own.</summary>
     public void QueueInput(Command command) => input.Enqueue(command);
 
-    /// <summary>The commands a controlling client sent to the server, oldest first.</summary>
-    internal IReadOnlyList<Command> SentInput => sentInput;
-
     internal bool IsInScope(BoltConnection connection) => inScope.Contains(connection);
-
-    internal bool IsIdle(BoltConnection connection) => idle.Contains(connection);
 
     internal void Forget(BoltConnection connection)
     {
@@ -80,7 +63,6 @@ public class BoltEntity : MonoBehaviour
         }
 
         inScope.Remove(connection);
-        idle.Remove(connection);
     }
 
     internal IState GetState(Type stateInterface)
@@ -141,11 +123,6 @@ public class BoltEntity : MonoBehaviour
         while (input.Count > 0)
         {
             var command = input.Dequeue();
-            if (!isOwner)
-            {
-                sentInput.Add(command);
-            }
-
             foreach (var behaviour in behaviours)
             {
                 BoltNetwork.Call(() => behaviour.ExecuteCommand(command, false));

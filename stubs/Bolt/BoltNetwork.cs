@@ -419,7 +419,7 @@ public static class BoltNetwork
 
     private static void Decide(UdpEndPoint endpoint, BoltSimulator.ClientState decision)
     {
-        var connection = connections.Find(c => c.RemoteEndPoint.Equals(endpoint) && c.State == BoltSimulator.ClientState.Pending);
+        var connection = connections.Find(c => c.RemoteEndPoint.Peer == endpoint.Peer && c.State == BoltSimulator.ClientState.Pending);
         if (connection == null)
         {
             Debug.LogWarning($"Bolt: no connect request from {endpoint}");

@@ -59,10 +59,6 @@ public static class BoltSimulator
     /// </summary>
     public static IReadOnlyList<Event> Received(BoltConnection peer) => peer.Inbox;
 
-    public static bool IsInScope(BoltEntity entity, BoltConnection client) => entity.IsInScope(client);
-
-    public static bool IsIdle(BoltEntity entity, BoltConnection client) => entity.IsIdle(client);
-
     /// <summary>What the other peer reads of a token: written with its Write into a packet and read back with its Read.</summary>
     public static IProtocolToken Carry(IProtocolToken token) => BoltInternal.TokenCarrier.Carry(token);
 
@@ -85,7 +81,4 @@ public static class BoltSimulator
     public static BoltEntity Replicate<TState>(PrefabId prefab, IProtocolToken attachToken, bool controlled = false, System.Action<TState> initialState = null)
         where TState : IState =>
         BoltNetwork.Replicate(prefab, attachToken, controlled, initialState == null ? (System.Action<BoltEntity>)null : e => initialState((TState)e.GetState(typeof(TState))));
-
-    /// <summary>The input this client queued for an entity it controls, sent to the server, oldest first.</summary>
-    public static IReadOnlyList<Command> SentInput(BoltEntity entity) => entity.SentInput;
 }

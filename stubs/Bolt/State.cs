@@ -31,10 +31,9 @@ namespace Bolt
         public int this[int index] => indices[index];
     }
 
+    /// <summary>What SetTransforms binds; in this process the owner's transform is the only copy, so nothing is kept.</summary>
     public class NetworkTransform
     {
-        /// <summary>The transform bound by SetTransforms; in this process the owner's transform is the only copy.</summary>
-        internal Transform Simulate;
     }
 
     /// <summary>
@@ -106,7 +105,9 @@ namespace Bolt
             list.Add(callback);
         }
 
-        public void SetTransforms(NetworkTransform transform, Transform simulate) => transform.Simulate = simulate;
+        public void SetTransforms(NetworkTransform transform, Transform simulate)
+        {
+        }
 
         internal void Fire(string path, List<int> indices)
         {

@@ -1,6 +1,5 @@
 // Stand-in for UdpKit (Photon Bolt's transport): end points, sessions and the session map, without a network.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UdpKit
@@ -16,7 +15,7 @@ namespace UdpKit
     }
 
     /// <summary>Names a simulated peer; there are no addresses in this process.</summary>
-    public struct UdpEndPoint : IEquatable<UdpEndPoint>
+    public struct UdpEndPoint
     {
         internal readonly int Peer;
 
@@ -24,12 +23,6 @@ namespace UdpKit
         {
             Peer = peer;
         }
-
-        public bool Equals(UdpEndPoint other) => Peer == other.Peer;
-
-        public override bool Equals(object obj) => obj is UdpEndPoint other && Equals(other);
-
-        public override int GetHashCode() => Peer;
 
         public override string ToString() => $"peer#{Peer}";
     }
@@ -50,7 +43,7 @@ namespace UdpKit
         }
     }
 
-    public class Map<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
+    public class Map<TKey, TValue>
     {
         private readonly Dictionary<TKey, TValue> items = new Dictionary<TKey, TValue>();
 
@@ -61,7 +54,5 @@ namespace UdpKit
         internal void Add(TKey key, TValue value) => items.Add(key, value);
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
