@@ -119,17 +119,12 @@ namespace Bolt
     /// <summary>An entity script that gets the game's entity events.</summary>
     public class EntityEventListener : EntityBehaviour
     {
-        public virtual void OnEvent(OnBodyKilled evnt) { }
-
         public virtual void OnEvent(OnPlayAudioEvent evnt) { }
 
         protected override void Dispatch(Event evnt)
         {
             switch (evnt)
             {
-                case OnBodyKilled e:
-                    OnEvent(e);
-                    break;
                 case OnPlayAudioEvent e:
                     OnEvent(e);
                     break;
@@ -141,16 +136,11 @@ namespace Bolt
     {
         public virtual void OnEvent(OnBodyKilled evnt) { }
 
-        public virtual void OnEvent(OnPlayAudioEvent evnt) { }
-
         protected override void Dispatch(Event evnt)
         {
             switch (evnt)
             {
                 case OnBodyKilled e:
-                    OnEvent(e);
-                    break;
-                case OnPlayAudioEvent e:
                     OnEvent(e);
                     break;
             }

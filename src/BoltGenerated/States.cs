@@ -2,7 +2,8 @@ using Bolt;
 
 /// <summary>
 /// The game's Bolt entity states: each interface is what an EntityBehaviour&lt;T&gt; sees as its state, each class is the
-/// concrete state Bolt creates for it. A property set to a new value fires the callbacks added for its name.
+/// concrete state Bolt creates for it (a state no script reads has none). A property set to a new value fires the
+/// callbacks added for its name.
 /// </summary>
 public interface IPlayerState : IState
 {
@@ -105,10 +106,6 @@ public interface IDropState : IState
 {
 }
 
-public class DropState : NetworkState, IDropState
-{
-}
-
 public interface IBushState : IState
 {
     float Size { get; set; }
@@ -164,10 +161,6 @@ public class TrapState : NetworkState, ITrapState
 }
 
 public interface ISpawnableObjectState : IState
-{
-}
-
-public class SpawnableObjectState : NetworkState, ISpawnableObjectState
 {
 }
 
