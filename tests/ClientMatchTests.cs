@@ -1,3 +1,4 @@
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Tests.ClientWorld;
 
@@ -73,6 +74,17 @@ namespace Tests
             Assert.Equal(new Vector2(1, 1), (Vector2)Camera.main.transform.position);
             var mass = bodies.Sum(b => b.MassValue);
             Assert.Contains($"scoreText: \"{(int)(mass * UIConstants.MagicMassMultiplayer)}\"", Screen());
+        }
+
+        [Fact]
+        public void AJoystickDragIsSentToTheServerAsThePlayersInput()
+        {
+            var player = Play();
+            var joystick = scene.Container.Resolve<JoystickHandler>().CurrentJoystick;
+            joystick.OnPointerDown(new PointerEventData { position = new Vector2(100f, 100f) });
+            joystick.OnDrag(new PointerEventData { position = new Vector2(1000f, 100f) });
+
+            StepUntil(() => BoltSimulator.SentInput(player.entity).Any(c => ((InputPlayerCommand)c).Input.Direction == Vector2.right), Screen);
         }
 
         [Fact]

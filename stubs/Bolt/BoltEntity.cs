@@ -11,6 +11,7 @@ public class BoltEntity : MonoBehaviour
 
     private readonly HashSet<BoltConnection> inScope = new HashSet<BoltConnection>();
     private readonly Queue<Command> input = new Queue<Command>();
+    private readonly List<Command> sentInput = new List<Command>();
     private IState state;
 
     public bool isAttached { get; private set; }
@@ -50,8 +51,14 @@ public class BoltEntity : MonoBehaviour
     {
     }
 
-    /// <summary>ExecuteCommand gets the command on the next fixed step: the owner's, and on a controlling client its own.</summary>
+    /// <summary>
+    /// ExecuteCommand gets the command on the next fixed step: the owner's, and on a controlling client its own
+    /// (the command is also sent to the server).
+    /// </summary>
     public void QueueInput(Command command) => input.Enqueue(command);
+
+    /// <summary>The commands a controlling client sent to the server, oldest first.</summary>
+    internal IReadOnlyList<Command> SentInput => sentInput;
 
     internal bool IsInScope(BoltConnection connection) => inScope.Contains(connection);
 
@@ -123,6 +130,11 @@ public class BoltEntity : MonoBehaviour
         while (input.Count > 0)
         {
             var command = input.Dequeue();
+            if (!isOwner)
+            {
+                sentInput.Add(command);
+            }
+
             foreach (var behaviour in behaviours)
             {
                 BoltNetwork.Call(() => behaviour.ExecuteCommand(command, false));

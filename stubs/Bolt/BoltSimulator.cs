@@ -59,6 +59,9 @@ public static class BoltSimulator
     /// </summary>
     public static IReadOnlyList<Event> Received(BoltConnection peer) => peer.Inbox;
 
+    /// <summary>The input a controlling client queued for its entity, as the server would receive it.</summary>
+    public static IReadOnlyList<Command> SentInput(BoltEntity entity) => entity.SentInput;
+
     /// <summary>What the other peer reads of a token: written with its Write into a packet and read back with its Read.</summary>
     public static IProtocolToken Carry(IProtocolToken token) => BoltInternal.TokenCarrier.Carry(token);
 
