@@ -1,6 +1,6 @@
 namespace Tests
 {
-    /// <summary>Server rules mended in issue 14, on the server scene with Ann (a remote client) and Bob.</summary>
+    /// <summary>Server rules mended (issue 14 and after), on the server scene with Ann (a remote client) and Bob.</summary>
     public class ServerSlipTests
     {
         [Fact]
@@ -71,6 +71,20 @@ namespace Tests
             StepUntil(() => world.MatchUploads.TryDequeue(out match));
 
             Assert.Equal((int)(pieceData.MassValue * UIConstants.MagicMassMultiplayer), (int)match["totalMass"]);
+        }
+
+        [Fact]
+        public void InvisibilityEndsOnContactBesideAnotherCollidableEffect()
+        {
+            using var world = new ServerWorld();
+            var (ann, _, bob) = AnnWithTwoBodiesAndBob(world);
+            Resources.Load<BaseEffectData>("Objects/Effects/Invisible").Apply(ann, ann.gameObject, null);
+            Resources.Load<LangolierEffectData>("Objects/Effects/Langolier").Apply(ann, ann.gameObject, null);
+            Assert.True(ann.PlayerEffects.IsInvisible);
+
+            ann.PlayerCollisionDataServer.AddBody(bob.PlayerBodyContainer.Bodies[0]);
+
+            Assert.False(ann.PlayerEffects.IsInvisible);
         }
 
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)

@@ -39,7 +39,8 @@ namespace Valdalia
 
         private void PlayerCollisionData_OnCollideBodyAdded(IPlayerBody body)
         {
-            foreach (ICollidebleEffect effect in playerEffectsData.CollideOtherBodyEffects)
+            // A copy: an effect may end on contact (invisibility) and leave the list.
+            foreach (ICollidebleEffect effect in playerEffectsData.CollideOtherBodyEffects.ToArray())
             {
                 effect.InCollisionAction(body);
             }
