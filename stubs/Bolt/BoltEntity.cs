@@ -96,7 +96,7 @@ public class BoltEntity : MonoBehaviour
         isAttached = true;
         foreach (var behaviour in Behaviours)
         {
-            BoltNetwork.Call(behaviour.Attached);
+            EngineLoop.Run(behaviour.Attached);
         }
     }
 
@@ -111,7 +111,7 @@ public class BoltEntity : MonoBehaviour
         BoltNetwork.RemoveEntity(this);
         foreach (var behaviour in Behaviours)
         {
-            BoltNetwork.Call(behaviour.Detached);
+            EngineLoop.Run(behaviour.Detached);
         }
     }
 
@@ -123,7 +123,7 @@ public class BoltEntity : MonoBehaviour
         {
             foreach (var behaviour in behaviours)
             {
-                BoltNetwork.Call(behaviour.SimulateController);
+                EngineLoop.Run(behaviour.SimulateController);
             }
         }
 
@@ -137,7 +137,7 @@ public class BoltEntity : MonoBehaviour
 
             foreach (var behaviour in behaviours)
             {
-                BoltNetwork.Call(() => behaviour.ExecuteCommand(command, false));
+                EngineLoop.Run(() => behaviour.ExecuteCommand(command, false));
             }
         }
 
@@ -145,7 +145,7 @@ public class BoltEntity : MonoBehaviour
         {
             if (isAttached && isOwner)
             {
-                BoltNetwork.Call(behaviour.SimulateOwner);
+                EngineLoop.Run(behaviour.SimulateOwner);
             }
         }
     }

@@ -103,7 +103,7 @@ public static class BoltNetwork
 
         foreach (var callback in done)
         {
-            Call(callback);
+            EngineLoop.Run(callback);
         }
     }
 
@@ -221,19 +221,6 @@ public static class BoltNetwork
 
     internal static void RemoveEntity(BoltEntity entity) => entities.Remove(entity);
 
-    /// <summary>Runs a game callback; an exception is logged and the step goes on, as in the engine.</summary>
-    internal static void Call(Action callback)
-    {
-        try
-        {
-            callback();
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
-        }
-    }
-
     internal static BoltConnection Request(IProtocolToken connectToken)
     {
         if (!IsServer)
@@ -336,7 +323,7 @@ public static class BoltNetwork
             {
                 foreach (var behaviour in entity.Behaviours)
                 {
-                    Call(() => behaviour.Dispatch(evnt));
+                    EngineLoop.Run(() => behaviour.Dispatch(evnt));
                 }
             }
         }
@@ -361,7 +348,7 @@ public static class BoltNetwork
         {
             foreach (var behaviour in entity.Behaviours)
             {
-                Call(behaviour.ControlGained);
+                EngineLoop.Run(behaviour.ControlGained);
             }
 
             ForEachListener(l => l.ControlOfEntityGained(entity));
@@ -439,7 +426,7 @@ public static class BoltNetwork
         {
             if (listener != null && listeners.Contains(listener))
             {
-                Call(() => callback(listener));
+                EngineLoop.Run(() => callback(listener));
             }
         }
     }

@@ -96,7 +96,8 @@ namespace UnityEngine
             if (Quitting) Lifecycle.BroadcastAll("OnApplicationQuit");
         }
 
-        private static void Run(Action action)
+        /// <summary>Runs a game callback; an exception is logged and the frame goes on.</summary>
+        internal static void Run(Action action)
         {
             try
             {
