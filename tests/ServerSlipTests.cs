@@ -87,6 +87,23 @@ namespace Tests
             Assert.False(ann.PlayerEffects.IsInvisible);
         }
 
+        [Fact]
+        public void TheMergeCountdownKeepsARunningBodyListedBeforeAnExpiredOne()
+        {
+            using var world = new ServerWorld();
+            var (ann, _) = world.Join("Ann");
+            world.StartMatch();
+            ann.PlayerBodyContainer.Bodies[0].SetSizeArea(100);
+            world.Container.Resolve<BodySplitterServer>().BodiesBinaryFission(ann, Vector2.right, 1);
+
+            ann.PlayerBodyContainer.Bodies[1].ResetLifeTime();
+            EngineLoop.Step();
+
+            Assert.Equal(2, ann.PlayerBodyContainer.BodyCount);
+            Assert.Equal(Mathf.CeilToInt(ann.PlayerBodyContainer.Bodies[0].LifeTime), ann.state.MergeTime);
+            Assert.True(ann.state.MergeTime > 0);
+        }
+
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
         {
             var (ann, annClient) = world.Join("Ann");
