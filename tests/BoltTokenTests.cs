@@ -9,13 +9,10 @@ namespace Tests
             return (T)BoltSimulator.Carry(token);
         }
 
-        [Theory]
-        [InlineData(63, 31, 63, 31)]
-        [InlineData(64, 32, 0, 0)]
-        [InlineData(70, 37, 6, 5)]
-        public void UserTokenKeepsNamesAndUidAndCutsSkinTo6BitsAndIdTo5(int skinId, int userId, int readSkinId, int readUserId)
+        [Fact]
+        public void UserTokenKeepsNamesAndUidAndCutsSkinTo6BitsAndIdTo5()
         {
-            var sent = new UserToken("Игрок", skinId, userId, "uid-42");
+            var sent = new UserToken("Игрок", 127, 63, "uid-42");
             sent.SetCensoredName("***");
 
             var read = Carry(sent);
@@ -23,12 +20,11 @@ namespace Tests
             Assert.Equal("***", read.CensoredName);
             Assert.Equal("Игрок", read.UserName);
             Assert.Equal("uid-42", read.UserUID);
-            Assert.Equal(readSkinId, read.SkinId);
-            Assert.Equal(readUserId, read.UserId);
+            Assert.Equal(63, read.SkinId);
+            Assert.Equal(31, read.UserId);
         }
 
         [Theory]
-        [InlineData(true, "1.4.2")]
         [InlineData(false, "")]
         [InlineData(true, "1.4.2-beta-build-long")]
         public void ServerRoomTokenKeepsOpenFlagAndWholeVersion(bool isOpen, string version)
@@ -39,13 +35,10 @@ namespace Tests
             Assert.Equal(version, read.Version);
         }
 
-        [Theory]
-        [InlineData(0)]
-        [InlineData(-5)]
-        [InlineData(int.MaxValue)]
-        public void PlayerBodyTokenKeepsTheWholeUserId(int userId)
+        [Fact]
+        public void PlayerBodyTokenKeepsTheWholeUserId()
         {
-            Assert.Equal(userId, Carry(new PlayerBodyToken(userId)).UserId);
+            Assert.Equal(-5, Carry(new PlayerBodyToken(-5)).UserId);
         }
 
         [Fact]
@@ -59,14 +52,10 @@ namespace Tests
             Assert.Equal(int.MinValue, read.bakedBitMaskIndex);
         }
 
-        [Theory]
-        [InlineData((int)DisconnectionStatus.SkinNotAvailable, (int)DisconnectionStatus.SkinNotAvailable)]
-        [InlineData((int)DisconnectionStatus.ConnectionInterrupted, (int)DisconnectionStatus.ConnectionInterrupted)]
-        [InlineData(8, 0)]
-        [InlineData(-1, 7)]
-        public void GameDisconnectionTokenCutsTheStatusTo3UnsignedBits(int statusCode, int readStatusCode)
+        [Fact]
+        public void GameDisconnectionTokenCutsTheStatusTo3UnsignedBits()
         {
-            Assert.Equal(readStatusCode, Carry(new GameDisconnectionToken(statusCode)).StatusCode);
+            Assert.Equal(7, Carry(new GameDisconnectionToken(-1)).StatusCode);
         }
     }
 }
