@@ -1,49 +1,41 @@
-// Stand-in for the ironSource ad SDK: no ad is ever available unless a test sets IronSource.AdsAvailable.
+// Stand-in for the ironSource ad SDK: no ad is ever available, and each call answers so through IronSourceEvents.
 using UnityEngine;
 
 public class IronSource
 {
     public static readonly IronSource Agent = new IronSource();
 
-    // The only way an ad becomes available: a test's own call sets this.
-    public static bool AdsAvailable;
-
-    private bool interstitialLoaded;
-
     public void init(string appKey)
     {
         Debug.Log("[ironSource] init");
-        IronSourceEvents.RaiseRewardedVideoAvailability(AdsAvailable);
+        IronSourceEvents.RaiseNoRewardedVideo();
     }
 
     public void onApplicationPause(bool isPaused)
     {
     }
 
-    public bool isInterstitialReady() => interstitialLoaded && AdsAvailable;
+    public bool isInterstitialReady() => false;
 
     public void loadInterstitial()
     {
-        interstitialLoaded = AdsAvailable;
-        Debug.Log("[ironSource] load interstitial: " + (AdsAvailable ? "ready" : "no ad available"));
-        IronSourceEvents.RaiseInterstitialLoaded(AdsAvailable);
+        Debug.Log("[ironSource] load interstitial: no ad available");
+        IronSourceEvents.RaiseInterstitialLoadFailed();
     }
 
     public void showInterstitial() => showInterstitial(null);
 
     public void showInterstitial(string placementName)
     {
-        var shown = isInterstitialReady();
-        interstitialLoaded = false;
-        Debug.Log($"[ironSource] show interstitial {placementName}: " + (shown ? "shown" : "no ad available"));
-        IronSourceEvents.RaiseInterstitialShown(shown);
+        Debug.Log($"[ironSource] show interstitial {placementName}: no ad available");
+        IronSourceEvents.RaiseInterstitialShowFailed();
     }
 
     public void showRewardedVideo() => showRewardedVideo(null);
 
     public void showRewardedVideo(string placementName)
     {
-        Debug.Log($"[ironSource] show rewarded video {placementName}: " + (AdsAvailable ? "shown" : "no ad available"));
-        IronSourceEvents.RaiseRewardedVideoShown(AdsAvailable);
+        Debug.Log($"[ironSource] show rewarded video {placementName}: no ad available");
+        IronSourceEvents.RaiseRewardedVideoShowFailed();
     }
 }

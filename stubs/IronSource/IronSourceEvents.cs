@@ -1,55 +1,29 @@
-// Stand-in for the ironSource ad SDK: the component whose static events carry the SDK's answers.
+// Stand-in for the ironSource ad SDK: the component whose static events carry the SDK's answers; with no ad, the
+// events of a loaded, opened, shown, clicked or closed ad never fire.
 using System;
 using UnityEngine;
 
 public class IronSourceEvents : MonoBehaviour
 {
-    public static event Action onRewardedVideoAdOpenedEvent;
-    public static event Action onRewardedVideoAdClosedEvent;
+    public static event Action onRewardedVideoAdOpenedEvent { add { } remove { } }
+    public static event Action onRewardedVideoAdClosedEvent { add { } remove { } }
     public static event Action<bool> onRewardedVideoAvailabilityChangedEvent;
     public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
-    public static event Action onInterstitialAdReadyEvent;
+    public static event Action onInterstitialAdReadyEvent { add { } remove { } }
     public static event Action<IronSourceError> onInterstitialAdLoadFailedEvent;
-    public static event Action onInterstitialAdShowSucceededEvent;
+    public static event Action onInterstitialAdShowSucceededEvent { add { } remove { } }
     public static event Action<IronSourceError> onInterstitialAdShowFailedEvent;
-    public static event Action onInterstitialAdClickedEvent;
-    public static event Action onInterstitialAdOpenedEvent;
-    public static event Action onInterstitialAdClosedEvent;
+    public static event Action onInterstitialAdClickedEvent { add { } remove { } }
+    public static event Action onInterstitialAdOpenedEvent { add { } remove { } }
+    public static event Action onInterstitialAdClosedEvent { add { } remove { } }
 
-    private static IronSourceError NoAd => new IronSourceError();
+    internal static void RaiseNoRewardedVideo() => onRewardedVideoAvailabilityChangedEvent?.Invoke(false);
 
-    internal static void RaiseRewardedVideoAvailability(bool available) => onRewardedVideoAvailabilityChangedEvent?.Invoke(available);
+    internal static void RaiseRewardedVideoShowFailed() => onRewardedVideoAdShowFailedEvent?.Invoke(new IronSourceError());
 
-    internal static void RaiseRewardedVideoShown(bool shown)
-    {
-        if (!shown)
-        {
-            onRewardedVideoAdShowFailedEvent?.Invoke(NoAd);
-            return;
-        }
-        onRewardedVideoAdOpenedEvent?.Invoke();
-        onRewardedVideoAdClosedEvent?.Invoke();
-    }
+    internal static void RaiseInterstitialLoadFailed() => onInterstitialAdLoadFailedEvent?.Invoke(new IronSourceError());
 
-    internal static void RaiseInterstitialLoaded(bool loaded)
-    {
-        if (loaded)
-            onInterstitialAdReadyEvent?.Invoke();
-        else
-            onInterstitialAdLoadFailedEvent?.Invoke(NoAd);
-    }
-
-    internal static void RaiseInterstitialShown(bool shown)
-    {
-        if (!shown)
-        {
-            onInterstitialAdShowFailedEvent?.Invoke(NoAd);
-            return;
-        }
-        onInterstitialAdOpenedEvent?.Invoke();
-        onInterstitialAdShowSucceededEvent?.Invoke();
-        onInterstitialAdClosedEvent?.Invoke();
-    }
+    internal static void RaiseInterstitialShowFailed() => onInterstitialAdShowFailedEvent?.Invoke(new IronSourceError());
 }
 
 public class IronSourceError
