@@ -25,7 +25,7 @@ public class BoltConnection
     /// <summary>Round-trip time in seconds: nothing travels, so none.</summary>
     public float PingNetwork => 0f;
 
-    /// <summary>The token reaches the client through the packet; the server's listeners get Disconnected at once.</summary>
+    /// <summary>The token is carried through a packet; the listeners here get Disconnected at once.</summary>
     public void Disconnect(IProtocolToken token, UdpConnectionDisconnectReason reason)
     {
         DisconnectToken = TokenCarrier.Carry(token);

@@ -47,11 +47,8 @@ public static class BoltSimulator
     /// The peer ends the connection, on a client with the server's disconnect token (carried through a packet): its
     /// control and scope end, a client's replicated entities are destroyed, and the listeners get Disconnected.
     /// </summary>
-    public static void Disconnect(BoltConnection peer, IProtocolToken disconnectToken = null)
-    {
-        peer.DisconnectToken = BoltInternal.TokenCarrier.Carry(disconnectToken);
-        BoltNetwork.Drop(peer);
-    }
+    public static void Disconnect(BoltConnection peer, IProtocolToken disconnectToken = null) =>
+        peer.Disconnect(disconnectToken, UdpConnectionDisconnectReason.Disconnected);
 
     /// <summary>
     /// The events this process sent to the peer (a client: to it, to everyone, or on an entity in its scope; on a
