@@ -1,6 +1,4 @@
-// Stand-in for Photon Bolt: the network in one process. This process is the server or a client; the other peers
-// (remote clients of a server, the server of a client) are simulated through BoltSimulator. Bolt's per-step work
-// runs from a hidden MonoBehaviour's FixedUpdate.
+// Stand-in for Photon Bolt: BoltNetwork, the network in one process.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +9,10 @@ using UdpKit;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
+/// <summary>
+/// This process is the server or a client; the other peers (remote clients of a server, the server of a client) are
+/// simulated through BoltSimulator. Bolt's per-step work runs from a hidden MonoBehaviour's FixedUpdate.
+/// </summary>
 public static class BoltNetwork
 {
     /// <summary>How often a client gets a session list while it is running (seconds of game time).</summary>

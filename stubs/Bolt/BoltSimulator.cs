@@ -1,9 +1,9 @@
-// Stand-in for Photon Bolt: the control surface for tests and the start, which plays the other peers: the remote
-// clients of this server, or the server of this client.
+// Stand-in for Photon Bolt: BoltSimulator, the control surface through which tests play the other peers.
 using System.Collections.Generic;
 using Bolt;
 using UdpKit;
 
+/// <summary>Plays the other peers: the remote clients of this server, or the server of this client.</summary>
 public static class BoltSimulator
 {
     public enum ClientState
