@@ -20,7 +20,6 @@ namespace MetaServerStandIn
     {
         public const int DefaultPort = 8790;
         public const string DataFolderName = "MetaServerData";
-        private const string FallbackLanguage = "English";
 
         private static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings
         {
@@ -32,7 +31,7 @@ namespace MetaServerStandIn
         private readonly Dictionary<string, Func<JObject, object>> routes;
         private readonly Settings settings;
         private readonly Seed seed;
-        private readonly Dictionary<string, Dictionary<string, string>> localization;
+        private readonly Dictionary<string, string> localization;
         private readonly string stateFile;
         private readonly MetaServerState state;
 
@@ -43,8 +42,7 @@ namespace MetaServerStandIn
             dataFolder = dataFolder ?? Path.Combine(AppContext.BaseDirectory, DataFolderName);
             settings = Read<Settings>(Path.Combine(dataFolder, "settings.json"));
             seed = Read<Seed>(Path.Combine(dataFolder, "seed.json"));
-            var text = Read<Dictionary<string, string>>(Path.Combine(dataFolder, "localization.json"));
-            localization = new Dictionary<string, Dictionary<string, string>> { [text["language"]] = text };
+            localization = Read<Dictionary<string, string>>(Path.Combine(dataFolder, "localization.json"));
             this.stateFile = stateFile;
             state = stateFile != null && File.Exists(stateFile) ? Read<MetaServerState>(stateFile) : new MetaServerState();
             Port = port;
@@ -63,8 +61,8 @@ namespace MetaServerStandIn
                 ["/top/weekly"] = a => TopPlayers(a, DateTime.UtcNow.Date.AddDays(-(((int)DateTime.UtcNow.DayOfWeek + 6) % 7))),
                 ["/top/total"] = a => TopPlayers(a, DateTime.MinValue),
                 ["/version"] = _ => new { isSuccess = true, settings.ClientVersion, settings.ServerVersion, settings.StagedVersions },
-                ["/localization/version"] = a => LocalizationFor(a, text => new { isSuccess = true, language = text["language"], version = text["version"] }),
-                ["/localization/text"] = a => LocalizationFor(a, text => new { isSuccess = true, localizationTextDict = text })
+                ["/localization/version"] = a => LocalizationFor(a, new { isSuccess = true, language = localization["language"], version = localization["version"] }),
+                ["/localization/text"] = a => LocalizationFor(a, new { isSuccess = true, localizationTextDict = localization })
             };
         }
 
@@ -264,10 +262,11 @@ namespace MetaServerStandIn
             return new { isSuccess = true, topPlayers = top };
         }
 
-        private object LocalizationFor(JObject arguments, Func<Dictionary<string, string>, object> answer)
+        /// <summary>The game's own text, the one language held, answers every language asked for.</summary>
+        private static object LocalizationFor(JObject arguments, object answer)
         {
-            string language = Required(arguments, "language");
-            return answer(localization.TryGetValue(language, out var text) ? text : localization[FallbackLanguage]);
+            Required(arguments, "language");
+            return answer;
         }
 
         private User GetUser(JObject arguments) => GetUser(Required(arguments, "userUID"));
