@@ -7,8 +7,6 @@ namespace Valdalia
     public enum DisconnectionStatus
     {
         None = 0,
-        Success = 1,
-        InitiatorRequest = 2,
         PlayerLeaveGame = 3,
         MetaServerError = 4,
         SkinNotAvailable = 5,

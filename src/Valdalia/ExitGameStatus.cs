@@ -2,7 +2,6 @@ namespace Valdalia
 {
     public enum ExitGameStatus
     {
-        Leave,
-        PlayerLeaveGame
+        Leave
     }
 }
