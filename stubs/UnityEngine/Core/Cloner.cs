@@ -82,10 +82,10 @@ namespace UnityEngine
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             foreach (var f in Serialized.Fields(from.GetType()))
-                f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map, 0));
+                f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
         }
 
-        private static object CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth)
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
         {
             switch (value)
             {
@@ -99,15 +99,14 @@ namespace UnityEngine
                     return Activator.CreateInstance(value.GetType(), true);
                 case IDictionary dict when depth < 10:
                     var newDict = (IDictionary)Serialized.New(value.GetType());
-                    foreach (DictionaryEntry e in dict) newDict[e.Key] = CopyValue(e.Value, e.Value?.GetType(), map, depth + 1);
+                    foreach (DictionaryEntry e in dict) newDict[e.Key] = CopyValue(e.Value, map, depth + 1);
                     return newDict;
                 case IList list when (list is Array || Serialized.IsList(value.GetType())) && depth < 10:
                     var listType = value.GetType();
                     var copy = Serialized.NewList(listType, list.Count);
-                    var elementType = Serialized.ElementType(listType);
                     for (int i = 0; i < list.Count; i++)
                     {
-                        var element = CopyValue(list[i], elementType, map, depth + 1);
+                        var element = CopyValue(list[i], map, depth + 1);
                         if (copy is Array) copy[i] = element;
                         else copy.Add(element);
                     }
@@ -117,7 +116,7 @@ namespace UnityEngine
             if (actual.IsPrimitive || actual.IsEnum || actual.IsValueType && Serialized.IsEngineType(actual) || !Serialized.IsComposite(actual) || depth >= 10)
                 return value;
             var result = Serialized.New(actual);
-            foreach (var f in Serialized.Fields(actual)) f.SetValue(result, CopyValue(f.GetValue(value), f.FieldType, map, depth + 1));
+            foreach (var f in Serialized.Fields(actual)) f.SetValue(result, CopyValue(f.GetValue(value), map, depth + 1));
             return result;
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, a part attached to a GameObject.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: blank stand-ins for assets that have no file (art, and prefabs of a component type).
 using System;
-using System.Collections;
 using System.Linq;
 
 namespace UnityEngine

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Physics2D, overlap queries, trigger messages and collision filters (no collision response).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
