@@ -12,7 +12,7 @@ namespace UnityEngine
         private static float s_fixedAccumulator;
 
         /// <summary>True once Application.Quit was called; the loop stops after that frame.</summary>
-        public static bool Quitting { get; internal set; }
+        internal static bool Quitting { get; set; }
 
         /// <summary>Resets all engine state: scene objects, time, loaded assets, saved-prefs cache, input.</summary>
         public static void Setup(string resourcesPath, string persistentDataPath)
@@ -22,7 +22,6 @@ namespace UnityEngine
             Physics2D.Reset();
             Resources.Reset(resourcesPath);
             Application.persistentDataPath = persistentDataPath;
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Reset();
             Device.BeginFrame();
             Camera.Cameras.Clear();
@@ -31,8 +30,6 @@ namespace UnityEngine
             {
             }
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.UnscaledTime = Time.FixedTime = 0f;
-            Time.timeScale = 1f;
-            Time.fixedDeltaTime = 0.02f;
             Time.frameCount = 0;
             s_fixedAccumulator = 0f;
             Quitting = false;
@@ -47,12 +44,12 @@ namespace UnityEngine
             for (int i = 0; i < frames && !Quitting; i++) Frame(deltaTime);
         }
 
-        /// <summary>Runs frames in real time at about 60 per second until Application.Quit or shouldContinue answers false.</summary>
-        public static void RunRealTime(Func<bool> shouldContinue = null)
+        /// <summary>Runs frames in real time at about 60 per second until Application.Quit.</summary>
+        public static void RunRealTime()
         {
             var clock = Stopwatch.StartNew();
             double last = 0;
-            while (!Quitting && (shouldContinue == null || shouldContinue()))
+            while (!Quitting)
             {
                 double now = clock.Elapsed.TotalSeconds;
                 Frame((float)Math.Min(now - last, 1.0 / 3.0));
@@ -67,16 +64,15 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.UnscaledTime += dt;
-            float frameDelta = dt * Time.timeScale;
-            float frameTime = Time.time + frameDelta;
+            float frameTime = Time.time + dt;
             Time.time = frameTime;
-            Time.deltaTime = frameDelta;
+            Time.deltaTime = dt;
             Device.BeginFrame();
             while (Posted.TryDequeue(out var action)) Run(action);
             Lifecycle.StartPending();
 
-            s_fixedAccumulator += frameDelta;
-            while (s_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            s_fixedAccumulator += dt;
+            while (s_fixedAccumulator >= Time.fixedDeltaTime)
             {
                 s_fixedAccumulator -= Time.fixedDeltaTime;
                 Time.FixedTime += Time.fixedDeltaTime;
@@ -87,10 +83,10 @@ namespace UnityEngine
             }
 
             Time.time = frameTime;
-            Time.deltaTime = frameDelta;
+            Time.deltaTime = dt;
             Lifecycle.Broadcast("Update");
             Coroutines.Resume();
-            Playables.PlayableDirector.Advance(frameDelta);
+            Playables.PlayableDirector.Advance(dt);
             Lifecycle.Broadcast("LateUpdate");
             Lifecycle.DestroyPending();
             if (Quitting) Lifecycle.BroadcastAll("OnApplicationQuit");
@@ -107,14 +103,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
-        }
-
-        /// <summary>The device goes to the background (true) or comes back (false): OnApplicationFocus and OnApplicationPause.</summary>
-        public static void SetPaused(bool paused)
-        {
-            if (paused) Lifecycle.BroadcastAll("OnApplicationFocus", false);
-            Lifecycle.BroadcastAll("OnApplicationPause", paused);
-            if (!paused) Lifecycle.BroadcastAll("OnApplicationFocus", true);
         }
     }
 }

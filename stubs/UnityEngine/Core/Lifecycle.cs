@@ -122,12 +122,12 @@ namespace UnityEngine
                     Messages.Send(script, message);
         }
 
-        /// <summary>Sends an application message (pause, focus, quit) to every script on an active object.</summary>
-        internal static void BroadcastAll(string message, object arg = null)
+        /// <summary>Sends an application message (quit) to every script on an active object.</summary>
+        internal static void BroadcastAll(string message)
         {
             foreach (var script in Scripts.ToArray())
                 if (!script.Destroyed && script.gameObject.activeInHierarchy)
-                    Messages.Send(script, message, arg);
+                    Messages.Send(script, message);
         }
 
         internal static void Destroy(Object obj)

@@ -5,11 +5,11 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static string version { get; set; } = "1.0";
+        public static string version => "1.0";
         public static bool isPlaying => true;
         public static string persistentDataPath { get; internal set; } = ".";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static RuntimePlatform platform =>
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
