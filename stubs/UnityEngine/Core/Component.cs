@@ -38,25 +38,24 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            var all = new List<T>();
-            Collect(transform, all, true);
-            return all.Count > 0 ? all[0] : default;
+            var found = GetComponentsInChildren<T>();
+            return found.Length > 0 ? found[0] : default;
         }
 
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
-            Collect(transform, found, true);
+            Collect(transform, found);
             return found.ToArray();
         }
 
-        /// <summary>Like Unity, skips inactive children unless asked to include them.</summary>
-        private static void Collect<T>(Transform t, List<T> found, bool activeOnly)
+        /// <summary>Like Unity, skips inactive children.</summary>
+        private static void Collect<T>(Transform t, List<T> found)
         {
-            if (activeOnly && !t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy) return;
             foreach (var c in t.gameObject.Components)
                 if (c is T match) found.Add(match);
-            for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found, activeOnly);
+            for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
         }
 
         public T GetComponentInParent<T>()

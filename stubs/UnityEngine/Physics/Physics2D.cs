@@ -33,18 +33,10 @@ namespace UnityEngine
             return count;
         }
 
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
-            if (ignore)
-            {
-                Ignored.Add((collider1, collider2));
-                Ignored.Add((collider2, collider1));
-            }
-            else
-            {
-                Ignored.Remove((collider1, collider2));
-                Ignored.Remove((collider2, collider1));
-            }
+            Ignored.Add((collider1, collider2));
+            Ignored.Add((collider2, collider1));
         }
 
         internal static bool IsTouching(Collider2D collider, int layerMask) =>

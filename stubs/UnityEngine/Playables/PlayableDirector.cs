@@ -11,22 +11,18 @@ namespace UnityEngine.Playables
         public double time { get; set; }
         public double initialTime { get; set; }
         public double duration { get; set; }
-        public PlayState state { get; private set; }
 
         public event Action<PlayableDirector> stopped;
 
         public void Play()
         {
             time = initialTime;
-            state = PlayState.Playing;
             if (!Playing.Contains(this)) Playing.Add(this);
         }
 
         public void Stop()
         {
-            if (state != PlayState.Playing) return;
-            state = PlayState.Paused;
-            Playing.Remove(this);
+            if (!Playing.Remove(this)) return;
             time = initialTime;
             stopped?.Invoke(this);
         }
@@ -48,11 +44,5 @@ namespace UnityEngine.Playables
         }
 
         internal static void Reset() => Playing.Clear();
-    }
-
-    public enum PlayState
-    {
-        Paused,
-        Playing
     }
 }
