@@ -55,8 +55,6 @@ namespace UnityEngine
                     return Time.UnscaledTime >= co.WaitUntil;
                 case Coroutine inner:
                     return inner.Done;
-                case AsyncOperation op:
-                    return op.isDone;
                 default:
                     return true;
             }
@@ -94,7 +92,7 @@ namespace UnityEngine
                 co.WaitFrame = Time.frameCount;
                 if (current is WaitForSeconds w) co.WaitUntil = Time.time + w.Seconds;
                 else if (current is WaitForSecondsRealtime r) co.WaitUntil = Time.UnscaledTime + r.Seconds;
-                if (current is Coroutine inner && inner.Done || current is AsyncOperation op && op.isDone) continue;
+                if (current is Coroutine inner && inner.Done) continue;
                 return;
             }
         }

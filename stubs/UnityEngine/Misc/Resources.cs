@@ -73,6 +73,6 @@ namespace UnityEngine
         /// <summary>Every object of the type, assets and inactive objects included.</summary>
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Lifecycle.FindObjectsOfType(typeof(T), true).Cast<T>().ToArray();
 
-        public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 }
