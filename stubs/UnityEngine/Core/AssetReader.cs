@@ -113,7 +113,7 @@ namespace UnityEngine
                 {
                     if (prop.Name == "$type") continue;
                     var field = Serialized.Fields(type).FirstOrDefault(f => f.Name == prop.Name);
-                    if (field != null && !Serialized.IsEngineType(field.DeclaringType))
+                    if (field != null)
                     {
                         field.SetValue(target, Read(prop.Value, field.FieldType, field.GetValue(target)));
                         continue;
@@ -121,8 +121,6 @@ namespace UnityEngine
                     var property = type.GetProperties(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(p => p.Name == prop.Name);
                     if (property != null && property.CanWrite && Serialized.IsEngineType(property.DeclaringType))
                         property.SetValue(target, Read(prop.Value, property.PropertyType, property.CanRead ? property.GetValue(target) : null));
-                    else if (Serialized.Fields(type).Concat(type.GetFields()).FirstOrDefault(f => string.Equals(f.Name, prop.Name, StringComparison.OrdinalIgnoreCase)) is FieldInfo plain)
-                        plain.SetValue(target, Read(prop.Value, plain.FieldType, plain.GetValue(target)));
                     else
                         Debug.LogWarning($"[Resources] {_path}: {type.Name} has no serialized field {prop.Name}");
                 }
