@@ -17,7 +17,8 @@ namespace UnityEngine
 
         /// <summary>
         /// The fields a copy carries: for the game's types the public or [SerializeField] ones (not static, readonly or
-        /// [NonSerialized]); for the engine's own components all their state (property backing fields) but no bookkeeping.
+        /// [NonSerialized]); for the engine's own components all their state (property backing fields) but no bookkeeping
+        /// and no [NonSerialized] run-time state.
         /// </summary>
         internal static FieldInfo[] Fields(Type type)
         {
@@ -27,7 +28,7 @@ namespace UnityEngine
                 var list = new List<FieldInfo>();
                 for (var t = type; t != null && !EngineBases.Contains(t) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                     foreach (var f in t.GetFields(Declared))
-                        if (IsEngineType(t) ? !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly : IsSerialized(f))
+                        if (IsEngineType(t) ? !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsNotSerialized : IsSerialized(f))
                             list.Add(f);
                 return Cache[type] = list.ToArray();
             }

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine: ParticleSystem, which only keeps whether it plays (for its duration, from Play or from creation).
+using System;
+
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
@@ -7,9 +9,9 @@ namespace UnityEngine
         [SerializeField] internal float Duration = 5f;
         [SerializeField] internal bool PlayOnAwake = true;
         internal Color StartColor = Color.white;
-        private float? _playedAt;
-        private bool _explicitPlay;
-        private bool _stopped;
+        [NonSerialized] private float _playedAt;
+        [NonSerialized] private bool _explicitPlay;
+        [NonSerialized] private bool _stopped;
 
         internal override void Attach(GameObject owner)
         {
