@@ -9,6 +9,7 @@ namespace UnityEngine
     public static class EngineLoop
     {
         private static readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
+        private static readonly LoopContext Context = new LoopContext();
         private static float s_fixedAccumulator;
 
         /// <summary>True once Application.Quit was called; the loop stops after that frame.</summary>
@@ -33,6 +34,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             s_fixedAccumulator = 0f;
             Quitting = false;
+            SynchronizationContext.SetSynchronizationContext(Context);
         }
 
         /// <summary>Runs an action on the loop's thread at the start of the next frame; callable from any thread.</summary>
@@ -41,12 +43,14 @@ namespace UnityEngine
         /// <summary>Runs frames of simulated time.</summary>
         public static void Step(int frames = 1, float deltaTime = 1f / 60f)
         {
+            SynchronizationContext.SetSynchronizationContext(Context);
             for (int i = 0; i < frames && !Quitting; i++) Frame(deltaTime);
         }
 
         /// <summary>Runs frames in real time at about 60 per second until Application.Quit.</summary>
         public static void RunRealTime()
         {
+            SynchronizationContext.SetSynchronizationContext(Context);
             var clock = Stopwatch.StartNew();
             double last = 0;
             while (!Quitting)
@@ -90,6 +94,12 @@ namespace UnityEngine
             Lifecycle.Broadcast("LateUpdate");
             Lifecycle.DestroyPending();
             if (Quitting) Lifecycle.BroadcastAll("OnApplicationQuit");
+        }
+
+        /// <summary>The loop thread's synchronization context, as Unity's main thread has one: an await resumes in the next frame.</summary>
+        private sealed class LoopContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state) => EngineLoop.Post(() => callback(state));
         }
 
         /// <summary>Runs a game callback; an exception is logged and the frame goes on.</summary>

@@ -4,15 +4,14 @@ using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Valdalia.Settings;
 
 namespace Valdalia.Meta
 {
     /// <summary>
     /// HTTP client of the meta server: each call is one request to the URI MetaServerSettings gives for it,
-    /// carrying the header key and token. Callbacks run on the frame loop; a failed request, a non-success status or
-    /// an unreadable answer comes back as an unsuccessful response.
+    /// carrying the header key and token. Callbacks run on the main thread, where the awaits resume; a failed request, a
+    /// non-success status or an unreadable answer comes back as an unsuccessful response.
     /// </summary>
     public class MetaServer : IMetaServer
     {
@@ -114,9 +113,9 @@ namespace Valdalia.Meta
                     request.Content = new StringContent(JsonConvert.SerializeObject(values), Encoding.UTF8, "application/json");
                 }
 
-                using (var answer = await HttpClient.SendAsync(request).ConfigureAwait(false))
+                using (var answer = await HttpClient.SendAsync(request))
                 {
-                    string text = await answer.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    string text = await answer.Content.ReadAsStringAsync();
                     if (!answer.IsSuccessStatusCode)
                     {
                         throw new HttpRequestException($"status {(int)answer.StatusCode}: {text}");
@@ -131,7 +130,7 @@ namespace Valdalia.Meta
                 response = new T();
             }
 
-            EngineLoop.Post(() => callback(response));
+            callback(response);
         }
     }
 }
