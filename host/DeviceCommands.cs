@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The client's device, driven by lines of text: <c>click name</c> (the Button of the visible, interactable object of
-    /// that name; the topmost one when several share it), <c>type name text</c> (an InputField's text, which fires its
+    /// The client's device, driven by lines of text: <c>click name [n]</c> (the enabled Button of the visible, interactable
+    /// object of that name; the n-th in <c>dump</c>'s order when several share it, the last one without n), <c>type name text</c> (an InputField's text, which fires its
     /// change event), <c>key KeyCode</c> (the key is down for one frame), <c>dump</c> (the visible UI: each object with a
     /// button, an input field or a text, indented under its screen). Each runs on the frame loop's thread; <c>wait
     /// seconds</c> and <c>quit</c> are the caller's, who lets the loop run meanwhile or stops it.
@@ -24,13 +24,16 @@ namespace Host
             switch (parts[0])
             {
                 case "click":
-                    var button = Find<Button>(argument);
+                    var target = argument.Split(' ');
+                    var button = target.Length == 2 && int.TryParse(target[1], out var n)
+                        ? Find<Button>(target[0]).ElementAtOrDefault(n - 1)
+                        : Find<Button>(argument).LastOrDefault(c => c != null);
                     if (button == null) output.WriteLine($"no button to click named {argument}");
                     else button.onClick.Invoke();
                     break;
                 case "type":
                     var words = argument.Split(new[] { ' ' }, 2);
-                    var field = Find<InputField>(words[0]);
+                    var field = Find<InputField>(words[0]).LastOrDefault(c => c != null);
                     if (field == null) output.WriteLine($"no input field named {words[0]}");
                     else field.text = words.Length > 1 ? words[1] : "";
                     break;
@@ -60,13 +63,15 @@ namespace Host
         {
             if (gameObject.GetComponent<InputField>() is InputField field) return $" [input] \"{field.text}\"";
             if (gameObject.GetComponent<Button>() != null) return " [button]";
-            var text = gameObject.GetComponent<Text>()?.text;
+            var label = gameObject.GetComponent<Text>();
+            var text = label != null && label.enabled ? label.text : null;
             return string.IsNullOrEmpty(text) ? null : $": \"{text.Replace("\n", " ")}\"";
         }
 
-        private static T Find<T>(string name) where T : Selectable =>
-            Visible().Where(v => v.interactable && v.gameObject.name == name)
-                .Select(v => v.gameObject.GetComponent<T>()).LastOrDefault(c => c != null && c.interactable);
+        /// <summary>Each shown object of that name with a T, in <c>dump</c>'s order: its T, or null where it cannot be used.</summary>
+        private static IEnumerable<T> Find<T>(string name) where T : Selectable =>
+            Visible().Where(v => v.gameObject.name == name && v.gameObject.GetComponent<T>() != null)
+                .Select(v => v.gameObject.GetComponent<T>() is T c && v.interactable && c.enabled && c.interactable ? c : null);
 
         /// <summary>The objects of the main canvas that are shown (active, under no transparent canvas group), screen roots at depth 0.</summary>
         private static IEnumerable<(GameObject gameObject, int depth, bool interactable)> Visible()

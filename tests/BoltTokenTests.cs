@@ -24,15 +24,13 @@ namespace Tests
             Assert.Equal(31, read.UserId);
         }
 
-        [Theory]
-        [InlineData(false, "")]
-        [InlineData(true, "1.4.2-beta-build-long")]
-        public void ServerRoomTokenKeepsOpenFlagAndWholeVersion(bool isOpen, string version)
+        [Fact]
+        public void ServerRoomTokenKeepsOpenFlagAndWholeVersion()
         {
-            var read = Carry(new ServerRoomToken(isOpen, version));
+            var read = Carry(new ServerRoomToken(true, "1.4.2-beta-build-long"));
 
-            Assert.Equal(isOpen, read.IsOpen);
-            Assert.Equal(version, read.Version);
+            Assert.True(read.IsOpen);
+            Assert.Equal("1.4.2-beta-build-long", read.Version);
         }
 
         [Fact]

@@ -55,7 +55,7 @@ namespace MetaServerStandIn
                 ["/user/guest"] = GenerateGuest,
                 ["/user/open-app"] = a => new { isSuccess = true, appOpenCount = ++GetUser(a).AppOpenCount },
                 ["/user/ad-level"] = a => new { isSuccess = true, adLevel = ++GetUser(a).AdLevel },
-                ["/user/ad-views"] = a => new { isSuccess = true, adViews = ++GetUser(a).AdViews },
+                ["/user/ad-views"] = _ => new { isSuccess = true },
                 ["/user/check"] = CheckUser,
                 ["/top/daily"] = a => TopPlayers(a, DateTime.UtcNow.Date),
                 ["/top/weekly"] = a => TopPlayers(a, DateTime.UtcNow.Date.AddDays(-(((int)DateTime.UtcNow.DayOfWeek + 6) % 7))),

@@ -18,7 +18,6 @@ namespace MetaServerStandIn
         public List<MatchResult> Matches = new List<MatchResult>();
         public int AppOpenCount;
         public int AdLevel;
-        public int AdViews;
     }
 
     internal sealed class Achievement
