@@ -6,7 +6,8 @@ namespace Host
 {
     /// <summary>
     /// The dedicated server's scene: its SceneContext with the server installer, the prefab injector's installer and
-    /// the settings installers, and MainServer, which sends the server into GameRestartingServer on its first frame.
+    /// the settings installers, the map's border (a prefab under Scenes/Server), and MainServer, which sends the server
+    /// into GameRestartingServer on its first frame.
     /// </summary>
     public static class ServerScene
     {
@@ -21,6 +22,7 @@ namespace Host
         public static SceneContext Build(string config = null)
         {
             var settings = SceneAssets.Load(config, SettingsInstallers);
+            var border = Object.Instantiate(Resources.Load<GameObject>("Scenes/Server/Border"));
             new GameObject(nameof(MainServer)).AddComponent<MainServer>();
             var scene = new GameObject(nameof(SceneContext));
             scene.SetActive(false);
@@ -29,6 +31,7 @@ namespace Host
             context.MonoInstallers.Add(scene.AddComponent<GameInstallerServer>());
             context.MonoInstallers.Add(scene.AddComponent<PrefabInjectorInstaller>());
             scene.SetActive(true);
+            border.SetActive(true);
             return context;
         }
     }

@@ -104,6 +104,28 @@ namespace Tests
             Assert.True(ann.state.MergeTime > 0);
         }
 
+        [Fact]
+        public void AFiredBulletStopsAndIsGoneAfterAFewSeconds()
+        {
+            using var world = new ServerWorld();
+            var (ann, annClient) = world.Join("Ann");
+            world.StartMatch();
+            ann.PlayerBodyContainer.Bodies[0].SetSizeArea(100);
+            var command = InputPlayerCommand.Create();
+            command.Input.Direction = Vector2.right;
+            BoltSimulator.QueueInput(annClient, ann.entity, command);
+            EngineLoop.Step();
+            var inventory = world.Container.Resolve<PlayerInventoryServer>();
+            inventory.AddItem(ann, Resources.Load<InventoryItemData>("Objects/Items/EatingBullet"));
+            inventory.UseItem(ann, 0);
+            inventory.UseItem(ann, 0);
+
+            var bullet = (BulletBody)Object.FindObjectOfType(typeof(BulletBody));
+            Assert.True(bullet.PhysicalBody.Velocity.magnitude > 1f);
+            EngineLoop.Step(300);
+            Assert.True(bullet == null);
+        }
+
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
         {
             var (ann, annClient) = world.Join("Ann");

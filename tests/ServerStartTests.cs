@@ -77,10 +77,7 @@ namespace Tests
         [Fact]
         public void BotNextToFoodMovesTowardIt()
         {
-            // The first server of a test process keeps the fixed health port: this one goes to its lobby without it.
-            ((MainServer)UnityEngine.Object.FindObjectOfType(typeof(MainServer))).enabled = false;
-            Resolve<IStateMachine>().GoTo(StateId.GameRestartingServer);
-            WaitForLobby(earlierSession);
+            OpenLobby();
             Resolve<BRZoneManagerServer>().Initialize();
             var bot = Resolve<NPCFactory>().Create(Resolve<NPCManager>());
             var body = bot.PlayerBodyContainer.Bodies.Single();
@@ -93,7 +90,58 @@ namespace Tests
             RunUntil(() => food.IsHided || Vector2.Distance(body.Position, food.Position) < 3f, 3);
         }
 
+        [Fact]
+        public void ABodyPushedPastTheMapsEdgeComesBackInsideAndMovesInward()
+        {
+            OpenLobby();
+            var body = Join().Player.PlayerBodyContainer.Bodies.Single();
+            float limit = Resolve<LevelSettings>().LevelSideSize * 0.5f;
+
+            body.SetPosition(new Vector2(limit + 1f, 0f));
+            body.PhysicalBody.SetVelocity(Vector2.right * 5f);
+            EngineLoop.Step(3, Frame);
+            float back = body.Position.x;
+            EngineLoop.Step(3, Frame);
+
+            Assert.InRange(back, 0f, limit);
+            Assert.True(body.Position.x < back, $"{body.Position.x} after {back}");
+        }
+
+        [Fact]
+        public void PlayersWhoOverlapInTheLobbyKeepTheirBodiesAndTheMatchStarts()
+        {
+            OpenLobby();
+            var (ann, annClient) = Join();
+            var (bob, _) = Join();
+            IPlayerBody annBody = ann.PlayerBodyContainer.Bodies.Single(), bobBody = bob.PlayerBodyContainer.Bodies.Single();
+            annBody.SetSizeArea(100);
+            float annMass = annBody.MassValue, bobMass = bobBody.MassValue;
+
+            bobBody.SetPosition(annBody.Position);
+            EngineLoop.Step(15, Frame);
+
+            Assert.Equal((1, annMass), (ann.PlayerBodyContainer.BodyCount, annBody.MassValue));
+            Assert.Equal((1, bobMass), (bob.PlayerBodyContainer.BodyCount, bobBody.MassValue));
+            RunUntil(() => BoltSimulator.Received(annClient).OfType<LobbyStartMatch>().Any(), 10);
+        }
+
         private T Resolve<T>() => scene.Container.Resolve<T>();
+
+        /// <summary>The first server of a test process keeps the fixed health port: this one goes to its lobby without it.</summary>
+        private void OpenLobby()
+        {
+            ((MainServer)UnityEngine.Object.FindObjectOfType(typeof(MainServer))).enabled = false;
+            Resolve<IStateMachine>().GoTo(StateId.GameRestartingServer);
+            WaitForLobby(earlierSession);
+        }
+
+        /// <summary>A guest of the meta server joins as a remote client.</summary>
+        private (ValdaliaPlayer Player, BoltConnection Client) Join()
+        {
+            var guest = Answer<GuestUserData>(Resolve<IMetaServer>().GenerateGuestUserData);
+            var client = BoltSimulator.Connect(new UserToken(guest.UserName, 0, 0, guest.UserUid));
+            return (WaitFor(() => client.GetPlayer()), client);
+        }
 
         /// <summary>The room this server publishes once its lobby opens, a new one after the given one.</summary>
         private static UdpKit.UdpSession WaitForLobby(UdpKit.UdpSession earlier) => WaitFor(() =>

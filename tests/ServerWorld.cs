@@ -59,7 +59,12 @@ namespace Tests
             return (players.GetRealPlayers().Single(p => p.UserData.UserUID == name), client);
         }
 
-        public void StartMatch() => Container.Resolve<BaseState<GameStateServer>.Factory>().Create().Start();
+        /// <summary>Starts the match as the lobby does when it is full: the bodies meet the others again, then the game state.</summary>
+        public void StartMatch()
+        {
+            Container.Resolve<PlayerBodyCollisionSwitcher>().SetTriggersIgnore(false);
+            Container.Resolve<BaseState<GameStateServer>.Factory>().Create().Start();
+        }
 
         public void Dispose()
         {

@@ -43,7 +43,7 @@ namespace UnityEngine
             s_contacts.Any(p => p.Item1 == collider && (layerMask & (1 << p.Item2.gameObject.layer)) != 0
                 || p.Item2 == collider && (layerMask & (1 << p.Item1.gameObject.layer)) != 0);
 
-        /// <summary>One fixed step: bodies move by their velocity, then trigger pairs get Enter, Stay or Exit.</summary>
+        /// <summary>One fixed step: bodies move by their velocity, then trigger pairs whose layers meet get Enter, Stay or Exit.</summary>
         internal static void Simulate(float dt)
         {
             foreach (var body in Bodies.ToArray()) body.Move(dt);
@@ -61,7 +61,7 @@ namespace UnityEngine
                     if (bshape.Center.x - bshape.Half.x > maxX) break;
                     if (!a.isTrigger && !b.isTrigger || ab == null && bb == null || ab == bb) continue;
                     if (ab?.bodyType == RigidbodyType2D.Static && bb == null || bb?.bodyType == RigidbodyType2D.Static && ab == null) continue;
-                    if (!ashape.Overlaps(bshape) || Ignored.Contains((a, b))) continue;
+                    if (!ashape.Overlaps(bshape) || Ignored.Contains((a, b)) || !LayerMask.LayersMeet(a.gameObject.layer, b.gameObject.layer)) continue;
                     contacts.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             }
