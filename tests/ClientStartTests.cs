@@ -94,5 +94,19 @@ namespace Tests
             StepUntil(() => Screen().Contains("notificationText: \"No game found\""), Screen);
             Assert.StartsWith("StartMenuScreenView", Screen());
         }
+
+        [Fact]
+        public void PlayWithTheMetaServerDownShowsTheMetaServerErrorPopup()
+        {
+            metaServer.Dispose();
+            Do("click nextSkinButton");
+            Do("click playButton");
+
+            StepUntil(() => Screen().Contains("BasePopup"), Screen);
+            Assert.Contains("notificationText: \"The game server does not answer\"", Screen());
+            // Its button gives up the search: back to the main menu.
+            Do("click RetryButton");
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
+        }
     }
 }

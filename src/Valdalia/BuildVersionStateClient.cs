@@ -6,6 +6,6 @@ namespace Valdalia
         NotActualButCanBePlayed,
         Deprecated,
         InvalidResponse,
-        Failed
+        Failed = InvalidResponse
     }
 }
