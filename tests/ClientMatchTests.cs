@@ -77,6 +77,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCameraZoomsBackToItsStartOnceTheBodiesAreSmallAgain()
+        {
+            Play();
+            var body = BoltSimulator.Replicate<IPlayerBodyState>(BoltPrefabs.ValdaliaPlayerBody, new PlayerBodyToken(1)).GetComponent<PlayerBody>();
+            body.state.Size = 40;
+            EngineLoop.Step(600);
+            body.state.Size = 2;
+            // The camera zooms in slowly: a minute brings it to StartZoom.
+            EngineLoop.Step(3600);
+
+            Assert.Equal(scene.Container.Resolve<GameCameraSettings>().StartZoom, Camera.main.orthographicSize, 1);
+        }
+
+        [Fact]
         public void AJoystickDragIsSentToTheServerAsThePlayersInput()
         {
             var player = Play();

@@ -36,9 +36,10 @@ namespace Valdalia.Utility
             neededRectSize = neededRectSize > aspectSize ? neededRectSize : aspectSize;
             neededRectSize = neededRectSize * .5f + borderInUnits;
 
-            // The target changes only on a jump bigger than ZoomStep and never drops below
-            // StartZoom, which stops jitter from tiny size changes.
-            if (Mathf.Abs(targetZoom - neededRectSize) > cameraSettings.ZoomStep && neededRectSize >= cameraSettings.StartZoom)
+            // The target is the needed size floored at StartZoom; it changes only on a jump bigger
+            // than ZoomStep, which stops jitter from tiny size changes.
+            neededRectSize = neededRectSize > cameraSettings.StartZoom ? neededRectSize : cameraSettings.StartZoom;
+            if (Mathf.Abs(targetZoom - neededRectSize) > cameraSettings.ZoomStep)
             {
                 targetZoom = neededRectSize;
             }
