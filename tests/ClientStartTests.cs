@@ -56,7 +56,8 @@ namespace Tests
             Assert.Contains("nameField [input] \"Alice\"", menu);
             Assert.Contains($"playerNameTipTextLabel: \"{ServerNameTip}\"", menu);
             Assert.False(string.IsNullOrEmpty(scene.Container.Resolve<SocialDataHolder>().Id));
-            Assert.True(scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(1).IsComplete);
+            // A new user's achievements, loaded from the meta server: each at zero.
+            Assert.Equal("Matches played: 0 of 1", scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(1).AchievementProgressText);
         }
 
         [Fact]

@@ -15,6 +15,7 @@ namespace Tests
         private readonly string folder = Directory.CreateTempSubdirectory("meta-tests").FullName;
         private readonly string resources;
         private readonly string serverData;
+        private readonly string stateFile;
         private readonly int port = TestMetaServer.FreePort();
         private readonly MetaServer metaServer;
         private readonly AnalyticsSystem analytics = new AnalyticsSystem(null, null, null);
@@ -26,6 +27,7 @@ namespace Tests
         public MetaServerTests()
         {
             serverData = TestMetaServer.CopyData(folder);
+            stateFile = Path.Combine(folder, "meta-state.json");
             resources = Path.Combine(folder, "Resources");
             TestMetaServer.WriteSettingsAsset(resources, port);
             WriteAsset("Achievements/Achievement1", new JObject { ["achievementId"] = 1 });
@@ -47,8 +49,22 @@ namespace Tests
         }
 
         [Fact]
-        public void GuestSignInThenAnAdViewLoadsTheSeededAchievementsAndBonuses()
+        public void AnAdViewLoadsTheUsersAchievementsAndBonuses()
         {
+            File.WriteAllText(stateFile, new JObject
+            {
+                ["users"] = new JObject
+                {
+                    ["ann"] = new JObject
+                    {
+                        ["name"] = "Ann",
+                        ["achievements"] = new JArray(
+                            new JObject { ["id"] = 1, ["currentProgress"] = 1, ["targetProgress"] = 1, ["isEnabled"] = true },
+                            new JObject { ["id"] = 2, ["currentProgress"] = 3, ["targetProgress"] = 10 }),
+                        ["bonuses"] = new JArray(new JObject { ["id"] = 1, ["leftPlayCount"] = 3 })
+                    }
+                }
+            }.ToString());
             StartServer();
             var achievementLoader = new AchievementLoader(analytics, achievements);
             var bonusLoader = new BonusLoader(bonuses);
@@ -56,11 +72,10 @@ namespace Tests
             int unlocked = 0;
             achievementLoader.OnNewAchievementsUnlocked += count => unlocked = count;
 
-            SignIn(socialData);
+            socialData.SetSocialData("ann", "Ann");
             bool loaded = Answer<bool>(new AdViewsIncreaseSystem(metaServer, achievementLoader, socialData, bonusLoader).IncreaseAdViews);
 
             Assert.True(loaded);
-            Assert.StartsWith("Guest", socialData.Name);
             Assert.True(achievements.GetAchievementDataById(1).IsComplete);
             Assert.False(achievements.GetAchievementDataById(2).IsComplete);
             Assert.Equal(3, achievements.GetAchievementDataById(2).CurrentProgress);
@@ -180,7 +195,7 @@ namespace Tests
                 File.WriteAllText(file, settings.ToString());
             }
 
-            return server = TestMetaServer.Start(dataFolder: serverData, port: port);
+            return server = TestMetaServer.Start(stateFile, serverData, port);
         }
 
         private void WriteAsset(string path, JObject fields)
