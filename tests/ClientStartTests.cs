@@ -56,7 +56,8 @@ namespace Tests
             Assert.Contains("nameField [input] \"Alice\"", menu);
             Assert.Contains($"playerNameTipTextLabel: \"{ServerNameTip}\"", menu);
             Assert.False(string.IsNullOrEmpty(scene.Container.Resolve<SocialDataHolder>().Id));
-            Assert.True(scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(1).IsComplete);
+            // A new user's achievements, loaded from the meta server: each at zero.
+            Assert.Equal("Matches played: 0 of 1", scene.Container.Resolve<AchievementHolder>().GetAchievementDataById(1).AchievementProgressText);
         }
 
         [Fact]
@@ -93,6 +94,20 @@ namespace Tests
 
             StepUntil(() => Screen().Contains("notificationText: \"No game found\""), Screen);
             Assert.StartsWith("StartMenuScreenView", Screen());
+        }
+
+        [Fact]
+        public void PlayWithTheMetaServerDownShowsTheMetaServerErrorPopup()
+        {
+            metaServer.Dispose();
+            Do("click nextSkinButton");
+            Do("click playButton");
+
+            StepUntil(() => Screen().Contains("BasePopup"), Screen);
+            Assert.Contains("notificationText: \"The game server does not answer\"", Screen());
+            // Its button gives up the search: back to the main menu.
+            Do("click RetryButton");
+            StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
         }
     }
 }
