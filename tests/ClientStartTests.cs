@@ -19,7 +19,7 @@ namespace Tests
         {
             string serverData = TestMetaServer.CopyData(folder);
             var text = JObject.Parse(File.ReadAllText(Path.Combine(Program.ResourcesPath(), "Localization", "LocalizationText.json")));
-            text["version"] = "2";
+            text["version"] = ((int)text["version"] + 1).ToString();
             text["playerNameTipText"] = ServerNameTip;
             File.WriteAllText(Path.Combine(serverData, "localization.json"), text.ToString());
             var state = new JObject

@@ -114,7 +114,7 @@ namespace Tests
             var command = InputPlayerCommand.Create();
             command.Input.Direction = Vector2.right;
             BoltSimulator.QueueInput(annClient, ann.entity, command);
-            EngineLoop.Step();
+            EngineLoop.Step(2);
             var inventory = world.Container.Resolve<PlayerInventoryServer>();
             inventory.AddItem(ann, Resources.Load<InventoryItemData>("Objects/Items/EatingBullet"));
             inventory.UseItem(ann, 0);
