@@ -10,10 +10,11 @@ namespace Host
 {
     /// <summary>
     /// The client's device, driven by lines of text: <c>click name [n]</c> (the enabled Button of the visible, interactable
-    /// object of that name; the n-th in <c>dump</c>'s order when several share it, the last one without n), <c>type name text</c> (an InputField's text, which fires its
-    /// change event), <c>key KeyCode</c> (the key is down for one frame), <c>dump</c> (the visible UI: each object with a
-    /// button, an input field or a text, indented under its screen). Each runs on the frame loop's thread; <c>wait
-    /// seconds</c> and <c>quit</c> are the caller's, who lets the loop run meanwhile or stops it.
+    /// object of that name; the n-th in <c>dump</c>'s order when several share it, the last one without n), <c>type name
+    /// text</c> (an InputField's text, which fires its change event), <c>key KeyCode</c> (the key is down for one frame),
+    /// <c>dump</c> (the visible UI: each object with a button, an input field or a shown text, indented under its screen).
+    /// Each runs on the frame loop's thread; <c>wait seconds</c> and <c>quit</c> are the caller's, who lets the loop run
+    /// meanwhile or stops it.
     /// </summary>
     public static class DeviceCommands
     {

@@ -29,7 +29,8 @@ namespace UnityEngine
         /// <summary>Whether colliders on the two layers meet, as the matrix says both ways.</summary>
         internal static bool LayersMeet(int first, int second) => Allows(first, second) && Allows(second, first);
 
-        private static bool Allows(int layer, int other) => !Meets.TryGetValue(Name(layer) ?? "", out var layers) || Array.IndexOf(layers, Name(other)) >= 0;
+        private static bool Allows(int layer, int other) =>
+            !Meets.TryGetValue(Name(layer) ?? "", out var layers) || Array.IndexOf(layers, Name(other)) >= 0;
 
         private static string Name(int layer) => layer >= 0 && layer < Names.Length ? Names[layer] : null;
 

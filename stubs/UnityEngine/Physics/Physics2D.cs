@@ -61,7 +61,8 @@ namespace UnityEngine
                     if (bshape.Center.x - bshape.Half.x > maxX) break;
                     if (!a.isTrigger && !b.isTrigger || ab == null && bb == null || ab == bb) continue;
                     if (ab?.bodyType == RigidbodyType2D.Static && bb == null || bb?.bodyType == RigidbodyType2D.Static && ab == null) continue;
-                    if (!ashape.Overlaps(bshape) || Ignored.Contains((a, b)) || !LayerMask.LayersMeet(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (!ashape.Overlaps(bshape) || Ignored.Contains((a, b))) continue;
+                    if (!LayerMask.LayersMeet(a.gameObject.layer, b.gameObject.layer)) continue;
                     contacts.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             }
