@@ -105,22 +105,25 @@ namespace Tests
         }
 
         [Fact]
-        public void AFiredBulletStopsAndIsGoneAfterAFewSeconds()
+        public void OneUseOfABulletItemFiresOneBulletThatStopsAndIsGoneAfterAFewSeconds()
         {
             using var world = new ServerWorld();
             var (ann, annClient) = world.Join("Ann");
             world.StartMatch();
-            ann.PlayerBodyContainer.Bodies[0].SetSizeArea(100);
+            var annsBody = ann.PlayerBodyContainer.Bodies[0];
+            annsBody.SetSizeArea(100);
             var command = InputPlayerCommand.Create();
             command.Input.Direction = Vector2.right;
             BoltSimulator.QueueInput(annClient, ann.entity, command);
             EngineLoop.Step(2);
             var inventory = world.Container.Resolve<PlayerInventoryServer>();
             inventory.AddItem(ann, Resources.Load<InventoryItemData>("Objects/Items/EatingBullet"));
-            inventory.UseItem(ann, 0);
+            var massBefore = annsBody.MassValue;
             inventory.UseItem(ann, 0);
 
-            var bullet = (BulletBody)Object.FindObjectOfType(typeof(BulletBody));
+            var bullet = Assert.Single(Resources.FindObjectsOfTypeAll<BulletBehaviour>())
+                .GetComponent<BulletBody>();
+            Assert.Equal(massBefore - bullet.Area, annsBody.MassValue, 3);
             Assert.True(bullet.PhysicalBody.Velocity.magnitude > 1f);
             EngineLoop.Step(300);
             Assert.True(bullet == null);

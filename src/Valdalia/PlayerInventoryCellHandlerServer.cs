@@ -142,19 +142,18 @@ namespace Valdalia
                             OnNeedRemoveItem?.Invoke(cellIndex);
                         }
                     }
-                    else if (InventoryItemData.AbilityData is BaseEffectData effectData)
+                    else if (InventoryItemData.AbilityData is BaseEffectData)
                     {
-                        // The state changes before UseEffect runs, so a second use in the same
-                        // call path sees the active state.
+                        // The state changes before the effect is used (BulletEffectData chains
+                        // UseEffect after this callback), so a second use in the same call path
+                        // sees the active state.
                         SetCellState(InventoryItemData.CanUseWhileActive
                             ? PlayerInventoryCellState.ContainsActiveItemWhichCanBeUsed
                             : PlayerInventoryCellState.ContainsActiveItem);
-                        effectData.UseEffect(player, onSuccessCallback);
                     }
                 }
 
-                // OnUse runs only if Use invokes the success callback. Effects receive the
-                // original callback, not the one that includes OnUse, so it is not run again.
+                // OnUse runs only if Use invokes the success callback.
                 InventoryItemData.Use(player, onSuccessCallback + OnUse, onCompleteEffectCallback);
             }
             else if (currentCellState == PlayerInventoryCellState.ContainsActiveItemWhichCanBeUsed)
