@@ -109,5 +109,29 @@ namespace Tests
             Do("click RetryButton");
             StepUntil(() => Screen().StartsWith("StartMenuScreenView"), Screen);
         }
+
+        [Fact]
+        public void ANewGuestIsOfferedABonusSkinOnlyWithABonusPlayLeft()
+        {
+            Assert.DoesNotContain(4, SkinsOffered(scene));
+
+            // Another meta server whose new users start with a play of the Guardian's bonus, and a new device.
+            string seedFile = Path.Combine(folder, "meta-data", "seed.json");
+            var seed = JObject.Parse(File.ReadAllText(seedFile));
+            seed["bonuses"].Single(b => (int)b["id"] == 1)["leftPlayCount"] = 1;
+            File.WriteAllText(seedFile, seed.ToString());
+            using var metaWithTheBonus = TestMetaServer.Start(dataFolder: Path.GetDirectoryName(seedFile));
+            var device = Directory.CreateDirectory(Path.Combine(folder, "another-device")).FullName;
+            Assert.Contains(4, SkinsOffered(Boot(device, metaWithTheBonus.Port)));
+        }
+
+        /// <summary>The skins the main menu's picker shows as the player steps through them all with <c>&gt;</c>.</summary>
+        private static List<int> SkinsOffered(SceneContext scene)
+        {
+            var offered = new List<int>();
+            scene.Container.Resolve<IPlayerSkinPicker>().OnSkinChanged += args => offered.Add(args.SkinId);
+            for (int i = 0; i < 6; i++) Do("click nextSkinButton");
+            return offered;
+        }
     }
 }

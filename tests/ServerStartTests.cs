@@ -125,6 +125,25 @@ namespace Tests
             RunUntil(() => BoltSimulator.Received(annClient).OfType<LobbyStartMatch>().Any(), 10);
         }
 
+        [Fact]
+        public void ABonusSkinIsRefusedToANewGuestAndTakenOnceTheGuestHasABonusPlayLeft()
+        {
+            OpenLobby();
+            var guest = Answer<GuestUserData>(Resolve<IMetaServer>().GenerateGuestUserData);
+            var refused = BoltSimulator.Connect(new UserToken(guest.UserName, 4, 0, guest.UserUid));
+            var status = WaitFor(() => (refused.DisconnectToken as GameDisconnectionToken)?.StatusCode);
+            Assert.Equal((int)DisconnectionStatus.SkinNotAvailable, status);
+
+            meta.Dispose();
+            string stateFile = Path.Combine(folder, "meta.json");
+            var state = JObject.Parse(File.ReadAllText(stateFile));
+            state["users"][guest.UserUid]["bonuses"].Single(b => (int)b["id"] == 1)["leftPlayCount"] = 1;
+            File.WriteAllText(stateFile, state.ToString());
+            using var metaWithTheBonus = TestMetaServer.Start(stateFile, port: meta.Port);
+            var client = BoltSimulator.Connect(new UserToken(guest.UserName, 4, 0, guest.UserUid));
+            Assert.Equal(4, WaitFor(() => client.GetPlayer()).UserData.SkinId);
+        }
+
         private T Resolve<T>() => scene.Container.Resolve<T>();
 
         /// <summary>The first server of a test process keeps the fixed health port: this one goes to its lobby without it.</summary>
