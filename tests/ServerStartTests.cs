@@ -63,7 +63,12 @@ namespace Tests
             Assert.Equal(Resolve<BRMatchLauncher>().MaxPlayersCount - 1, players.GetNpcPlayersCount());
 
             float startRadius = zone.CurrentRadius, startMass = player.PlayerData.Mass;
-            RunUntil(() => { SteerToFood(client, player); return player.PlayerData.Mass > startMass; }, 10);
+            // A bot may eat the player before it grows; its game over comes all the same.
+            RunUntil(() =>
+            {
+                SteerToFood(client, player);
+                return player.PlayerData.Mass > startMass || player.PlayerBodyContainer.BodyCount == 0;
+            }, 10);
             RunUntil(() => zone.CurrentRadius < startRadius, 10);
             var gameOver = WaitFor(() => BoltSimulator.Received(client).OfType<BRPlayerGameOver>().FirstOrDefault());
             WaitForLobby(lobby);
@@ -172,6 +177,7 @@ namespace Tests
         private static void SteerToFood(BoltConnection client, ValdaliaPlayer player)
         {
             var body = player.PlayerBodyContainer.Bodies.FirstOrDefault();
+            if (body == null) return;
             var food = Resources.FindObjectsOfTypeAll<FoodObject>().Where(f => !f.IsHided)
                 .OrderBy(f => (f.Position - body.Position).sqrMagnitude).FirstOrDefault();
             if (food == null) return;

@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class EngineLoop
     {
         private static readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
-        private static readonly LoopContext Context = new LoopContext();
+        private static LoopContext Context = new LoopContext();
         private static float s_fixedAccumulator;
 
         /// <summary>True once Application.Quit was called; the loop stops after that frame.</summary>
@@ -27,6 +27,7 @@ namespace UnityEngine
             Device.BeginFrame();
             Camera.Cameras.Clear();
             Playables.PlayableDirector.Reset();
+            Context = new LoopContext();
             while (Posted.TryDequeue(out _))
             {
             }
@@ -96,10 +97,16 @@ namespace UnityEngine
             if (Quitting) Lifecycle.BroadcastAll("OnApplicationQuit");
         }
 
-        /// <summary>The loop thread's synchronization context, as Unity's main thread has one: an await resumes in the next frame.</summary>
+        /// <summary>
+        /// The loop thread's synchronization context, as Unity's main thread has one: an await resumes in the next frame,
+        /// unless Setup has ended its world meanwhile (a new world gets a new context).
+        /// </summary>
         private sealed class LoopContext : SynchronizationContext
         {
-            public override void Post(SendOrPostCallback callback, object state) => EngineLoop.Post(() => callback(state));
+            public override void Post(SendOrPostCallback callback, object state) => EngineLoop.Post(() =>
+            {
+                if (this == Context) callback(state);
+            });
         }
 
         /// <summary>Runs a game callback; an exception is logged and the frame goes on.</summary>
