@@ -78,6 +78,8 @@ namespace Valdalia
         {
             SetState(State.Disabled);
             
+            StopAllCoroutines();
+            
             imitationPlayerIncreaser.Stop();
             
             connectedClient.Clear();
