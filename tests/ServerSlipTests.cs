@@ -129,6 +129,23 @@ namespace Tests
             Assert.True(bullet == null);
         }
 
+        [Fact]
+        public void ASplitIntoThreeOfAPlayerOneBodyBelowTheMaximumStopsAtTheMaximum()
+        {
+            using var world = new ServerWorld();
+            var (ann, _) = world.Join("Ann");
+            world.StartMatch();
+            int maxBodies = world.Container.Resolve<PlayerSettings>().body.MaxBodies;
+            for (int i = 1; i < maxBodies - 1; i++)
+                world.Container.Resolve<BodyFactory>().CreateBody(ann, Vector2.right * 10 * i);
+            var body = ann.PlayerBodyContainer.Bodies[0];
+            body.SetSizeArea(100);
+
+            world.Container.Resolve<SignalBus>().Fire(new SplitActionSignal(null, body.GameObject, null, 3, 1f));
+
+            Assert.Equal(maxBodies, ann.PlayerBodyContainer.BodyCount);
+        }
+
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
         {
             var (ann, annClient) = world.Join("Ann");

@@ -130,6 +130,8 @@ namespace Valdalia
             // pieceCount must be at least 1 here, or the next division is by zero and index 0 does
             // not exist.
             pieceCount = radiusMultiplier > pieceCount ? pieceCount : radiusMultiplier;
+            var maxPieces = playerSettings.body.MaxBodies - owner.PlayerBodyContainer.Bodies.Count + 1;
+            pieceCount = maxPieces > pieceCount ? pieceCount : maxPieces;
 
             var pieceRadius =
                 MathfGeometry.CircleRadiusFromArea(playerBody.MassValue / pieceCount) * 2f;
