@@ -65,13 +65,13 @@ namespace Valdalia
 
 
         /// <summary>
-        /// Resets the flag without raising OnSafeSizeReached, so listeners keep the sprite they
-        /// last showed.
+        /// Resets the flag, raising OnSafeSizeReached if danger was active, so listeners restore
+        /// the safe sprite.
         /// </summary>
         public void Terminate()
         {
             isNeedTimerToCheckBodiesSize = false;
-            IsDangerSizeReached = false;
+            SetIsDangerSizeReached(false);
             playerBodyContainer = null;
         }
 
