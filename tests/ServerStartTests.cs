@@ -52,6 +52,12 @@ namespace Tests
             Assert.Equal(BuildVersionStateServer.Actual, checkedVersion);
             var lobby = WaitForLobby(earlierSession);
             EngineLoop.Step(30, Frame);
+            using (var dropped = new System.Net.Sockets.TcpClient("127.0.0.1", HealthPort))
+            {
+                // A probe that resets its connection leaves the health port answering.
+                dropped.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+            }
+
             Assert.Equal(HttpStatusCode.OK, new HttpClient().GetAsync($"http://127.0.0.1:{HealthPort}/").Result.StatusCode);
 
             var guest = Answer<GuestUserData>(Resolve<IMetaServer>().GenerateGuestUserData);

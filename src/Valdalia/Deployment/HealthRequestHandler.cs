@@ -34,7 +34,7 @@ namespace Valdalia.Deployment
 		{
 			// Listen blocks forever in AcceptTcpClient, so it runs on its own thread to keep the
 			// caller from stalling.
-			new Thread(Listen).Start();
+			new Thread(Listen) { IsBackground = true }.Start();
 		}
 
 		public void Listen()
@@ -57,23 +57,31 @@ namespace Valdalia.Deployment
 
                     NetworkStream stream;
 
-                    // The request text is read only for logging; its content never changes the
-                    // answer.
-                    string request = GetRequest(client, out stream);
+                    try
+                    {
+                        // The request text is read only for logging; its content never changes
+                        // the answer.
+                        string request = GetRequest(client, out stream);
 
-                    GameLogger.Debug($"HealthRequestHandler: Request: '{request}'");
+                        GameLogger.Debug($"HealthRequestHandler: Request: '{request}'");
 
-                    // Health is sampled per request, so each probe sees the checker's current
-                    // state.
-                    string answer = IsServerHealthy() ? SuccessAnswer : ServiceUnavailablAnswere;
+                        // Health is sampled per request, so each probe sees the checker's current
+                        // state.
+                        string answer = IsServerHealthy() ? SuccessAnswer : ServiceUnavailablAnswere;
 
-                    SendResponce(stream, answer);
+                        SendResponce(stream, answer);
 
-                    GameLogger.Debug($"HealthRequestHandler: Response: '{answer}'");
+                        GameLogger.Debug($"HealthRequestHandler: Response: '{answer}'");
 
-                    // Closing the client ends the response, which HTTP/1.0 readers treat as the
-                    // end of the body.
-                    client.Close();
+                        // Closing the client ends the response, which HTTP/1.0 readers treat as the
+                        // end of the body.
+                        client.Close();
+                    }
+                    catch (IOException ex)
+                    {
+                        GameLogger.Error($"{Tag}: IOException: {ex}");
+                        client.Close();
+                    }
                 }
 			}
 			catch (SocketException ex)
