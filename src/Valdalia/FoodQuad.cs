@@ -303,14 +303,15 @@ namespace Valdalia
 			{
 				if (IsBitInMaskChange(i))
 				{
-					// A non-null slot may still hold a unit already returned to its pool, so
-					// IsPooled decides whether to despawn or spawn again.
+					// A non-null slot holds a unit this quad spawned; IsPooled guards against
+					// despawning or spawning it twice.
 					if (clientFoodUnits[i] != null)
 					{
 						if (!LongBitwiseOperations.IsBitSet(ActiveBitMask, i) && !clientFoodUnits[i].IsPooled)
 						{
 							FoodPoolsAggregator.FoodPools[foodUnitSpawnDataCollection[i].Id].Despawn(
 								clientFoodUnits[i].gameObject);
+							clientFoodUnits[i] = null;
 						}
 						else if (LongBitwiseOperations.IsBitSet(ActiveBitMask, i) && clientFoodUnits[i].IsPooled)
 						{
