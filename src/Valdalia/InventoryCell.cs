@@ -293,9 +293,10 @@ namespace Valdalia
 
                 case PlayerInventoryCellState.ContainsItemReadyToUse:
                     EnableButton(true);
+                    StopBarAnimation();
+                    pickUpImage.sprite = cachedItemSprite;
                     EnableProgressBarForItems(true);
                     UpdateProgressBarForItems();
-                    StopBarAnimation();
                     SetImageCanvasGroupAlpha(pickUpImageCanvasGroup, 1.0f);
                     SetImageCanvasGroupAlpha(backgroundCanvasGroup, 1.0f);
                     SetImageCanvasGroupAlpha(progressBarCanvasGroup, 1.0f);
