@@ -146,6 +146,18 @@ namespace Tests
             Assert.Equal(maxBodies, ann.PlayerBodyContainer.BodyCount);
         }
 
+        [Fact]
+        public void UsingUpTheNewestOfThreeItemsKeepsTheOthersInTheirOrder()
+        {
+            var items = new ItemContainer(3);
+            for (int i = 0; i < 3; i++)
+                items.AddItem(ScriptableObject.CreateInstance<DefaultInventoryItemData>());
+
+            items.RemoveItem(2);
+
+            Assert.Equal(new[] { 1, 2 }, items.ItemSlots.Take(2).Select(item => item.itemNumber));
+        }
+
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
         {
             var (ann, annClient) = world.Join("Ann");

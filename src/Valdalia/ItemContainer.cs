@@ -66,11 +66,12 @@ namespace Valdalia
             // then does nothing.
             if (GetItemId(index) != null)
             {
+                var removedNumber = itemSlots[index].itemNumber;
                 RemoveItemFromContainer(index);
-                // Shifts every other item's number down by one, so the next-oldest item becomes 1.
-                // Example: numbers 1,2,3 with 1 removed become 1,2. Items already at 1 are never
-                // lowered.
-                DecrementItemsNumberInContainer();
+                // Shifts every number above the removed item's down by one, so the next-oldest item
+                // becomes 1. Example: numbers 1,2,3 with 1 removed become 1,2. Items numbered below
+                // the removed item are never lowered.
+                DecrementItemsNumberInContainer(removedNumber);
                 OnItemRemoved?.Invoke(index);
             }
         }
@@ -158,15 +159,15 @@ namespace Valdalia
 
         #region ItemInfo methods
 
-        private void DecrementItemsNumberInContainer()
+        private void DecrementItemsNumberInContainer(int removedNumber)
         {
             var length = itemSlots.Length;
             for (var i = 0; i < length; i++)
             {
                 var itemInfo = itemSlots[i];
-                // Numbering stays gap-free only if items are removed oldest first. Removing a
-                // middle item leaves two items that share a number.
-                if (itemInfo != null && itemInfo.itemNumber != 1)
+                // Only numbers above the removed item's are lowered, so the numbering stays
+                // gap-free.
+                if (itemInfo != null && itemInfo.itemNumber > removedNumber)
                 {
                     itemInfo.itemNumber--;
                 }
