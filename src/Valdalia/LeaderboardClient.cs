@@ -141,7 +141,9 @@ namespace Valdalia
             int indexOfCurrentPlayerCellInfo = IsLocalPlayerInTop(previousePosition) ? (previousePosition - 1) : (NumberOfLeaderboardCells - 1);
             int indexOfNewPlayerCellInfo = IsLocalPlayerInTop(newPosition) ? (newPosition - 1) : (NumberOfLeaderboardCells - 1);
 
-            var currentCellInfo = cachedLeaderboardCellInfos[indexOfCurrentPlayerCellInfo];
+            var currentCellInfo = !IsLocalPlayerInTop(previousePosition) && IsLocalPlayerInTop(newPosition)
+                ? localPlayerCellInfo
+                : cachedLeaderboardCellInfos[indexOfCurrentPlayerCellInfo];
             // Removing then inserting keeps the list length at four; only order changes.
             cachedLeaderboardCellInfos.RemoveAt(indexOfCurrentPlayerCellInfo);
             cachedLeaderboardCellInfos.Insert(indexOfNewPlayerCellInfo, currentCellInfo);
