@@ -134,6 +134,13 @@ namespace Tests
         public void ALeaderboardEventFillsTheLeaderboard()
         {
             Play();
+            // Before the local player has a place, an event that leaves it out still shows the count.
+            var withoutAlice = LeaderboardUpdateEvent.Create(Bolt.ReliabilityModes.Unreliable);
+            (withoutAlice.FirstName, withoutAlice.FirstScore, withoutAlice.FirstId) = ("Eve", 40, 5);
+            withoutAlice.TotalPlayersCount = 8;
+            Server(withoutAlice);
+            Assert.Equal(new[] { "8" }, Labels("totalPlayersNumberLabel"));
+
             var leaderboard = LeaderboardUpdateEvent.Create(Bolt.ReliabilityModes.Unreliable);
             (leaderboard.FirstName, leaderboard.FirstScore, leaderboard.FirstId) = ("Bob", 40, 2);
             (leaderboard.SecondName, leaderboard.SecondScore, leaderboard.SecondId) = ("Alice", 30, 1);

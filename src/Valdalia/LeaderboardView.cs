@@ -103,6 +103,11 @@ namespace Valdalia
         /// </summary>
         private void UpdateLocalLeaderboardCell(in LeaderboardCellInfo localPlayerCellInfo)
         {
+            if (localPlayerCellInfo.Position == 0)
+            {
+                return;
+            }
+
             int cellIndex = IsLocalPlayerInTop(localPlayerCellInfo)
                 ? localPlayerCellInfo.Position - 1
                 : LeaderboardCellsCount - 1;
