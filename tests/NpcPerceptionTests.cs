@@ -25,6 +25,12 @@ namespace Tests
             // The middle of 200..360 is 280 degrees clockwise from up.
             Assert.Equal(-0.9848f, escape.x, 3);
             Assert.Equal(0.1736f, escape.y, 3);
+
+            // A later danger arc (115..165) that covers a free arc whole leaves nothing of it.
+            dangers.Add(new PerceptionPoint(default, -5, new Vector2(0.6428f, -0.7660f), 50f));
+            free.Clear();
+            ArcProcessingMath.CalculateAvailableArcs(free, dangers);
+            Assert.Equal(new[] { "0-60", "200-360" }, free.Select(arc => $"{arc.StartAngle:0}-{arc.EndAngle:0}").OrderBy(text => text));
         }
 
         [Fact]
