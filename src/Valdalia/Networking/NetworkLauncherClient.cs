@@ -77,6 +77,7 @@ namespace Valdalia.Networking
             {
                 StopCoroutine(restartRoutine);
                 restartRoutine = null;
+                isRestarting = false;
             }
 
             ResetConnectionsAttemptData();
