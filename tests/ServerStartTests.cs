@@ -155,6 +155,21 @@ namespace Tests
             Assert.Equal(4, WaitFor(() => client.GetPlayer()).UserData.SkinId);
         }
 
+        [Fact]
+        public void AGuestWhoLeavesBeforeTheMetaServerAnswersCanJoinAgain()
+        {
+            OpenLobby();
+            var guest = Answer<GuestUserData>(Resolve<IMetaServer>().GenerateGuestUserData);
+            var left = BoltSimulator.Connect(new UserToken(guest.UserName, 0, 0, guest.UserUid));
+            WaitFor(() => BoltSimulator.State(left) == BoltSimulator.ClientState.Connected);
+            BoltSimulator.Disconnect(left);
+            // A later check's answer: the one the server asked for is back by then.
+            Answer<CheckUserDataResponse>(done => Resolve<IMetaServer>().CheckUserData(guest.UserUid, -1, -1, guest.UserName, done));
+
+            var client = BoltSimulator.Connect(new UserToken(guest.UserName, 0, 0, guest.UserUid));
+            Assert.Same(WaitFor(() => client.GetPlayer()), Assert.Single(Resolve<PlayersContainer>().GetRealPlayers()));
+        }
+
         private T Resolve<T>() => scene.Container.Resolve<T>();
 
         /// <summary>The first server of a test process keeps the fixed health port: this one goes to its lobby without it.</summary>

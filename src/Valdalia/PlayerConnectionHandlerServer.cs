@@ -21,6 +21,7 @@ namespace Valdalia
         private IExitGameSystemServer exitGameSystemServer;
 
         private readonly System.Collections.Generic.Dictionary<string, ConnectedPlayerData> connectedPlayersDataDict = new System.Collections.Generic.Dictionary<string, ConnectedPlayerData>();//<UserUID, player>
+        private readonly System.Collections.Generic.HashSet<BoltConnection> pendingConnections = new System.Collections.Generic.HashSet<BoltConnection>();
 
         private const string Tag = "PlayerConnectionHandlerServer";
 
@@ -87,8 +88,20 @@ namespace Valdalia
                         return;
                     }
 
+                    pendingConnections.Add(connection);
                     metaServer.CheckUserData(userToken.UserUID, userSkin.AchievementId, userSkin.BonusId, userToken.UserName, response =>
                     {
+                        if (!pendingConnections.Remove(connection))
+                        {
+                            return;
+                        }
+
+                        if (connectedPlayersDataDict.ContainsKey(userUID))
+                        {
+                            SetupExistedPlayer(connection, userUID);
+                            return;
+                        }
+
                         if (response.IsSuccess)
                         {
                             if (userSkin.AchievementId == -1 ||
@@ -124,6 +137,7 @@ namespace Valdalia
             BoltConsole.Write($"{Tag}: Disconnected <{connection}>", Color.magenta);
             GameLogger.Log($"{Tag}, Disconnected: connection <{connection}>");
 
+            pendingConnections.Remove(connection);
             OnPlayerDisconnected?.Invoke(connection);
 
             if (connection.GetPlayer() != null)
@@ -135,6 +149,7 @@ namespace Valdalia
         public override void BoltShutdownBegin(AddCallback registerDoneCallback)
         {
             connectedPlayersDataDict.Clear();
+            pendingConnections.Clear();
 
             base.BoltShutdownBegin(registerDoneCallback);
         }
