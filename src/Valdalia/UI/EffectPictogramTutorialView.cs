@@ -40,6 +40,14 @@ namespace Valdalia.UI
             }
         }
 
+        private void OnDestroy()
+        {
+            if (UITutorialPointerManager.Instance != null)
+            {
+                UITutorialPointerManager.Instance.OnPassiveEffectAdded -= OnPassiveEffectAdded;
+            }
+        }
+
         private void FadeOutCanvas()
         {
             mainCanvasGroup.DOFade(0, uiPointersSettings.EffectPictogramCellPointerFadeOutTime)
