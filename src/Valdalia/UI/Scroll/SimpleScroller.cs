@@ -212,10 +212,12 @@ namespace Valdalia.UI.Scroll
         private void ClearAllCells()
         {
             isDataSet = false;
-            foreach (Transform child in container)
+            for (int i = container.childCount - 1; i >= 0; i--)
             {
-                // Destroy is deferred to the end of the frame, so the old children still exist
-                // while ReloadData adds the new ones.
+                Transform child = container.GetChild(i);
+                // Destroy is deferred to the end of the frame, so the old children are detached
+                // first and do not shift the sibling indexes of the new ones.
+                child.SetParent(null, false);
                 Destroy(child.gameObject);
             }
             cells = null;
