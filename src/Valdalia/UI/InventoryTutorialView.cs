@@ -45,6 +45,14 @@ namespace Valdalia.UI
             }
         }
 
+        private void OnDestroy()
+        {
+            if (UITutorialPointerManager.Instance != null)
+            {
+                UITutorialPointerManager.Instance.OnInventoryEffectAdded -= OnInventoryEffectAdded;
+            }
+        }
+
         private void FadeOutCanvasGroup(CanvasGroup canvasGroup, System.Action completeCallback)
         {
             canvasGroup.DOFade(0, uiTutorialPointersSettings.InventoryCellPointerFadeOutDuration)
