@@ -12,7 +12,7 @@ using static Tests.ClientWorld;
 namespace Tests
 {
     /// <summary>
-    /// Issue 14, items 1-12: the client rules that the first commit got wrong, each through the game's own classes.
+    /// The client rules that the first commit got wrong, each through the game's own classes.
     /// </summary>
     public sealed class ClientSlipTests : IDisposable
     {

@@ -1,6 +1,6 @@
 namespace Tests
 {
-    /// <summary>Server rules mended (issue 14 and after), on the server scene with Ann (a remote client) and Bob.</summary>
+    /// <summary>Server rules that were mended, on the server scene with Ann (a remote client) and Bob.</summary>
     public class ServerSlipTests
     {
         [Fact]
