@@ -32,7 +32,7 @@ namespace Valdalia.Networking
         public event Action OnConnected;
         public event Action OnReconnectedFailed;
 
-        private int сonnectionAttemptsCount = 0;
+        private int connectionAttemptsCount = 0;
         /// <summary>
         /// Ids of rooms already tried during this search, so a refused or failed room is not picked
         /// again. It is cleared on success, on stop and on giving up.
@@ -199,9 +199,9 @@ namespace Valdalia.Networking
 
             // The count rises even when a connect was issued. The give-up check only applies when
             // this list held no usable room.
-            сonnectionAttemptsCount++;
+            connectionAttemptsCount++;
 
-            if (сonnectionAttemptsCount >= MaxConnectionAttempts && !isSessionExist)
+            if (connectionAttemptsCount >= MaxConnectionAttempts && !isSessionExist)
             {
                 StopConnect();
             }
@@ -305,7 +305,7 @@ namespace Valdalia.Networking
 
             cachedSessionsGuid.Clear();
 
-            сonnectionAttemptsCount = 0;
+            connectionAttemptsCount = 0;
         }
 
         private void SetUdpSessionId(UdpSession udpSession) => connectedSessionData.sessionId = udpSession.Id;
