@@ -25,7 +25,7 @@ namespace Valdalia
 
         public static void SetSoundEnabled(bool isEnabled) => SetBool(IsSoundEnabledKey, isEnabled);
         public static void SetVibrationEnabled(bool isEnabled) => SetBool(IsVibrationEnabledKey, isEnabled);
-        public static void SetFloatingJoystickEnabled(bool isEnabled) => SetBool(IsFixedJoystickEnabledKey, isEnabled);
+        public static void SetFixedJoystickEnabled(bool isEnabled) => SetBool(IsFixedJoystickEnabledKey, isEnabled);
 
         #region Generic functions 
 

@@ -52,7 +52,7 @@ namespace Valdalia
         public void SwitchJoystick(bool isActive, bool isVisible)
         {
             // Flips the stored preference; the new joystick is then built from it.
-            GamePrefs.SetFloatingJoystickEnabled(!GamePrefs.IsFixedJoystickEnabled);
+            GamePrefs.SetFixedJoystickEnabled(!GamePrefs.IsFixedJoystickEnabled);
             
             DestroyCurrentJoystick();
             // Refresh is forced because the joystick is new.
