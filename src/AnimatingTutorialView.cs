@@ -92,7 +92,7 @@ public class AnimatingTutorialView : ScreenView, IAnimatingTutorialView, IScreen
 		if (isLoadingTextNeeded) {
 			timerForUpdatingDots += Time.deltaTime;
 			// Dots step every 0.4 s, cycling through 0, 1, 2, 3 dots and back to none.
-			if (timerForUpdatingDots >= 0.4f) {
+			if (timerForUpdatingDots >= DelayBeforeAddNewDotInLoadingLabel) {
 				UpdateLoadingDotsText();
 				timerForUpdatingDots = 0f;
 			}
@@ -128,7 +128,7 @@ public class AnimatingTutorialView : ScreenView, IAnimatingTutorialView, IScreen
 		dynamicLoadingTextLabel.text = new string('.', numberOfDotsInLoadingText);
 		numberOfDotsInLoadingText++;
 		// Counter wraps after 3, so at most three dots ever show.
-		if (numberOfDotsInLoadingText > 3) {
+		if (numberOfDotsInLoadingText > MaxNumberOfDots) {
 			numberOfDotsInLoadingText = 0;
 		}
 	}
