@@ -107,9 +107,9 @@ namespace Valdalia.Deployment
 
             stream = client.GetStream();
 
-            int bytes = stream.Read(buffer, 0, Convert.ToInt32(client.ReceiveBufferSize));
+            int bytes = stream.Read(buffer, 0, client.ReceiveBufferSize);
 
-			return Encoding.ASCII.GetString(buffer, 0, bytes);;
+			return Encoding.ASCII.GetString(buffer, 0, bytes);
 		}
 
 		/// <summary>
