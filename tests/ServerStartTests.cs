@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using Bolt.Utils;
 using Toolset.CommandLine;
@@ -52,10 +53,10 @@ namespace Tests
             Assert.Equal(BuildVersionStateServer.Actual, checkedVersion);
             var lobby = WaitForLobby(earlierSession);
             EngineLoop.Step(30, Frame);
-            using (var dropped = new System.Net.Sockets.TcpClient("127.0.0.1", HealthPort))
+            using (var dropped = new TcpClient("127.0.0.1", HealthPort))
             {
                 // A probe that resets its connection leaves the health port answering.
-                dropped.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+                dropped.LingerState = new LingerOption(true, 0);
             }
 
             Assert.Equal(HttpStatusCode.OK, new HttpClient().GetAsync($"http://127.0.0.1:{HealthPort}/").Result.StatusCode);

@@ -57,11 +57,6 @@ namespace Valdalia
         /// </summary>
         public void SetLocalScore(LeaderboardCellInfo localPlayerCellInfo)
         {
-            if (localPlayerCellInfo.Position == 0)
-            {
-                return;
-            }
-            
             UpdateLocalLeaderboardCell(localPlayerCellInfo);
         }
 

@@ -27,8 +27,7 @@ namespace Valdalia.NPC.Core.Math
                     PerceptionArc availableArc = availableArcs[j];
 
                     GetBoundaryInfo(dangerArc, availableArc, out var isDangerStartInAvailableArc, out var isDangerEndInAvailableArc, out var isBoundaryProblem);
-                    if (!isDangerStartInAvailableArc && !isDangerEndInAvailableArc
-                        && availableArc.IsStartAngleOfThisArcContainsInOther(dangerArc) && availableArc.IsEndAngleOfThisArcContainsInOther(dangerArc))
+                    if (availableArc.IsStartAngleOfThisArcContainsInOther(dangerArc) && availableArc.IsEndAngleOfThisArcContainsInOther(dangerArc))
                     {
                         availableArcs.RemoveAt(j);
                         j--;
