@@ -13,7 +13,11 @@ namespace Valdalia
         
         public override void OnEvent(OnClientPressedSplitButton evnt)
         {
-            OnClientPressedSplitButton?.Invoke(evnt.PlayerId);
+            ValdaliaPlayer valdaliaPlayer = evnt.RaisedBy.GetPlayer();
+            if (valdaliaPlayer != null)
+            {
+                OnClientPressedSplitButton?.Invoke(valdaliaPlayer.UserData.Id);
+            }
         }
 
         public override void OnEvent(OnClientUsedItem evnt)
