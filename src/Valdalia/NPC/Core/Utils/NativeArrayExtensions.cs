@@ -8,7 +8,7 @@ namespace Valdalia.NPC.Core.Utils
         /// Disposes only a created array, so it can be called on default or already disposed
         /// arrays.
         /// </summary>
-        public static void DisposeNativeContainer<T>(this NativeArray<T> nativeContainer) where T : struct
+        public static void DisposeNativeContainer<T>(ref this NativeArray<T> nativeContainer) where T : struct
         {
             if (nativeContainer.IsCreated)
             {
