@@ -70,15 +70,10 @@ namespace Valdalia
 
         private void PlayerBodyContainer_OnRemoved(IPlayerBody playerBody)
         {
-            // Unsubscribing comes before the validity check, so the handler is released even for
-            // detached bodies.
+            // Bodies are removed once detached, so neither step checks validity: a detached body
+            // left in the list would hand its destroyed collider to the next expired body.
             playerBody.OnBodySingleLifeTimeExpiredClient -= PlayerBody_OnBodySingleLifeTimeExpiredClient;
 
-            if (!IsPlayerBodyValid(playerBody))
-            {
-                return;
-            }
-            
             RemoveBodyFromIgnoreCollisionList(playerBody);
         }
 
