@@ -81,10 +81,8 @@ namespace Valdalia
 
         private IEnumerator RemoveBodyWithDelay(Collider2D collision)
         {
-            yield return null;
-            
-            // The collider may be destroyed during the one-frame wait; the null check then skips
-            // the removal.
+            // The body is read before the one-frame wait, as it may be destroyed during it and
+            // must still leave the record.
             var playerBody = collision.GetComponent<IPlayerBody>();
             
             if (playerBody.IsNull())
@@ -93,6 +91,8 @@ namespace Valdalia
             }
             
             int playerId = playerBody.PlayerId;
+
+            yield return null;
             
             if (touchedPlayerIds.ContainsKey(playerId))
             {
