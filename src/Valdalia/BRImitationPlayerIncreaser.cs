@@ -28,9 +28,13 @@ namespace Valdalia {
 
         /// <summary>
         /// Start does not raise OnPlayersCountUpdated. Callers who need the initial count call
-        /// UpdatePlayersCount themselves.
+        /// UpdatePlayersCount themselves. A started increaser keeps its count.
         /// </summary>
         public void Start() {
+            if (isStarted) {
+                return;
+            }
+
             currentPlayersCount = GetRandomStartPlayers();
             updatePlayerTime = GetRandomUpdateTime();
             isStarted = true;

@@ -120,11 +120,9 @@ namespace Valdalia
             connectedClient.Add(connection);
 
             // The imitation increaser starts with the first real player and is stopped again if
-            // the lobby drops below the minimum.
-            if (ConnectedPlayersCount == 1)
-            {
-                imitationPlayerIncreaser.Start();
-            }
+            // the lobby drops below the minimum; the next join starts it again, and a running one
+            // keeps its count.
+            imitationPlayerIncreaser.Start();
 
             imitationPlayerIncreaser.UpdatePlayersCount();
 
