@@ -265,6 +265,28 @@ namespace Tests
             Assert.StartsWith("GameScreenView", Screen());
         }
 
+        [Fact]
+        public void ABodyGoneRightAfterLeavingADropDoesNotCountAsTakingIt()
+        {
+            Play();
+            var body = BoltSimulator.Replicate<IPlayerBodyState>(BoltPrefabs.ValdaliaPlayerBody, new PlayerBodyToken(1)).GetComponent<PlayerBody>();
+            var drop = BoltNetwork.Instantiate(Resources.Load<GameObject>("BoltPrefabs/Drop"));
+            body.transform.position = drop.transform.position;
+            EngineLoop.Step(2);
+            // The body leaves the drop in the frame that it goes.
+            body.transform.position = new Vector3(50, 0);
+            Object.Destroy(body.gameObject);
+            EngineLoop.Step(3);
+
+            bool taken = false;
+            Action take = () => taken = true;
+            UIDropPointerObjectHelper.OnLocalPlayerPickedUpDrop += take;
+            Object.Destroy(drop.gameObject);
+            EngineLoop.Step();
+            UIDropPointerObjectHelper.OnLocalPlayerPickedUpDrop -= take;
+            Assert.False(taken);
+        }
+
         /// <summary>The server raises the event on the client; a few frames follow.</summary>
         private static void Server(Bolt.Event evnt)
         {

@@ -158,6 +158,42 @@ namespace Tests
             Assert.Equal(new[] { 1, 2 }, items.ItemSlots.Take(2).Select(item => item.itemNumber));
         }
 
+        [Fact]
+        public void ASplitPressSplitsTheSendersBodyWhateverPlayerIdItCarries()
+        {
+            using var world = new ServerWorld();
+            var (ann, annClient) = world.Join("Ann");
+            var (bob, _) = world.Join("Bob");
+            world.StartMatch();
+            ann.PlayerBodyContainer.Bodies[0].SetSizeArea(100);
+            bob.PlayerBodyContainer.Bodies[0].SetSizeArea(100);
+
+            var split = OnClientPressedSplitButton.Create();
+            split.PlayerId = bob.UserData.Id;
+            BoltSimulator.Raise(annClient, split);
+            EngineLoop.Step();
+
+            Assert.Equal((2, 1), (ann.PlayerBodyContainer.BodyCount, bob.PlayerBodyContainer.BodyCount));
+        }
+
+        [Fact]
+        public void AJoinAfterTheLobbyFellBelowTheMinimumStartsTheImitatedPlayerCountAgain()
+        {
+            using var world = new ServerWorld(("Settings/BRMatchSettings", "{\"minPlayers\": 2}"));
+            world.Container.Resolve<BRMatchLauncher>().CreateMatch();
+            var (_, annClient) = world.Join("Ann");
+            var (_, bobClient) = world.Join("Bob");
+            BoltSimulator.Disconnect(bobClient);
+            EngineLoop.Step();
+
+            var bobAgain = BoltSimulator.Connect(new UserToken("Bob", 0, 0, "Bob"));
+            StepUntil(() => bobAgain.GetPlayer() != null);
+            int sent = BoltSimulator.Received(annClient).OfType<BRServerUpdatePlayersReady>().Count();
+            EngineLoop.Step(240, 1f / 30f);
+
+            Assert.True(BoltSimulator.Received(annClient).OfType<BRServerUpdatePlayersReady>().Count() > sent);
+        }
+
         private static (ValdaliaPlayer Ann, BoltConnection AnnClient, ValdaliaPlayer Bob) AnnWithTwoBodiesAndBob(ServerWorld world)
         {
             var (ann, annClient) = world.Join("Ann");
