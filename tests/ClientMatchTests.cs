@@ -276,7 +276,8 @@ namespace Tests
             // The body leaves the drop in the frame that it goes.
             body.transform.position = new Vector3(50, 0);
             Object.Destroy(body.gameObject);
-            EngineLoop.Step(3);
+            EngineLoop.Step(1, Time.fixedDeltaTime);
+            EngineLoop.Step(2);
 
             bool taken = false;
             Action take = () => taken = true;

@@ -171,7 +171,7 @@ namespace Tests
             var split = OnClientPressedSplitButton.Create();
             split.PlayerId = bob.UserData.Id;
             BoltSimulator.Raise(annClient, split);
-            EngineLoop.Step();
+            EngineLoop.Step(2);
 
             Assert.Equal((2, 1), (ann.PlayerBodyContainer.BodyCount, bob.PlayerBodyContainer.BodyCount));
         }
@@ -184,7 +184,7 @@ namespace Tests
             var (_, annClient) = world.Join("Ann");
             var (_, bobClient) = world.Join("Bob");
             BoltSimulator.Disconnect(bobClient);
-            EngineLoop.Step();
+            EngineLoop.Step(2);
 
             var bobAgain = BoltSimulator.Connect(new UserToken("Bob", 0, 0, "Bob"));
             StepUntil(() => bobAgain.GetPlayer() != null);
